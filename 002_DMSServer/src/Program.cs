@@ -1,0 +1,161 @@
+using Garlevex;
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace DMS_Server;
+
+/// <summary>
+/// Entry point: parses switches, holds a named mutex for single-instance detection, sets up logging
+/// and optionally checks for updates before opening ManagerForm.
+/// </summary>
+internal static class Program
+{
+    private static void InitializeLogger()
+    {
+        // BasisFolder must be set before the log path below is built from it.
+        MainForm.BasisFolder = FileSystem.Create_System_Folder(MyFunctions.PKtFolderName);
+        LogManager.AddProvider(new ConsoleLogProvider());
+        // 1. Lösche das alte Log
+        string appLogPath = Path.Combine(MainForm.BasisFolder, "application-log.txt");
+        if (File.Exists(appLogPath))
+        {
+            // Deleting first makes every start begin with an empty log file.
+            File.Delete(appLogPath);
+        }
+        // 10485760 bytes is 10 * 1024 * 1024, i.e. 10 MB.
+        LogManager.AddProvider(new FileLogProvider(appLogPath, 10485760L /* 10 MB */));
+
+
+        // UI-Callback => Debug-Form
+        LogManager.UiLogCallback = (message) =>
+        {
+            // The null-conditional skips messages while no debug window exists.
+            FrmDebugScreen.Instance?.AppendMessage(message);
+        };
+
+        LogManager.Log("Logger wurde initialisiert.");
+    }
+
+    private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
+    {
+        // Rethrowing here sends UI-thread exceptions on to the unhandled-exception path.
+        throw e.Exception;
+    }
+
+    private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+    {
+        if (e.ExceptionObject is Exception ex)
+        {
+            Console.WriteLine("Unbehandelte Ausnahme: " + ex.Message);
+            Console.WriteLine(ex.StackTrace);
+
+            string source1 = "Anwendungsprotokoll";
+            string log2 = MyFunctions.PKtName;
+
+            // Creating an event source needs administrator rights; without them this call throws
+            // inside the handler.
+            if (!EventLog.SourceExists(log2))
+            {
+                EventLog.CreateEventSource(log2, source1);
+            }
+
+            // Fehler ins Windows Event Log schreiben
+            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.Message, EventLogEntryType.Information);
+            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.StackTrace, EventLogEntryType.Information);
+        }
+    }
+
+    /// <summary>
+    /// /xml = Xml Export behalten
+    /// /disableupdate = Update deaktivieren
+    /// /expert = Expert Modus aktivieren
+    /// </summary>
+    [STAThread]
+    static void Main()
+    {
+        Application.EnableVisualStyles();
+        Application.SetCompatibleTextRenderingDefault(false);
+        Application.ThreadException += Application_ThreadException;
+        AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+
+        // The first element is the executable path, which matches no case and is ignored; matching
+        // is case-insensitive.
+        foreach (string arg in Environment.GetCommandLineArgs())
+        {
+            switch (arg.Trim().ToLower())
+            {
+                // Accepted but with no effect here.
+                case "/xml": //Xml Exportieren
+                    break;
+                case "/expert":
+                    MyFunctions.ExportenModus = true;
+                    break;
+                case "/disableupdate":
+                    MyFunctions.DisableUpdateCheck = true;
+                    break;
+                case "/ivg":
+                    MyFunctions.IVGMode = true;
+                    break;
+                case "/kaspar":
+                    MyFunctions.AlwinsMode = true;
+                    break;
+                default:
+                    break;
+            }
+        }
+        bool createdNew;
+        // The mutex name is the product name, so every instance of the product shares it;
+        // createdNew is false when another instance already owns it.
+        Mutex mutex = new Mutex(true, Application.ProductName, out createdNew);
+
+        // Runs for second instances too, so a second start also deletes the current log file.
+        InitializeLogger();
+
+
+        try
+        {
+            if (createdNew)
+            {
+                // Under the IDE the update check is always skipped.
+                if (MyFunctions.IsRunningFromIDE())
+                { Application.Run(new ManagerForm()); }
+                else if (!MyFunctions.DisableUpdateCheck && !MyFunctions.IsRunningFromIDE() && MyFunctions.TestInternetConnection(""))
+                {
+                    UpdateChecker updateChecker = new UpdateChecker();
+                    // Blocks the UI thread until the HTTP request finishes; on failure the method
+                    // returns NoUpdateFound instead of throwing.
+                    UpdateChecker.UpdateCheckResult result = updateChecker.CheckForUpdateAsync().GetAwaiter().GetResult();  // Synchroner Aufruf mit Ergebnis
+
+                    Console.WriteLine($"Update-Ergebnis: {result}");
+
+                    // Unterschiedliche Aktionen je nach Ergebnis
+                    if (result != UpdateChecker.UpdateCheckResult.UpdateFoundAndApplied)
+                    {
+                        Console.WriteLine("Starte MainForm wegen keines angewendeten Updates");
+                        Application.Run(new ManagerForm());  // Starte das MainForm.
+                    }
+                    else
+                    {
+                        Console.WriteLine("Update wurde angewendet. MainForm wird nicht gestartet.");
+                    }
+                } else { Application.Run(new ManagerForm()); }
+            } else { MyFunctions.ServerDisable = true; Application.Run(new ManagerForm()); }
+        }
+        catch (Exception ex)
+        {
+            Console.WriteLine(ex.Message);
+            Console.WriteLine(ex.StackTrace);
+        }
+        finally
+        {
+            Application.ThreadException -= Application_ThreadException;
+            AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+            // Only the owning instance may release; ReleaseMutex on an unowned mutex throws.
+            if (createdNew)
+                mutex.ReleaseMutex();
+        }
+    }
+}

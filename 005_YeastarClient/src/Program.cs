@@ -1,0 +1,121 @@
+using System;
+using System.Windows.Forms;
+
+namespace Yeastar_Client
+{
+    internal static class Program
+    {
+        /// <summary>
+        /// Handler-Methode zum Behandeln von Ausnahmen im UI-Thread
+        /// </summary>
+        private static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
+        {
+            // Rethrowing from the UI-thread handler lets the exception escape the message loop,
+            // where Main's catch or the unhandled-exception handler receives it.
+            throw e.Exception;
+        }
+
+        /// <summary>
+        /// Handler-Methode zum Behandeln von nicht abgefangenen Umnbehanbelte Ausnahme in nicht-UI-Threads
+        /// </summary>
+        private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
+        {
+            var ex = e.ExceptionObject as Exception;
+            if (ex != null)
+            {
+                Console.WriteLine("Unbehandelte Ausnahme: " + ex.Message);
+                Console.WriteLine(ex.StackTrace);
+
+                string logName = "Anwendungsprotokoll";
+                string sourceName = Garlevex.MyFunctions.PKtName;
+                // Creating an event source needs administrative rights; without them this call can
+                // throw inside the handler itself.
+                if (!System.Diagnostics.EventLog.SourceExists(sourceName))
+                {
+                    System.Diagnostics.EventLog.CreateEventSource(sourceName, logName);
+                }
+                // Message and stack trace go in as two separate entries, both with Information
+                // level.
+                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.Message, System.Diagnostics.EventLogEntryType.Information);
+                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.StackTrace, System.Diagnostics.EventLogEntryType.Information);
+            }
+        }
+
+        /// <summary>
+        /// Der Haupteinstiegspunkt für die Anwendung.
+        /// </summary>
+        [STAThread]
+        private static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+
+            //Unkontrollierte Ausnahmen Behanbeln
+            Application.ThreadException += Application_ThreadException;
+            // Both handlers must be attached before any form is created so that start-up errors
+            // are caught.
+            AppDomain.CurrentDomain.UnhandledException += CurrentDomain_UnhandledException;
+
+            // The first element is the executable path; it matches no case and falls through to
+            // default.
+            foreach (string prgArg in Environment.GetCommandLineArgs())
+            {
+                // Switches are compared after trimming and lower-casing, so "/EXPERT" and "
+                // /expert" both match; unknown switches are ignored.
+                switch (prgArg.Trim().ToLower())
+                {
+                    case "/xml":
+                        break;
+
+                    case "/expert":
+                        Garlevex.MyFunctions.ExportenModus = true;
+                        break;
+                    case "/disableupdate":
+                        Garlevex.MyFunctions.DisableUpdateCheck = true;
+                        break;
+                    case "/ivg":
+                        Garlevex.MyFunctions.IVGMode = true;
+                        break;
+                    case "/dev":
+                        Garlevex.MyFunctions.AlwinsMode = true;
+                        break;
+                    default:
+                        break;
+                }
+            }
+            bool isNewInstance;
+            // The mutex name is the product name, so only one process per product name may own it;
+            // isNewInstance is false when another process already holds it.
+            System.Threading.Mutex mutex = new System.Threading.Mutex(true, Application.ProductName, out isNewInstance);
+
+            try
+            {
+                if (isNewInstance)
+                {
+                    Application.Run(new FrmYeastar());
+                }
+                else
+                {
+                    Garlevex.CustomMessageBox.Show("An instance of the application is already running.", "Application Running");
+                }
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex.Message);
+                Console.WriteLine(ex.StackTrace);
+            }
+            finally
+            {
+                // Detach the handlers before the process ends so no late exception reaches them.
+                Application.ThreadException -= Application_ThreadException;
+                AppDomain.CurrentDomain.UnhandledException -= CurrentDomain_UnhandledException;
+                if (isNewInstance)
+                {
+                    // Release only when this process created and owns the mutex; releasing an
+                    // unowned mutex throws.
+                    mutex.ReleaseMutex();
+                }
+            }
+        }
+    }
+}

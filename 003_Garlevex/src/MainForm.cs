@@ -1,0 +1,35 @@
+namespace Garlevex
+{
+    /// <summary>
+    /// Gemeinsamer Zustand des DMS Servers: Ordner, Konten, automatische Dokumenttypen und die gesammelten
+    /// Meldungen für das Debug-Fenster. Kein Formular, trotz des Namens.
+    /// </summary>
+    public static partial class MainForm
+    {
+        private const int MaxEintraege = 1000;
+
+        public static string BasisFolder = "";
+        /// <summary>Der Cache-Ordner, relativ zum Programm- bzw. Basisordner.</summary>
+        public static string CacheLocalFolderPath = "Cache";
+        public static bool Autorestart;
+
+        /// <summary>Die Meldungen seit dem Start, die das Debug-Fenster beim Öffnen zeigt.</summary>
+        public static string DebugMessages = "";
+
+        // Konten (FrmAccounts)
+        public static string[] _Username = new string[MaxEintraege];
+        public static string[] _Password = new string[MaxEintraege];
+        public static string[] _AccountType = new string[MaxEintraege];
+        public static int _UserCount;
+        public static int SelectedAccountIndex = -1;
+
+        // Automatische Dokumenttypen (FrmDMSAuto, FrmDMSAutoTrain)
+        public static string[] DocumentTypeNames = new string[MaxEintraege];
+        public static string[] WordsCollectionNames = new string[MaxEintraege];
+        public static int AutoDocCount;
+        public static string[] ScriptCode = new string[MaxEintraege];
+        public static int ScriptCodeCount;
+        public static string Website = "";
+        public static string[] DMSEntryNames = new string[MaxEintraege];
+    }
+}

@@ -1,0 +1,25 @@
+// Startet die Ersatz-Server aus stubs/Dienste von der Kommandozeile, z. B.
+//   mono Dienste.exe smtp 2525 /tmp/mails
+using System;
+using System.Threading;
+
+namespace Dienste
+{
+    internal static class Program
+    {
+        private static void Main(string[] args)
+        {
+            if (args.Length >= 3 && args[0] == "smtp")
+            {
+                var smtp = new SmtpEmpfaenger(int.Parse(args[1]), args[2]);
+                Console.WriteLine("SMTP auf 127.0.0.1:" + smtp.Port + ", Nachrichten in " + args[2]);
+            }
+            else
+            {
+                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner>");
+                return;
+            }
+            Thread.Sleep(Timeout.Infinite);
+        }
+    }
+}

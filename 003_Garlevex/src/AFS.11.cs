@@ -1,4 +1,3 @@
-using FontAwesome.Sharp;
 using SkiaSharp;
 using System;
 using System.Data.SqlClient;
@@ -415,7 +414,7 @@ namespace Garlevex
             // Get an XGraphics object for drawing
             PdfSharp.Drawing.XGraphics gfx = PdfSharp.Drawing.XGraphics.FromPdfPage(page);
             // Create a font
-            PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial", 10, PdfSharp.Drawing.XFontStyle.Regular);
+            PdfSharp.Drawing.XFont font = new PdfSharp.Drawing.XFont("Arial", 10, PdfSharp.Drawing.XFontStyleEx.Regular);
             string datum = DateTime.Now.ToString("dd.MM.yyyy HH:mm:ss");
             double yPos = 20;
             gfx.DrawString("Datum: " + datum, font, PdfSharp.Drawing.XBrushes.Black, new PdfSharp.Drawing.XRect(20, yPos, page.Width, page.Height), PdfSharp.Drawing.XStringFormats.TopLeft);

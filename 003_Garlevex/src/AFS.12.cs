@@ -6,7 +6,6 @@ using System.Data.Odbc;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Garlevex.Cards;
 using WelleNia;
 
 namespace Garlevex

@@ -15,7 +15,7 @@ namespace Garlevex
 {
     public static partial class AFS
     {
-        public static string AFS_Ini_File = "";
+        public static string AFS_Ini_File = Path.Combine(MyFunctions.SettingsFolder, "AFS.ini");
 
         public static string DatabaseConnectionString = "";
         public static string SourceDatabaseConnectionString = "";

@@ -45,7 +45,7 @@ namespace Garlevex
                     // Die neueren Zeilen behalten, solange sie in die Hälfte passen.
                     var behalten = new List<string>();
                     long groesse = zeile.Length;
-                    foreach (string alt in File.ReadAllLines(Pfad).Reverse())
+                    foreach (string alt in Enumerable.Reverse(File.ReadAllLines(Pfad)))
                     {
                         groesse += Encoding.UTF8.GetByteCount(alt + Environment.NewLine);
                         if (groesse > maxBytes / 2) break;

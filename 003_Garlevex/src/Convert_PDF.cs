@@ -80,8 +80,8 @@ namespace Garlevex
                     var gfx = XGraphics.FromPdfPage(page);
                     using (var image = XImage.FromFile(Pages_As_Images[i]))
                     {
-                        // Each image is drawn at the page origin at its own size.
-                        gfx.DrawImage(image, 0, 0);
+                        // Each image fills its page, whatever resolution the PNG carries.
+                        gfx.DrawImage(image, 0, 0, page.Width.Point, page.Height.Point);
                     }
                 }
 

@@ -1,3 +1,6 @@
+using System;
+using Tesseract;
+
 namespace Garlevex
 {
     /// <summary>
@@ -31,5 +34,24 @@ namespace Garlevex
         public static int ScriptCodeCount;
         public static string Website = "";
         public static string[] DMSEntryNames = new string[MaxEintraege];
+
+        /// <summary>Der mit OCR (Tesseract, Deutsch und Englisch) gelesene Text eines Bildes; "" wenn das nicht geht.</summary>
+        public static string PDFGetText(string path)
+        {
+            string tessData = MyFunctions.Search_For_TessData_Files();
+            if (tessData == "") return "";
+            try
+            {
+                using (var engine = new TesseractEngine(tessData, "eng+deu", EngineMode.Default))
+                using (var pix = Pix.LoadFromFile(path))
+                using (var page = engine.Process(pix))
+                    return page.GetText();
+            }
+            catch (Exception ex)
+            {
+                MyFunctions.LogError(ex.Message, "PDFGetText");
+                return "";
+            }
+        }
     }
 }

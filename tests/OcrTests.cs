@@ -1,0 +1,85 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using DocumentFormat.OpenXml.Packaging;
+using Garlevex;
+using PdfSharp.Drawing;
+using PdfSharp.Pdf;
+using PdfSharp.Pdf.IO;
+using Xunit;
+
+namespace Tests
+{
+    public class OcrTests
+    {
+        /// <summary>Ein Bild mit gut lesbarem Text, wie ein Scan.</summary>
+        internal static string ZeichneBild(string ordner, string name, string text)
+        {
+            string datei = Path.Combine(ordner, name + ".png");
+            using (var bmp = new Bitmap(1400, 300))
+            using (var g = Graphics.FromImage(bmp))
+            using (var schrift = new Font("DejaVu Sans", 60, GraphicsUnit.Pixel))
+            {
+                g.Clear(Color.White);
+                g.DrawString(text, schrift, Brushes.Black, 40, 100);
+                bmp.Save(datei, System.Drawing.Imaging.ImageFormat.Png);
+            }
+            return datei;
+        }
+
+        /// <summary>Ein PDF aus gescannten Seiten (je ein Bild pro Seite).</summary>
+        internal static string ZeichnePdf(string ordner, params string[] seitenTexte)
+        {
+            string datei = Path.Combine(ordner, "scan.pdf");
+            var pdf = new PdfDocument();
+            for (int i = 0; i < seitenTexte.Length; i++)
+            {
+                PdfPage seite = pdf.AddPage();
+                using (XGraphics gfx = XGraphics.FromPdfPage(seite))
+                using (XImage bild = XImage.FromFile(ZeichneBild(ordner, "seite" + i, seitenTexte[i])))
+                    gfx.DrawImage(bild, 0, 0, seite.Width.Point, seite.Width.Point * 300 / 1400);
+            }
+            pdf.Save(datei);
+            return datei;
+        }
+
+        [Fact]
+        public void Convert_PDF_To_OCR_PDF_schreibt_die_Seiten_lesbar_neu()
+        {
+            string ordner = TestBasis.NeuerOrdner("ocr-pdf");
+            string pdf = ZeichnePdf(ordner, "Rechnung Garten", "Lieferschein Kunde");
+
+            Assert.Equal(pdf, Convert_PDF.Convert_PDF_To_OCR_PDF(pdf));
+
+            Assert.Equal(2, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
+            // Die zweite Seite wieder als Bild: der Text steht ganz auf der Seite.
+            var seiten = SautinSoft.Document.DocumentCore.Load(pdf).GetPaginator(new SautinSoft.Document.PaginatorOptions());
+            string bild = Path.Combine(ordner, "zurueck.png");
+            using (var skia = seiten.Pages[1].Rasterize(new SautinSoft.Document.ImageSaveOptions { DpiX = 150, DpiY = 150 }, SautinSoft.Document.Color.White))
+            using (var fs = File.Create(bild))
+                skia.Encode(fs, SkiaSharp.SKEncodedImageFormat.Png, 100);
+            Assert.Contains("Lieferschein", MainForm.PDFGetText(bild));
+        }
+
+        [Fact]
+        public void Bild_wird_zu_PDF_DOCX_und_Text()
+        {
+            string ordner = TestBasis.NeuerOrdner("ocr-png");
+            string png = ZeichneBild(ordner, "beleg", "Rechnung Garten");
+
+            Assert.Contains("Rechnung Garten", MainForm.PDFGetText(png));
+
+            string pdf = Convert_PDF.Convert_PNG_To_OCR_PDF(png);
+            Assert.Equal(Path.Combine(ordner, "beleg.pdf"), pdf);
+            Assert.Equal(1, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
+
+            byte[] ocrPdf = Convert_PDF.PerformOCRTesseract(File.ReadAllBytes(png));
+            using (var gelesen = UglyToad.PdfPig.PdfDocument.Open(ocrPdf))
+                Assert.Contains("Garten", string.Join(" ", gelesen.GetPages().SelectMany(s => s.GetWords()).Select(w => w.Text)));
+
+            string docx = Convert_PDF.PNG_To_OCR_DOCX(png);
+            using (var word = WordprocessingDocument.Open(docx, false))
+                Assert.Contains("Rechnung Garten", word.MainDocumentPart.Document.Body.InnerText);
+        }
+    }
+}

@@ -1,5 +1,8 @@
 using System;
+using System.Data;
+using System.Data.Odbc;
 using System.IO;
+using Garlevex;
 using Xunit;
 
 // Die Tests teilen sich die Einstellungsdatei des Programms und das Fenstersystem: nacheinander ausführen.
@@ -15,6 +18,39 @@ namespace Tests
             string ordner = Path.Combine(Path.GetTempPath(), "dms-tests", name + "-" + Guid.NewGuid().ToString("N").Substring(0, 8));
             Directory.CreateDirectory(ordner);
             return ordner;
+        }
+
+        /// <summary>
+        /// Richtet die Einstellungen auf die Ersatz-Datenbanken von .ci/datenbank.sh ein (MariaDB auf 127.0.0.1,
+        /// Benutzer dms): AFS-Datenbank afs, Internet-Datenbank internet, Export-Datenbank export.
+        /// </summary>
+        internal static void DatenbankEinstellen()
+        {
+            string passwort = MyFunctions.Encrypt("dms");
+            foreach (var (abschnitt, datenbank) in new[] { ("AFS-Database", "afs"), ("Source-Database", "internet"), ("Export-Database", "export") })
+            {
+                MyFunctions.Write_INI(abschnitt, "Type", "1");
+                MyFunctions.Write_INI(abschnitt, "Server", "127.0.0.1");
+                MyFunctions.Write_INI(abschnitt, "Port", "");
+                MyFunctions.Write_INI(abschnitt, "Database", datenbank);
+                MyFunctions.Write_INI(abschnitt, "Benutzername", "dms");
+                MyFunctions.Write_INI(abschnitt, "Passwort", passwort);
+            }
+            MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
+        }
+
+        /// <summary>Führt SQL mit ?-Parametern auf einer der Ersatz-Datenbanken aus und gibt das Ergebnis zurück.</summary>
+        internal static DataTable Sql(string datenbank, string sql, params object[] werte)
+        {
+            using (var conn = new OdbcConnection($"Driver={{MySQL ODBC 3.51 Driver}};Server=127.0.0.1;Database={datenbank};User=dms;Password=dms;Option=3;"))
+            using (var cmd = new OdbcCommand(sql, conn))
+            {
+                foreach (object wert in werte) cmd.Parameters.Add(new OdbcParameter { Value = wert ?? DBNull.Value });
+                conn.Open();
+                var tabelle = new DataTable();
+                using (OdbcDataReader reader = cmd.ExecuteReader()) tabelle.Load(reader);
+                return tabelle;
+            }
         }
     }
 }

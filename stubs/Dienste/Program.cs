@@ -1,5 +1,6 @@
 // Startet die Ersatz-Server aus stubs/Dienste von der Kommandozeile, z. B.
 //   mono Dienste.exe smtp 2525 /tmp/mails
+//   mono Dienste.exe merxu 8090 produkte.json <Schlüssel>
 using System;
 using System.Threading;
 
@@ -13,6 +14,11 @@ namespace Dienste
             {
                 var smtp = new SmtpEmpfaenger(int.Parse(args[1]), args[2]);
                 Console.WriteLine("SMTP auf 127.0.0.1:" + smtp.Port + ", Nachrichten in " + args[2]);
+            }
+            else if (args.Length >= 4 && args[0] == "merxu")
+            {
+                var merXu = new MerXuDienst(int.Parse(args[1]), args[2], args[3]);
+                Console.WriteLine("merXu auf " + merXu.Url + ", Produkte aus " + args[2]);
             }
             else
             {

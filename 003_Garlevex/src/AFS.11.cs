@@ -340,9 +340,10 @@ namespace Garlevex
                         else
                         {
                             // Default credentials are used unless both the user name and the
-                            // password are set.
-                            smtp.UseDefaultCredentials = string.IsNullOrEmpty(password) || string.IsNullOrEmpty(userName);
-                            if (!smtp.UseDefaultCredentials)
+                            // password are set; Mono has none (NotImplementedException), there the
+                            // mail goes without login.
+                            smtp.UseDefaultCredentials = (string.IsNullOrEmpty(password) || string.IsNullOrEmpty(userName)) && Type.GetType("Mono.Runtime") == null;
+                            if (!string.IsNullOrEmpty(password) && !string.IsNullOrEmpty(userName))
                             {
                                 smtp.Credentials = new NetworkCredential(userName, password);
                             }
@@ -405,6 +406,9 @@ namespace Garlevex
 
         public static void SpeichernAlsPdf(string errorCode, string errorText, string firma, string ustid, string url, string dateiname)
         {
+            // PDFsharp (Core) bringt keine Schriften mit: unter Windows die Windows-Schriften, sonst seine eingebauten.
+            PdfSharp.Fonts.GlobalFontSettings.UseWindowsFontsUnderWindows = true;
+            PdfSharp.Fonts.GlobalFontSettings.FallbackFontResolver ??= new PdfSharp.Snippets.Font.FailsafeFontResolver();
             // Create a new PDF document
             PdfSharp.Pdf.PdfDocument document = new PdfSharp.Pdf.PdfDocument();
             document.Info.Title = "Erzeugt mit PdfSharp";
@@ -549,14 +553,13 @@ namespace Garlevex
             // One ODBC placeholder per entry in the comma list; the parameters below are added in
             // the same order, because ODBC binds "?" by position, not by name.
             string formattedLandName = string.Join(", ", landCodes.Select(landCode => "?"));
-            // The mandant is fixed to 1 here, unlike the other queries in this class that read it
-            // from the INI file.
             string query = ServerTyp == 0 ?
-                        $"SELECT * from [adressen] WHERE [mandant] = 1 AND COALESCE([Firma1], '') <> '' AND [Landname] IN ({formattedLandName}) AND [Art]= 0 ORDER BY [Landname], [Adresse]" :
-                        $"SELECT * from `adressen` WHERE `mandant` = 1 AND COALESCE(`Firma1`, '') <> '' AND `Landname` IN ({formattedLandName}) AND `Art`= 0 ORDER BY `Landname`, `Adresse`";
+                        $"SELECT * from [adressen] WHERE [mandant] = ? AND COALESCE([Firma1], '') <> '' AND [Landname] IN ({formattedLandName}) AND [Art]= 0 ORDER BY [Landname], [Adresse]" :
+                        $"SELECT * from `adressen` WHERE `mandant` = ? AND COALESCE(`Firma1`, '') <> '' AND `Landname` IN ({formattedLandName}) AND `Art`= 0 ORDER BY `Landname`, `Adresse`";
             using (OdbcConnection conn = new OdbcConnection(DatabaseConnectionString))
             {
                 OdbcCommand cmd = new OdbcCommand(query, conn);
+                cmd.Parameters.Add(new OdbcParameter("Mandant", MyFunctions.Get_InI("AFS-Database", "Mandant", "1", "")));
                 foreach (string landCode in landCodes)
                 {
                     cmd.Parameters.Add(new OdbcParameter("Landname", landCode));

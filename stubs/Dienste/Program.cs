@@ -1,5 +1,6 @@
 // Startet die Ersatz-Server aus stubs/Dienste von der Kommandozeile, z. B.
 //   mono Dienste.exe smtp 2525 /tmp/mails
+//   mono Dienste.exe ustid 8090 register.txt   (Zeilen "Nummer;Name;Ort;PLZ;Strasse")
 using System;
 using System.Threading;
 
@@ -14,9 +15,14 @@ namespace Dienste
                 var smtp = new SmtpEmpfaenger(int.Parse(args[1]), args[2]);
                 Console.WriteLine("SMTP auf 127.0.0.1:" + smtp.Port + ", Nachrichten in " + args[2]);
             }
+            else if (args.Length >= 3 && args[0] == "ustid")
+            {
+                var ustid = new UstIdDienst(int.Parse(args[1]), System.IO.File.ReadAllLines(args[2]));
+                Console.WriteLine("USt-IdNr-Bestätigung auf http://127.0.0.1:" + ustid.Port + "/, Register " + args[2]);
+            }
             else
             {
-                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner>");
+                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner> | ustid <port> <registerdatei>");
                 return;
             }
             Thread.Sleep(Timeout.Infinite);

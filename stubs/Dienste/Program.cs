@@ -1,6 +1,7 @@
 // Startet die Ersatz-Server aus stubs/Dienste von der Kommandozeile, z. B.
 //   mono Dienste.exe smtp 2525 /tmp/mails
 //   mono Dienste.exe merxu 8090 produkte.json <Schlüssel>
+//   mono Dienste.exe ustid 8090 register.txt   (Zeilen "Nummer;Name;Ort;PLZ;Strasse")
 using System;
 using System.Threading;
 
@@ -20,9 +21,14 @@ namespace Dienste
                 var merXu = new MerXuDienst(int.Parse(args[1]), args[2], args[3]);
                 Console.WriteLine("merXu auf " + merXu.Url + ", Produkte aus " + args[2]);
             }
+            else if (args.Length >= 3 && args[0] == "ustid")
+            {
+                var ustid = new UstIdDienst(int.Parse(args[1]), System.IO.File.ReadAllLines(args[2]));
+                Console.WriteLine("USt-IdNr-Bestätigung auf http://127.0.0.1:" + ustid.Port + "/, Register " + args[2]);
+            }
             else
             {
-                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner>");
+                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner> | merxu <port> <produkte.json> <schlüssel> | ustid <port> <registerdatei>");
                 return;
             }
             Thread.Sleep(Timeout.Infinite);

@@ -93,7 +93,6 @@ namespace Garlevex
                                     if (!string.IsNullOrEmpty(fhp_city))
                                         updateCommand.Parameters.Add("ZusatzFeld" + fhp_city, OdbcType.VarChar)
                                             .Value = location.Trim();
-                                    updateCommand.Parameters.Add("Mandant", OdbcType.Int).Value = mandant;
                                     updateCommand.Parameters.Add("Adresse", OdbcType.Int).Value = Adresse;
 
                                     // ODBC binds each ? by position and ignores the names given to

@@ -122,7 +122,7 @@ namespace Garlevex
                 if (shutdownEvent != null && shutdownEvent.WaitOne(0))
                     return;
 
-                var ftpUploader = new FtpUploader(ftpServer, ftpUsername, ftpPassword, "");
+                var ftpUploader = new FtpUploader(ftpServer, ftpUsername, MyFunctions.Decrypt(ftpPassword), "");
                 // Test connection before attempting upload
                 if (ftpUploader.TestConnection())
                 {

@@ -137,7 +137,7 @@ namespace Garlevex
                                             // with root C:\DMS and a file in C:\DMS\Artikel\12,
                                             // the result is "Artikel/12/" followed by the
                                             // generated upload name and the original extension.
-                                            string remotePath = Path.Combine(sourceDirectoryPath.Replace(localDirectory, "").TrimStart('\\').Replace('\\', '/'), ziel);
+                                            string remotePath = Path.Combine(sourceDirectoryPath.Replace(localDirectory, "").TrimStart('\\', '/').Replace('\\', '/'), ziel);
 
                                             // Starts as true so that a skipped upload still
                                             // produces a link and sets the marker.

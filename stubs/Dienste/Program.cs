@@ -1,5 +1,6 @@
 // Startet die Ersatz-Server aus stubs/Dienste von der Kommandozeile, z. B.
 //   mono Dienste.exe smtp 2525 /tmp/mails
+//   mono Dienste.exe wordpress 8088 shop geheim
 using System;
 using System.Threading;
 
@@ -14,9 +15,14 @@ namespace Dienste
                 var smtp = new SmtpEmpfaenger(int.Parse(args[1]), args[2]);
                 Console.WriteLine("SMTP auf 127.0.0.1:" + smtp.Port + ", Nachrichten in " + args[2]);
             }
+            else if (args.Length >= 4 && args[0] == "wordpress")
+            {
+                var wp = new WordpressSeriennummern(int.Parse(args[1]), args[2], args[3]);
+                Console.WriteLine("WordPress-Seriennummern auf " + wp.Url + WordpressSeriennummern.Pfad);
+            }
             else
             {
-                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner>");
+                Console.WriteLine("Aufruf: Dienste.exe smtp <port> <ordner> | wordpress <port> <benutzer> <passwort>");
                 return;
             }
             Thread.Sleep(Timeout.Infinite);

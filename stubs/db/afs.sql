@@ -13,10 +13,11 @@
 -- Zieltabelle und füllen sie nach deren Spalten, die es darum alle auch in AFS geben muss.
 
 -- Artikel; ZusatzFeld1..10 stehen für die frei benannten Zusatzfelder ([Main] SyncField,
--- ZusatzFeldName1/2, MerXuZusatzFeldName1, Reset_ZusatzFelder).
+-- ZusatzFeldName1/2, MerXuZusatzFeldName1, Reset_ZusatzFelder); Bezeichnung2..5 für Bereinige_AFS_Artikel.
 CREATE TABLE artikel (
   Artikel INT AUTO_INCREMENT PRIMARY KEY, Mandant INT, Art SMALLINT, Artikelnummer VARCHAR(100),
-  Bezeichnung VARCHAR(255), Hersteller VARCHAR(100), Warengruppe INT, Bestand DOUBLE, Internet TINYINT,
+  Bezeichnung VARCHAR(255), Bezeichnung2 VARCHAR(255), Bezeichnung3 VARCHAR(255), Bezeichnung4 VARCHAR(255),
+  Bezeichnung5 VARCHAR(255), Hersteller VARCHAR(100), Warengruppe INT, Bestand DOUBLE, Internet TINYINT,
   Gesperrt TINYINT, Lieferbar TINYINT, Kosten DOUBLE, EK DOUBLE,
   VK1 DOUBLE, VK2 DOUBLE, VK3 DOUBLE, VK4 DOUBLE, VK5 DOUBLE, PreiseNetto TINYINT, Lagerartikel TINYINT,
   `Rabattfähig` TINYINT, `Provisionsfähig` TINYINT, Hauptlager INT, Grundpreiseinheit VARCHAR(100),

@@ -24,15 +24,31 @@ namespace Garlevex.Klassen
             return client;
         }
 
-        /// <summary>Trägt die Seriennummer in die ACF-Felder des Shops ein.</summary>
-        public static async Task InsertACFDataAsync(string serialNumber)
+        /// <summary>Trägt die Seriennummer (mit Artikelnummer und Bezeichnung, sofern bekannt) in die ACF-Felder des Shops ein.</summary>
+        public static async Task InsertACFDataAsync(string serialNumber, string artikelnummer = "", string bezeichnung = "")
         {
             using (HttpClient client = Client())
             {
-                var inhalt = new StringContent(JsonConvert.SerializeObject(new { serial = serialNumber }), Encoding.UTF8, "application/json");
-                HttpResponseMessage antwort = await client.PostAsync(SerialPfad, inhalt);
+                var inhalt = new StringContent(JsonConvert.SerializeObject(new { serial = serialNumber, artikelnummer, bezeichnung }), Encoding.UTF8, "application/json");
+                HttpResponseMessage antwort = await client.PostAsync(SerialPfad, inhalt).ConfigureAwait(false);
                 if (!antwort.IsSuccessStatusCode)
-                    MyFunctions.LogError(serialNumber + ": " + await antwort.Content.ReadAsStringAsync(), "InsertACFDataAsync");
+                    MyFunctions.LogError(serialNumber + ": " + await antwort.Content.ReadAsStringAsync().ConfigureAwait(false), "InsertACFDataAsync");
+            }
+        }
+
+        /// <summary>Fragt den Shop nach der Seriennummer; null, wenn er mit einem Fehler (ApiErrorResponse) antwortet.</summary>
+        public static async Task<SerialCheckResponse> CheckSerialAsync(string serialNumber)
+        {
+            using (HttpClient client = Client())
+            {
+                HttpResponseMessage antwort = await client.GetAsync(SerialPfad + "?serial=" + Uri.EscapeDataString(serialNumber)).ConfigureAwait(false);
+                string text = await antwort.Content.ReadAsStringAsync().ConfigureAwait(false);
+                if (antwort.IsSuccessStatusCode)
+                    return JsonConvert.DeserializeObject<SerialCheckResponse>(text);
+                ApiErrorResponse fehler = null;
+                try { fehler = JsonConvert.DeserializeObject<ApiErrorResponse>(text); } catch (JsonException) { }
+                MyFunctions.LogError(serialNumber + ": " + (fehler?.error ?? text), "CheckSerialAsync");
+                return null;
             }
         }
     }

@@ -1,0 +1,155 @@
+// Ersatz (Stand-in) für die Seriennummern-Schnittstelle des WordPress-Shops ([PRIVEMEX-Wordpress] URL,
+// Pfad /wp-json/privemex/v1/serial): ein kleiner HTTP-Server auf 127.0.0.1 (HttpListener).
+// POST {"serial", "artikelnummer", "bezeichnung"} merkt sich die Seriennummer, GET ?serial=... beantwortet
+// die Prüfung aus den gemerkten Nummern (found, serial, status, remaining_slots, artikelnummer, bezeichnung);
+// Fehler kommen als {"error", "serial"}. Jede Anfrage braucht Basic-Auth mit dem Benutzer und dem Passwort,
+// mit denen der Ersatz gestartet wurde.
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Json;
+using System.Text;
+using System.Threading;
+
+namespace Dienste
+{
+    public class WordpressSeriennummern : IDisposable
+    {
+        public const string Pfad = "/wp-json/privemex/v1/serial";
+
+        [DataContract]
+        private class Eintrag
+        {
+            [DataMember] public bool found;
+            [DataMember] public string serial;
+            [DataMember] public string status;
+            [DataMember] public int remaining_slots;
+            [DataMember] public string artikelnummer;
+            [DataMember] public string bezeichnung;
+        }
+
+        [DataContract]
+        private class Fehler
+        {
+            [DataMember] public string error;
+            [DataMember] public string serial;
+        }
+
+        private readonly HttpListener listener = new HttpListener();
+        private readonly string anmeldung;
+        private readonly int plaetze;
+        private readonly ConcurrentDictionary<string, Eintrag> nummern = new ConcurrentDictionary<string, Eintrag>();
+
+        public int Port { get; }
+        public string Url => "http://127.0.0.1:" + Port;
+
+        /// <summary>Die gemerkten Seriennummern, sortiert.</summary>
+        public string[] Seriennummern => nummern.Keys.OrderBy(s => s, StringComparer.Ordinal).ToArray();
+
+        /// <summary>Startet den Ersatz; Port 0 wählt einen freien Port. plaetze ist die Zahl freier Plätze einer neuen Nummer.</summary>
+        public WordpressSeriennummern(int port, string benutzer, string passwort, int plaetze = 1)
+        {
+            if (port == 0)
+            {
+                var frei = new TcpListener(IPAddress.Loopback, 0);
+                frei.Start();
+                port = ((IPEndPoint)frei.LocalEndpoint).Port;
+                frei.Stop();
+            }
+            Port = port;
+            this.plaetze = plaetze;
+            anmeldung = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(benutzer + ":" + passwort));
+            listener.Prefixes.Add(Url + "/");
+            listener.Start();
+            new Thread(Annehmen) { IsBackground = true }.Start();
+        }
+
+        private void Annehmen()
+        {
+            while (listener.IsListening)
+            {
+                HttpListenerContext kontext;
+                try { kontext = listener.GetContext(); }
+                catch (Exception) { return; }
+                try { Beantworten(kontext); }
+                catch (Exception ex) { Senden(kontext.Response, 500, new Fehler { error = ex.Message }); }
+            }
+        }
+
+        private void Beantworten(HttpListenerContext kontext)
+        {
+            HttpListenerRequest anfrage = kontext.Request;
+            HttpListenerResponse antwort = kontext.Response;
+            if (anfrage.Headers["Authorization"] != anmeldung)
+            {
+                Senden(antwort, 401, new Fehler { error = "Anmeldung fehlgeschlagen" });
+                return;
+            }
+            if (anfrage.Url.AbsolutePath.TrimEnd('/') != Pfad)
+            {
+                Senden(antwort, 404, new Fehler { error = "Unbekannter Pfad " + anfrage.Url.AbsolutePath });
+                return;
+            }
+            if (anfrage.HttpMethod == "GET")
+            {
+                string serial = anfrage.QueryString["serial"];
+                if (string.IsNullOrEmpty(serial))
+                    Senden(antwort, 400, new Fehler { error = "Seriennummer fehlt" });
+                else if (nummern.TryGetValue(serial, out Eintrag eintrag))
+                    Senden(antwort, 200, eintrag);
+                else
+                    Senden(antwort, 200, new Eintrag { found = false, serial = serial, status = "unbekannt" });
+            }
+            else if (anfrage.HttpMethod == "POST")
+            {
+                Eintrag neu;
+                try
+                {
+                    neu = (Eintrag)new DataContractJsonSerializer(typeof(Eintrag)).ReadObject(anfrage.InputStream);
+                }
+                catch (SerializationException)
+                {
+                    Senden(antwort, 400, new Fehler { error = "Ungültiges JSON" });
+                    return;
+                }
+                if (string.IsNullOrWhiteSpace(neu?.serial))
+                {
+                    Senden(antwort, 400, new Fehler { error = "Seriennummer fehlt" });
+                    return;
+                }
+                // Eine schon bekannte Nummer bleibt wie sie ist (der Export schickt bei jedem Lauf alle).
+                bool angelegt = false;
+                Eintrag eintrag = nummern.GetOrAdd(neu.serial, s =>
+                {
+                    angelegt = true;
+                    return new Eintrag { found = true, serial = s, status = "registriert", remaining_slots = plaetze, artikelnummer = neu.artikelnummer ?? "", bezeichnung = neu.bezeichnung ?? "" };
+                });
+                Senden(antwort, angelegt ? 201 : 200, eintrag);
+            }
+            else
+            {
+                Senden(antwort, 405, new Fehler { error = "Methode nicht erlaubt" });
+            }
+        }
+
+        private static void Senden(HttpListenerResponse antwort, int status, object inhalt)
+        {
+            var puffer = new MemoryStream();
+            new DataContractJsonSerializer(inhalt.GetType()).WriteObject(puffer, inhalt);
+            antwort.StatusCode = status;
+            antwort.ContentType = "application/json; charset=utf-8";
+            antwort.ContentLength64 = puffer.Length;
+            antwort.OutputStream.Write(puffer.ToArray(), 0, (int)puffer.Length);
+            antwort.Close();
+        }
+
+        public void Dispose()
+        {
+            listener.Close();
+        }
+    }
+}

@@ -309,9 +309,7 @@ namespace Garlevex
                         command.Parameters.Add("Deaktiviert", OdbcType.TinyInt).Value = 0;
                         command.Parameters.Add("Sort", OdbcType.VarChar).Value = "";
                         command.Parameters.Add("Vertiebskosten", OdbcType.Double).Value = 0;
-                        // The column is always written empty. The Paypal_TransaktionsID argument
-                        // is not bound here.
-                        command.Parameters.Add("Paypal_TransaktionsID", OdbcType.VarChar).Value = "";
+                        command.Parameters.Add("Paypal_TransaktionsID", OdbcType.VarChar).Value = Paypal_TransaktionsID;
                         command.Parameters.Add("Mandatsnummer", OdbcType.VarChar).Value = "";
                         // The delivery address comes from the L_ arguments, which default to empty
                         // strings. The billing (R_) fields are always written empty.

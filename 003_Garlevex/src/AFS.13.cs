@@ -452,7 +452,7 @@ namespace Garlevex
                 {
                     // The placeholders produced for these columns come before the one in the WHERE
                     // clause, which is why the ID parameter is added last.
-                    var updateQuery = GenerateUpdateQuery(_cols, "Artikel", _databaseType) + " WHERE ArtikelID = @ArtikelID";
+                    var updateQuery = GenerateUpdateQuery(_cols, "Artikel", _databaseType) + " WHERE Artikel = ?";
                     using (OdbcCommand cmd = new OdbcCommand(updateQuery, myAccessConn))
                     {
                         // Setze die Parameterwerte.

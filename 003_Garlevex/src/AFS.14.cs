@@ -131,10 +131,10 @@ namespace Garlevex
                         command.Parameters.Add("Mitarbeiter", OdbcType.Int).Value = mitarbeiter;
                         command.Parameters.Add("Betrag", OdbcType.Double).Value = Betrag;
                         command.Parameters.Add("Bezahlt", OdbcType.Double).Value = Bezahlt;
-                        // Offen drops to 0 only when Bezahlt is strictly greater than Betrag, and
-                        // there is no partial subtraction. With Betrag 100, a Bezahlt of 40 or 100
-                        // leaves Offen at 100, while 100.01 gives 0.
-                        if (Bezahlt > Betrag)
+                        // Offen drops to 0 when Bezahlt reaches Betrag, as in Insert_Auftrag, and
+                        // there is no partial subtraction. With Betrag 100, a Bezahlt of 40 leaves
+                        // Offen at 100, while 100 gives 0.
+                        if (Bezahlt >= Betrag)
                         {
                             command.Parameters.Add("Offen", OdbcType.Double).Value = 0;
                         }

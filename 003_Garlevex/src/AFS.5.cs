@@ -867,7 +867,7 @@ namespace Garlevex
 
                 // The counter is stored after the number is built. Two callers running at the same
                 // time can read the same Next value.
-                Update_Nummern(1, Next);
+                Update_Nummern(Convert.ToInt32(row["ZAEHLER"]), Next);
             }
 
             return result;

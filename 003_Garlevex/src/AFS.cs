@@ -120,8 +120,9 @@ namespace Garlevex
             int valueInt = 0;
             int valueMitarbeiter = 0;
             valueInt = int.Parse(MyFunctions.Get_InI("AFS-Database", "Type", "1", ""));
-            // If no value is configured, employee number 2 is used.
-            valueMitarbeiter = int.Parse(MyFunctions.Get_InI("AFS-Database", "Mitarbeiter", "2", ""));
+            // If no value is configured, employee number -99 is used, the same default that
+            // Insert_DMSDokuments_to_Dokument_Table writes.
+            valueMitarbeiter = int.Parse(MyFunctions.Get_InI("AFS-Database", "Mitarbeiter", "-99", ""));
             // The title is the file name without its folder or extension. For example,
             // "C:\Scans\Rechnung 17.pdf" becomes "Rechnung 17".
             string strTitel = System.IO.Path.GetFileNameWithoutExtension(FileName);

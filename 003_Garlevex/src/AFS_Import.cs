@@ -268,8 +268,7 @@ namespace Garlevex
                         cmd.Parameters.Add("Update", OdbcType.DateTime).Value = DateTime.Now;
                         if (!string.IsNullOrEmpty(Gutschein)) { cmd.Parameters.Add("Zusatztext1", OdbcType.Text).Value = Gutschein; }
                         else { cmd.Parameters.Add("Zusatztext1", OdbcType.Text).Value = DBNull.Value; }
-                        cmd.Parameters.Add("Zusatztext1", OdbcType.Text).Value = DBNull.Value;
-                        cmd.Parameters.Add("Zusatztext1", OdbcType.Text).Value = DBNull.Value;
+                        cmd.Parameters.Add("Zusatztext2", OdbcType.Text).Value = DBNull.Value;
                         cmd.Parameters.Add("Bemerkung", OdbcType.Text).Value = DBNull.Value;
                         conn.Open();
                         if (cmd.ExecuteNonQuery() > 0)

@@ -15,9 +15,9 @@ namespace Tests
     /// <summary>
     /// Die Datenbank-Aufgaben von AFS (Export, Internet-Abgleich, Auftragsimport, Dokumente, Mandanten-Einstellungen,
     /// Verbindungsprüfung) gegen die Ersatz-Datenbanken. Alle Zeilen dieser Tests gehören dem Mandanten 977 (978 als
-    /// fremder Mandant) oder tragen "AFSTEST" in Nummer/Titel; jeder Test räumt sie zu Beginn weg.
+    /// fremder Mandant) oder tragen "AFSTEST" in Nummer/Titel; jeder Test räumt sie vorher und nachher weg.
     /// </summary>
-    public class AfsDatenbankTests
+    public class AfsDatenbankTests : IDisposable
     {
         private const int Mandant = 977;
         private static readonly DateTime Alt = new DateTime(2024, 5, 1, 10, 0, 0);
@@ -27,6 +27,13 @@ namespace Tests
         {
             TestBasis.DatenbankEinstellen();
             MyFunctions.Write_INI("AFS-Database", "Mandant", Mandant.ToString());
+            Aufraeumen();
+        }
+
+        public void Dispose() => Aufraeumen();
+
+        private static void Aufraeumen()
+        {
             foreach (string sql in new[]
             {
                 "DELETE FROM adressen WHERE Mandant IN (977, 978) OR Nummer LIKE 'AFSTEST%'",

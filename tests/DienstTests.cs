@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using DMS_Server_Service;
+using Dienste;
+using Garlevex;
+using Xunit;
+
+namespace Tests
+{
+    public class DienstTests
+    {
+        /// <summary>Ein lokaler Ordnersatz (Eingang, Ausgang, Archiv, Unverarbeitet) in der Datei, die LocalFolder liest.</summary>
+        internal static Dictionary<string, string> LokalerOrdnersatz(string basis)
+        {
+            var ordner = new[] { "Eingang", "Ausgang", "Archiv", "Unverarbeitet" }.ToDictionary(n => n, n => Path.Combine(basis, n));
+            foreach (string o in ordner.Values) Directory.CreateDirectory(o);
+            var tabelle = new DataTable("DMSLocalSettings");
+            foreach (string spalte in new[] { "LocalName", "Eingang", "Ausgang", "Archiv", "Unprocessed" }) tabelle.Columns.Add(spalte);
+            tabelle.Rows.Add("Scans", ordner["Eingang"], ordner["Ausgang"], ordner["Archiv"], ordner["Unverarbeitet"]);
+            tabelle.WriteXml(MyFunctions.myLokalFolderFile, XmlWriteMode.WriteSchema);
+            return ordner;
+        }
+
+        private static bool Warte(Func<bool> bedingung, int sekunden)
+        {
+            for (int i = 0; i < sekunden * 10 && !bedingung(); i++) Thread.Sleep(100);
+            return bedingung();
+        }
+
+        [Fact]
+        public void Dienst_unter_mono_service_verarbeitet_den_Eingang_und_endet_mit_SIGTERM()
+        {
+            string basis = TestBasis.NeuerOrdner("dienst");
+            var ordner = LokalerOrdnersatz(basis);
+            File.Copy(OcrTests.ZeichnePdf(basis, "Rechnung Garten"), Path.Combine(ordner["Eingang"], "brief.pdf"));
+            File.WriteAllText(Path.Combine(ordner["Eingang"], "notiz.txt"), "kein Dokument");
+            string lockDatei = Path.Combine(basis, "dienst.lock");
+            string bin = AppDomain.CurrentDomain.BaseDirectory;
+
+            Process.Start(new ProcessStartInfo("mono-service", $"-l:{lockDatei} -d:{bin} DMSServerService.exe") { UseShellExecute = false }).WaitForExit();
+            Assert.True(Warte(() => Directory.GetFiles(ordner["Eingang"]).Length == 0, 120));
+            string pid = File.ReadAllText(lockDatei).Trim();
+            Process.Start("kill", "-TERM " + pid).WaitForExit();
+            Assert.True(Warte(() => !Directory.Exists("/proc/" + pid), 30));
+
+            Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "brief.pdf")));
+            Assert.True(File.Exists(Path.Combine(ordner["Archiv"], "brief.pdf")));
+            Assert.True(File.Exists(Path.Combine(ordner["Unverarbeitet"], "notiz.txt")));
+            string log = File.ReadAllText(Path.Combine(FileSystem.Create_System_Folder(MyFunctions.WelviZoFolderName), "service-log.txt"));
+            Assert.Contains("Service started", log);
+            Assert.Contains("Service stopped", log);
+        }
+
+        [Fact]
+        public async Task Server_im_Programm_meldet_Lampen_in_Reihenfolge()
+        {
+            string basis = TestBasis.NeuerOrdner("server");
+            var ordner = LokalerOrdnersatz(basis);
+            File.Copy(OcrTests.ZeichneBild(basis, "beleg", "Rechnung Garten"), Path.Combine(ordner["Eingang"], "beleg.png"));
+            var lampen = new List<string>();
+            Action<bool> lampe1 = an => { lock (lampen) lampen.Add("1" + an); };
+            Action<bool> lampe3 = an => { lock (lampen) lampen.Add("3" + an); };
+            MyTasks.OnServer1InfoChanged += lampe1;
+            MyTasks.OnServer3InfoChanged += lampe3;
+            try
+            {
+                MyTasks.Start();
+                Assert.True(Warte(() => File.Exists(Path.Combine(ordner["Archiv"], "beleg.png")), 60));
+                Assert.True(MainVars.ServerStarted);
+                await MyTasks.StopAsync();
+            }
+            finally
+            {
+                MyTasks.OnServer1InfoChanged -= lampe1;
+                MyTasks.OnServer3InfoChanged -= lampe3;
+            }
+            Assert.Equal(new[] { "1True", "3True", "3False", "1False" }, lampen);
+            Assert.False(MainVars.ServerStarted);
+            Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "beleg.pdf")));
+        }
+
+        [Fact]
+        public void Lokale_AFS_Verarbeitung_legt_das_Dokument_unter_seinem_Auftrag_ab()
+        {
+            TestBasis.DatenbankEinstellen();
+            MyFunctions.Write_INI("AFS-Database", "Mitarbeiter", "5");
+            string basis = TestBasis.NeuerOrdner("afs-dokumente");
+            MyFunctions.Write_INI("AFS", "DokumentEingang", Path.Combine(basis, "AFS"));
+            MyFunctions.Write_INI("AFS", "DokumentAblage", Path.Combine(basis, "Ablage"));
+            MyFunctions.Write_INI("AFS", "DateinameAbschnitt", "Dokumente");
+            MyFunctions.Write_INI("AFS", "DateinameSchluessel", "Rechnung");
+            TestBasis.Sql("afs", "DELETE FROM dokument WHERE Auftrag = 880001");
+            TestBasis.Sql("afs", "REPLACE INTO adressen (Adresse, Mandant, Nummer) VALUES (880001, 1, 'K880001')");
+            TestBasis.Sql("afs", "REPLACE INTO auftrag (Auftrag, Mandant, Adresse1, Rechnungsnr) VALUES (880001, 1, 880001, 'RE-77')");
+            TestBasis.Sql("afs", "INSERT INTO mandant (Mandant, Zusatz2) VALUES (1, ?) ON DUPLICATE KEY UPDATE Zusatz2 = VALUES(Zusatz2)",
+                "[Dokumente]\r\nRechnung=Rechnung_{auftrag.Rechnungsnr}\r\n");
+            Directory.CreateDirectory(Path.Combine(basis, "AFS"));
+            File.WriteAllText(Path.Combine(basis, "AFS", "880001_Druck.pdf"), "%PDF-1.4");
+            File.WriteAllText(Path.Combine(basis, "AFS", "ohne_nummer.pdf"), "%PDF-1.4");
+
+            MyTasks.Dienst_ProcessAFSFiles(0, 0, new ManualResetEvent(false));
+
+            string ziel = Path.Combine(basis, "Ablage", "Rechnung_RE-77.pdf");
+            Assert.True(File.Exists(ziel));
+            Assert.True(File.Exists(Path.Combine(basis, "AFS", "ohne_nummer.pdf")));
+            DataTable dokumente = TestBasis.Sql("afs", "SELECT Adresse, Dateiname FROM dokument WHERE Auftrag = 880001");
+            Assert.Equal(ziel, dokumente.Rows.Cast<DataRow>().Single()["Dateiname"]);
+            Assert.Equal(880001, Convert.ToInt32(dokumente.Rows[0]["Adresse"]));
+        }
+
+        [Fact]
+        public void Cron_laeuft_einmal_am_Tag_mit_den_eingeschalteten_Aufgaben()
+        {
+            TestBasis.DatenbankEinstellen();
+            TestBasis.Sql("afs", "REPLACE INTO artikel (Artikel, Mandant, Artikelnummer, Art, Hersteller, Bezeichnung) VALUES (880101, 1, 'CRON-1', 0, 'alt', 'Akkuschrauber Cronmarke 18V')");
+            MyFunctions.Write_INI("AFS", "Hersteller", "Cronmarke");
+            MyFunctions.Write_INI("Cron", "Update_Hersteller", "1");
+            MyFunctions.Write_INI("Cron", "LetzterLauf", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
+
+            MyTasks.Dienst_ProcessCronOperations(new ManualResetEvent(false));
+            Assert.Equal("Cronmarke", TestBasis.Sql("afs", "SELECT Hersteller FROM artikel WHERE Artikel = 880101").Rows[0][0]);
+            Assert.Equal("0", MyFunctions.Get_InI("Cron", "Import_Artikel", ""));
+
+            // Am selben Tag läuft nichts mehr.
+            TestBasis.Sql("afs", "UPDATE artikel SET Hersteller = 'alt' WHERE Artikel = 880101");
+            MyTasks.Dienst_ProcessCronOperations(new ManualResetEvent(false));
+            Assert.Equal("alt", TestBasis.Sql("afs", "SELECT Hersteller FROM artikel WHERE Artikel = 880101").Rows[0][0]);
+            MyFunctions.Write_INI("Cron", "Update_Hersteller", "0");
+        }
+
+        [Fact]
+        public void Protokoll_Zeitgeber_des_Dienstes_sendet_wenn_faellig_und_dann_nicht_mehr()
+        {
+            string postfach = TestBasis.NeuerOrdner("dienst-mail");
+            using (var smtp = new SmtpEmpfaenger(0, postfach))
+            {
+                MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
+                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
+                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
+                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
+                MyFunctions.Write_INI("LoggingSettings", "Interval", "1");
+                MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", DateTime.Now.AddDays(-3).ToString());
+                try
+                {
+                    using (var dienst = new Service1())
+                    {
+                        MethodInfo tick = typeof(Service1).GetMethod("OnTimedEvent", BindingFlags.Instance | BindingFlags.NonPublic);
+                        tick.Invoke(dienst, new object[] { null, null });
+                        Assert.Single(Directory.GetFiles(postfach));
+                        tick.Invoke(dienst, new object[] { null, null });
+                        Assert.Single(Directory.GetFiles(postfach));
+                    }
+                }
+                finally
+                {
+                    MyFunctions.Write_INI("EmailSettings", "Enabled", "0");
+                    MyFunctions.Write_INI("LoggingSettings", "Interval", "0");
+                }
+            }
+        }
+    }
+}

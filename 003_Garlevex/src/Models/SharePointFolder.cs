@@ -6,8 +6,8 @@ using System.IO;
 namespace DMS_Server.Models
 {
     /// <summary>
-    /// Settings for one SharePoint-backed folder; GetList fills only ID and the two SharePoint
-    /// paths.
+    /// Settings for one SharePoint-backed folder; GetList fills only ID, the two SharePoint
+    /// paths, ProcessingType and AccountID.
     /// </summary>
     public class SharePointFolder
     {
@@ -137,6 +137,14 @@ namespace DMS_Server.Models
                                                 SharePointAusgang = tmpFolder["SharePointEingang"].ToString()
                                             });
                                             break;
+                                    }
+
+                                    // Dienst_ProcessSharePoint braucht die Art (0/1: SharePointAusgang ist ein lokaler Ordner)
+                                    // und das Konto (Spalte AccountID = ID in myAccountFile, ohne die Spalte das erste).
+                                    if (folderList.Count > 0 && folderList[folderList.Count - 1].ID == aktID)
+                                    {
+                                        folderList[folderList.Count - 1].ProcessingType = Convert.ToInt32(tmpFolder["ProcessingType"]);
+                                        folderList[folderList.Count - 1].AccountID = folderTable.Columns.Contains("AccountID") ? Convert.ToInt32(tmpFolder["AccountID"]) : 0;
                                     }
 
                                     // Incremented even for rows whose type matched no case, so IDs

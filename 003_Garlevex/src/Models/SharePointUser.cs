@@ -12,6 +12,8 @@ public class SharePointUser
     public string UserName { get; set; } = string.Empty;
     public int ID { get; set; }
     public string SignUpType { get; set; } = string.Empty;
+    // Mit MyFunctions.Encrypt geschützt (Spalte Passwort, wenn die Datei sie hat).
+    public string Passwort { get; set; } = string.Empty;
 
     /// <summary>
     /// Returns the saved accounts in file order; a missing, empty or unreadable file gives an empty
@@ -85,6 +87,9 @@ public class SharePointUser
                                         });
                                         break;
                                 }
+
+                                if (ret.Count > 0 && ret[ret.Count - 1].ID == cnt && dt.Columns.Contains("Passwort"))
+                                    ret[ret.Count - 1].Passwort = dr["Passwort"].ToString();
 
                                 cnt += 1;
                             }

@@ -103,6 +103,7 @@ namespace Tests
             MyFunctions.Write_INI("DMS", "localDirectoryDMS", lokal);
             MyFunctions.Write_INI("DMS", "remoteDirectoryDMS", remote);
             MyFunctions.Write_INI("DMS", "DocUrl", "http://127.0.0.1/dokumente");
+            MyFunctions.Write_INI("PRIVEMEX-Products", "DokumentKategorie", "Zertifikate,Datenblätter");
             int id = Artikel(kennung, "Werbetext1", "<p>Text</p><div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>");
             string pdf = Path.Combine(lokal, "Artikel", kennung, "Datenblatt Größe.pdf");
             Directory.CreateDirectory(Path.GetDirectoryName(pdf));

@@ -6,7 +6,7 @@ using System.IO;
 using Garlevex;
 using OfficeDevPnP.Core;
 using Microsoft.SharePoint.Client;
-using WelleNia.MainColorVars;
+using static WelleNia.MainColorVars;
 
 namespace DMS_Server
 {

@@ -2113,8 +2113,8 @@ namespace DMS_Server
             // call, so the CPU gauge shows the average load over roughly the last second.
             gaugeControl1.Value = cpuCounter.NextValue();
             gaugeControl2.Value = performanceCounterRAM.NextValue();
-            // Belegung des Laufwerks C in Prozent
-            DriveInfo drive = new DriveInfo("C");
+            // Belegung des Laufwerks C in Prozent (ohne Laufwerksbuchstaben, unter Mono: das Wurzelverzeichnis)
+            DriveInfo drive = new DriveInfo(Environment.OSVersion.Platform == PlatformID.Win32NT ? "C" : "/");
             // Used share of drive C in percent. Example: 500 GB total and 125 GB free gives (500 −
             // 125) / 500 × 100 = 75. The cast to float before dividing keeps the fraction instead
             // of truncating it to 0.

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Text;
 using Tesseract;
 
 namespace Garlevex
@@ -34,6 +36,46 @@ namespace Garlevex
         public static int ScriptCodeCount;
         public static string Website = "";
         public static string[] DMSEntryNames = new string[MaxEintraege];
+
+        /// <summary>
+        /// Liest die Konten, die FrmAccounts in DMS_Save_Data/SaveDataAccounts.txt speichert: die Anzahl, dann alle
+        /// Benutzernamen, Passwörter und Kontoarten, jede Zeile umgekehrt und mit vertauschten Zeichenpaaren.
+        /// </summary>
+        public static void Lade_Konten()
+        {
+            string datei = FileSystem.LocalFileName("DMS_Save_Data", "SaveDataAccounts.txt", false);
+            if (!File.Exists(datei)) return;
+            try
+            {
+                string[] zeilen = File.ReadAllLines(datei);
+                int anzahl = int.Parse(Lese_Kontozeile(zeilen[0]));
+                for (int i = 0; i < anzahl; i++)
+                {
+                    _Username[i] = Lese_Kontozeile(zeilen[1 + i]);
+                    _Password[i] = Lese_Kontozeile(zeilen[1 + anzahl + i]);
+                    _AccountType[i] = Lese_Kontozeile(zeilen[1 + 2 * anzahl + i]);
+                }
+                _UserCount = anzahl;
+            }
+            catch (Exception ex)
+            {
+                MyFunctions.LogError(ex.Message, "Lade_Konten");
+            }
+        }
+
+        /// <summary>Die Umkehrung von FrmAccounts.SimpleEncryptFiles: die Paare (1,2), (3,4) ... zurücktauschen, dann umdrehen.</summary>
+        private static string Lese_Kontozeile(string zeile)
+        {
+            var sb = new StringBuilder(zeile);
+            for (int i = 2; i < zeile.Length; i += 2)
+            {
+                sb[i] = zeile[i - 1];
+                sb[i - 1] = zeile[i];
+            }
+            char[] zeichen = sb.ToString().ToCharArray();
+            Array.Reverse(zeichen);
+            return new string(zeichen);
+        }
 
         /// <summary>Der mit OCR (Tesseract, Deutsch und Englisch) gelesene Text eines Bildes; "" wenn das nicht geht.</summary>
         public static string PDFGetText(string path)

@@ -173,6 +173,7 @@ namespace Garlevex
             if (string.IsNullOrEmpty(MainForm.BasisFolder))
                 MainForm.BasisFolder = FileSystem.Create_System_Folder(dienst ? WelviZoFolderName : PKtFolderName);
             MainVars.SetErrorLog = Get_InI("Main", "ErrorLog", "0") == "1";
+            if (!dienst) MainForm.Lade_Konten();
 
             var pruefung = new SKGL.Validate { Key = Get_InI("Lizenz", "Key", "") };
             Registriert = pruefung.IsValid;

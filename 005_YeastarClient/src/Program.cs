@@ -96,7 +96,7 @@ namespace Yeastar_Client
                 }
                 else
                 {
-                    Garlevex.CustomMessageBox.Show("An instance of the application is already running.", "Application Running");
+                    WelleNia.CustomMessageBox.Show("An instance of the application is already running.", "Application Running");
                 }
             }
             catch (Exception ex)

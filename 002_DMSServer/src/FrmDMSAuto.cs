@@ -29,6 +29,8 @@ namespace DMS_Server
             BackColor = RGBColors.DarkBackColor;
             MyFunctions.ChangeColor(this, "NavButton");
             Load += MyForm_Load;
+            // Die vorhandenen Einträge stehen gleich beim Öffnen in der Liste.
+            DataChanged = true;
         }
 
         private void AddAutoDocbtn_Click(object sender, EventArgs e)
@@ -55,7 +57,7 @@ namespace DMS_Server
             // so the file must exist there before this runs.
             var filepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "Train");
             var path = Path.Combine(filepath, "scimg.png");
-            var scImagetext = MainForm.PDFGetText(path);
+            var scImagetext = MainForm.PDFGetText(path).Replace('\n', ' ');
             // The first document type with a matching word wins; once AutoDocFound is set, later
             // types are skipped, but the current type still walks all remaining words.
             for (int i = 0; i < MainForm.AutoDocCount; i++)
@@ -80,26 +82,35 @@ namespace DMS_Server
 
         private void Button8_Click(object sender, EventArgs e)
         {
-            AuthenticationManager authenticationManager = new AuthenticationManager();
-            using (ClientContext clientContext = authenticationManager.GetWebLoginClientContext(MainForm.Website, null, true))
+            try
             {
-                for (int i = 0; i < 1; i++)
+                AuthenticationManager authenticationManager = new AuthenticationManager();
+                using (ClientContext clientContext = authenticationManager.GetWebLoginClientContext(MainForm.Website, null, true))
                 {
-                    // SelectedIndex must point to a valid DMSEntryNames entry; at its starting
-                    // value of -1 this indexing throws.
-                    DirectoryInfo info = new DirectoryInfo(MainForm.DMSEntryNames[SelectedIndex]);
-                    clientContext.ExecuteQuery();
-                    CustomMessageBox.Show("ATTRIBUTES: " + info.Attributes.ToString(), MyFunctions.PKtName);
-                    CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
-                    CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
-                    clientContext.ExecuteQuery();
+                    for (int i = 0; i < 1; i++)
+                    {
+                        clientContext.ExecuteQuery();
+                        // Ohne gewählte Dokumentbibliothek (SelectedIndex -1) wird nur die Site geprüft.
+                        if (SelectedIndex < 0) break;
+                        DirectoryInfo info = new DirectoryInfo(MainForm.DMSEntryNames[SelectedIndex]);
+                        CustomMessageBox.Show("ATTRIBUTES: " + info.Attributes.ToString(), MyFunctions.PKtName);
+                        CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
+                        CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
+                        clientContext.ExecuteQuery();
+                    }
                 }
+                DocumnetTypesbox.Items.Add("test1");
+                DocumnetTypesbox.Items.Add("test2");
+                DocumnetTypesbox.Items.Add("test3");
+                DocumnetTypesbox.Items.Add("test4");
+                DocumnetTypesbox.Items.Add("test5");
             }
-            DocumnetTypesbox.Items.Add("test1");
-            DocumnetTypesbox.Items.Add("test2");
-            DocumnetTypesbox.Items.Add("test3");
-            DocumnetTypesbox.Items.Add("test4");
-            DocumnetTypesbox.Items.Add("test5");
+            catch (Exception ex)
+            {
+                // Eine nicht erreichbare Site beendet nicht das Programm.
+                MyFunctions.LogError(ex.Message, "FrmDMSAuto Update");
+                CustomMessageBox.Show(ex.Message, MyFunctions.PKtName);
+            }
         }
         private void Button_MouseHover(object sender, EventArgs e)
         {

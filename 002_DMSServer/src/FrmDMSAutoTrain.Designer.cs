@@ -355,6 +355,7 @@ namespace DMS_Server
             // 
             // UpdateLongtm
             // 
+            this.UpdateLongtm.Enabled = true;
             this.UpdateLongtm.Interval = 2000;
             this.UpdateLongtm.Tick += new System.EventHandler(this.UpdateLongtm_Tick);
             // 

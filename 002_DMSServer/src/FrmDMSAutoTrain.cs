@@ -34,15 +34,15 @@ namespace DMS_Server
         public static int[] TrainFileNamesCount = new int[100];
 
         /// <summary>
-        /// Distinct words in first-seen order, at most 100. WordsGlobalCount gives how many are
+        /// Distinct words in first-seen order, at most 50000. WordsGlobalCount gives how many are
         /// filled, and WordsCollectionCount[i] holds the file count for entry i.
         /// </summary>
-        public static string[] WordsCollection = new string[100];
-        public static int[] WordsCollectionCount = new int[100];
+        public static string[] WordsCollection = new string[50000];
+        public static int[] WordsCollectionCount = new int[50000];
         /// <summary>
         /// An entry above zero highlights that row in Load_AutoTrainlistData.
         /// </summary>
-        public static int[] AutoTrainSelectedIndexes = new int[100];
+        public static int[] AutoTrainSelectedIndexes = new int[50000];
 
         public static int WordsGlobalCount = 0;
         public static string TrainFolder = "";
@@ -62,9 +62,10 @@ namespace DMS_Server
         /// </summary>
         public static void AnalyseDataandExtract()
         {
-            // Only WordsGlobalCount is reset. TrainFileNamesCount and WordsCollectionCount keep
-            // whatever earlier runs left in them.
+            // Every run starts with empty counts.
             WordsGlobalCount = 0;
+            Array.Clear(TrainFileNamesCount, 0, TrainFileNamesCount.Length);
+            Array.Clear(WordsCollectionCount, 0, WordsCollectionCount.Length);
 
             //Extracting Data from Pages
             for (int countf = 0; countf < TrainFileCount; countf++)
@@ -77,7 +78,7 @@ namespace DMS_Server
                 // Directory.GetFiles is re-read for each file and indexed by countf, so the folder
                 // must still hold the files counted at selection. StName is the file name up to
                 // its first dot: "a.b.pdf" gives "a".
-                string StName = Directory.GetFiles(TrainFolder)[countf].Replace(TrainFolder + "\\", "").Split('.')[0];
+                string StName = Path.GetFileName(Directory.GetFiles(TrainFolder)[countf]).Split('.')[0];
 
                 if (!Directory.Exists(TrainFolder + "/TrainIMGData/" + StName))
                 {
@@ -119,7 +120,7 @@ namespace DMS_Server
                             // single spaces is taken as a word.
                             for (int countb = 0; countb < textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ').Length; countb++)
                             {
-                                if (textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != " ")
+                                if (textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
                                 {
                                     // All pages of one file fill the same row, in page order.
                                     TrainFilesNames[countf, TrainFileNamesCount[countf]] = textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
@@ -149,7 +150,7 @@ namespace DMS_Server
             {
                 // Holds the words already counted for file countf, so a word adds at most one to
                 // its count per file.
-                string[] CheckForWordperPage = new string[100];
+                string[] CheckForWordperPage = new string[50000];
                 int ZahlerCheckForWordperPage = 0;
                 // countc includes countf itself, so every word matches at least within its own
                 // file. WordsCollectionCount[i] therefore ends as the number of files that contain
@@ -215,7 +216,8 @@ namespace DMS_Server
 
 
             }
-
+            // Updatetm_Tick shows the words found.
+            DataChanged = true;
         }
         /// <summary>
         /// A single space counts as empty, but two spaces do not.
@@ -280,7 +282,7 @@ namespace DMS_Server
                 TrainFilesSearchTypes[TrainFileSearchTypesCount] = Structtypetb.Text;
 
                 string ExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-                string[] files = Directory.GetFiles(ExePath + "\\Template\\");
+                string[] files = Directory.GetFiles(Path.Combine(ExePath, "Template"));
 
                 if (MainVars.Debug)
                 {
@@ -290,7 +292,7 @@ namespace DMS_Server
                 {
                     // Compares the chosen name with the part of each file name before its first
                     // dot.
-                    if ((Templatelist.Text ?? "") == template_file.Split('.')[0].Split('\\')[template_file.Split('\\').Length - 1])
+                    if ((Templatelist.Text ?? "") == Path.GetFileName(template_file).Split('.')[0])
                     {
                         if (MainVars.Debug)
                         {
@@ -300,7 +302,7 @@ namespace DMS_Server
 
                         // The ".txt" file with the matched name is read, whatever extension the
                         // matched file had. Both "abc.cfg" and "abc.txt" load "abc.txt".
-                        string filed = File.ReadAllText(template_file.Split('.')[0] + ".txt");
+                        string filed = File.ReadAllText(Path.Combine(ExePath, "Template", Templatelist.Text + ".txt"));
 
                         Code2tb.Text = "";
                         Code2tb.Text = filed;
@@ -317,6 +319,7 @@ namespace DMS_Server
                 // keeps its old content, and Comparebtn_Click skips null scripts.
                 TrainFileSearchTypesCount++;
                 MainForm.ScriptCodeCount++;
+                DataChanged = true;
 
             }
             else
@@ -355,8 +358,8 @@ namespace DMS_Server
 
             for (int countsc = 0; countsc < MainForm.ScriptCodeCount; countsc++)
             {
-                WelleNia.CustomMessageBox.Show("MainForm.ScriptCodeCount: " + MainForm.ScriptCodeCount.ToString(), MyFunctions.PKtName);
-                WelleNia.CustomMessageBox.Show("MainForm.ScriptCode[k].ToLower();: " + MainForm.ScriptCode[countsc]?.ToLower(), MyFunctions.PKtName);
+                if (MainVars.Debug) WelleNia.CustomMessageBox.Show("MainForm.ScriptCodeCount: " + MainForm.ScriptCodeCount.ToString(), MyFunctions.PKtName);
+                if (MainVars.Debug) WelleNia.CustomMessageBox.Show("MainForm.ScriptCode[k].ToLower();: " + MainForm.ScriptCode[countsc]?.ToLower(), MyFunctions.PKtName);
                 if (MainForm.ScriptCode[countsc] != null)
                 {
 
@@ -408,7 +411,8 @@ namespace DMS_Server
                     // The value comes from the words after a matching search word in
                     // WordsCollection, not from the page text. That list holds each distinct word
                     // once, in first-seen order. Example: a collection "iban", "de12", "3456" with
-                    // "word iban" and "check 2" gives "de123456".
+                    // "word iban" and "check 2" gives "de123456". Words past the end of the list
+                    // count as empty.
                     for (int y = 0; y < WordsGlobalCount; y++)
                     {
                         for (int i = 0; i < ZSearchWords; i++)
@@ -424,7 +428,7 @@ namespace DMS_Server
 
                                     for (int check = 0; check < SearchChecks[execid]; check++)
                                     {
-                                        string SplittedExecuted = WordsCollection[y + (check + 1)];
+                                        string SplittedExecuted = WordsCollection[y + (check + 1)] ?? "";
                                         if (SplittedExecuted.Contains("."))
                                         {
                                             SplittedExecuted = SplittedExecuted.Replace(".", "");
@@ -471,7 +475,7 @@ namespace DMS_Server
                                                     {
                                                         try
                                                         {
-                                                            Convert.ToInt32(executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])][castid]);
+                                                            int.Parse(executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])][castid].ToString());
                                                             SelfZ2++;
                                                             BreakIt = true;
                                                         }
@@ -509,9 +513,9 @@ namespace DMS_Server
                                         StructResults[countsc] = executenote;
                                         StructWorks[countsc] = true;
 
-                                        WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
+                                        if (MainVars.Debug) WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
                                     }
-                                    else
+                                    else if (MainVars.Debug)
                                     {
                                         WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
                                     }
@@ -526,7 +530,7 @@ namespace DMS_Server
 
             }
 
-            WelleNia.CustomMessageBox.Show("step2", MyFunctions.PKtName);
+            if (MainVars.Debug) WelleNia.CustomMessageBox.Show("step2", MyFunctions.PKtName);
             bool Enable = false;
             // Takebtn is enabled once any script has passed and is not disabled here.
             for (int i = 0; i < 1000; i++)
@@ -534,7 +538,7 @@ namespace DMS_Server
                 if (StructWorks[i] == true)
                 {
                     Enable = true;
-                    WelleNia.CustomMessageBox.Show("StructWorks[i]" + StructWorks[i].ToString() + " :" + i.ToString(), MyFunctions.PKtName);
+                    if (MainVars.Debug) WelleNia.CustomMessageBox.Show("StructWorks[i]" + StructWorks[i].ToString() + " :" + i.ToString(), MyFunctions.PKtName);
                 }
             }
             if (Enable)
@@ -550,7 +554,7 @@ namespace DMS_Server
 
         private void FRMDMSAutoTrain_Load(object sender, EventArgs e)
         {
-
+            UpdateLongtm_Tick(sender, e);
 
         }
         private void Load_AutoTrainlistData(ListView LV1)
@@ -716,12 +720,12 @@ namespace DMS_Server
 
 
             string ExePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location);
-            if (!Directory.Exists(ExePath + "\\Template\\"))
-                Directory.CreateDirectory(ExePath + "\\Template\\");
-            string[] files = Directory.GetFiles(ExePath + "\\Template\\");
+            if (!Directory.Exists(Path.Combine(ExePath, "Template")))
+                Directory.CreateDirectory(Path.Combine(ExePath, "Template"));
+            string[] files = Directory.GetFiles(Path.Combine(ExePath, "Template"));
             foreach (var template_file in files)
             {
-                Templatelist.Items.Add(template_file.Split('.')[0].Split('\\')[template_file.Split('\\').Length - 1]);
+                Templatelist.Items.Add(Path.GetFileName(template_file).Split('.')[0]);
             }
         }
 

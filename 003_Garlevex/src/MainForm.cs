@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using Tesseract;
 
@@ -34,7 +35,8 @@ namespace Garlevex
         public static int AutoDocCount;
         public static string[] ScriptCode = new string[MaxEintraege];
         public static int ScriptCodeCount;
-        public static string Website = "";
+        /// <summary>Die Site des ersten SharePoint-Kontos der Einstellungen (MyFunctions.myAccountFile).</summary>
+        public static string Website => new DMS_Server.Models.SharePointUser().GetList().FirstOrDefault()?.URL ?? "";
         public static string[] DMSEntryNames = new string[MaxEintraege];
 
         /// <summary>

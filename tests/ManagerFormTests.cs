@@ -1,0 +1,264 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
+using System.Windows.Forms;
+using DMS_Server;
+using Garlevex;
+using WelleNia;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>Das Hauptfenster und seine Aufgaben, so wie ein Benutzer sie auslöst.</summary>
+    public class ManagerFormTests
+    {
+        internal static T Feld<T>(object objekt, string name) =>
+            (T)objekt.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(objekt);
+
+        /// <summary>Ruft den Ereignis-Handler des Fensters auf, wie ein Klick ihn auslöst.</summary>
+        internal static void Klick(Form fenster, string handler) =>
+            fenster.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, new object[] { fenster, EventArgs.Empty });
+
+        /// <summary>Lässt die Nachrichten laufen, bis die Bedingung gilt (höchstens sekunden).</summary>
+        internal static bool Pumpe(Func<bool> bedingung, int sekunden)
+        {
+            var uhr = Stopwatch.StartNew();
+            while (!bedingung() && uhr.Elapsed.TotalSeconds < sekunden)
+            {
+                Application.DoEvents();
+                Thread.Sleep(20);
+            }
+            return bedingung();
+        }
+
+        internal static ManagerForm Fenster()
+        {
+            var fenster = new ManagerForm();
+            fenster.Show();
+            Assert.True(Pumpe(() => fenster.Visible && Feld<System.Windows.Forms.Timer>(fenster, "InterValTimer") != null, 20));
+            return fenster;
+        }
+
+        /// <summary>Schließt das Fenster und beantwortet "Program verlassen?" mit Ja.</summary>
+        internal static void Schliessen(Form fenster)
+        {
+            WelleNiaTests.KlickeImDialog("Ja");
+            fenster.Close();
+            Pumpe(() => fenster.IsDisposed, 10);
+            // Das Hauptfenster meldet sich nie von den Lampen ab; es lebt so lange wie das Programm.
+            foreach (FieldInfo ereignis in typeof(MyTasks).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => f.Name.StartsWith("OnServer")))
+                ereignis.SetValue(null, null);
+        }
+
+        [Fact]
+        public void Programmstart_zeigt_das_Fenster_und_schreibt_das_Log()
+        {
+            string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "DMS_Server.exe");
+            string log = Path.Combine(FileSystem.Create_System_Folder(MyFunctions.PKtFolderName), "application-log.txt");
+            var programm = Process.Start(new ProcessStartInfo("mono", $"\"{exe}\" /disableupdate") { UseShellExecute = false });
+            try
+            {
+                Assert.True(Pumpe(() => Fenstertitel().Any(t => t.StartsWith(MyFunctions.PKtName + " Version")), 60));
+                Assert.Contains("Logger wurde initialisiert.", File.ReadAllText(log));
+                Assert.False(programm.HasExited);
+            }
+            finally
+            {
+                if (!programm.HasExited) programm.Kill();
+            }
+        }
+
+        private static string[] Fenstertitel()
+        {
+            var xwininfo = Process.Start(new ProcessStartInfo("xwininfo", "-root -children") { UseShellExecute = false, RedirectStandardOutput = true });
+            string ausgabe = xwininfo.StandardOutput.ReadToEnd();
+            xwininfo.WaitForExit();
+            return ausgabe.Split('\n').Select(z => z.Split('"')).Where(t => t.Length > 2).Select(t => t[1]).ToArray();
+        }
+
+        [Fact]
+        public void Lampen_folgen_dem_Server_und_Schliessen_wartet_auf_ihn()
+        {
+            var fenster = Fenster();
+            try
+            {
+                Button lampe1 = Feld<Button>(fenster, "Server1Infobtn");
+                MyTasks.Start();
+                Assert.True(Pumpe(() => lampe1.BackColor == MainColorVars.RGBColors.ServerAktiv, 20));
+                // Solange der Server läuft, schließt das Kreuz das Fenster nicht.
+                WelleNiaTests.KlickeImDialog("OK");
+                Klick(fenster, "IconPictureBox2_Click");
+                Assert.False(fenster.IsDisposed);
+                // Der Server meldet sich über Invoke ab: das Fenster muss dabei Nachrichten verarbeiten.
+                Task stop = MyTasks.StopAsync();
+                Assert.True(Pumpe(() => stop.IsCompleted, 30));
+                Assert.True(Pumpe(() => lampe1.BackColor == MainColorVars.RGBColors.ServerNotAktiv, 20));
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Startoptionen_landen_in_Einstellungen_und_Autostart()
+        {
+            var fenster = Fenster();
+            try
+            {
+                foreach (var (box, handler, schluessel) in new[] {
+                    ("CheckBoxMinimized", "CheckBoxMinimized_Click", "StartMinimized"),
+                    ("CheckBoxServerAutoStart", "CheckBoxServerAutoStart_Click", "StartServerAutomatically"),
+                    ("CheckBoxAutorestart", "CheckBoxAutorestart_Click", "AutoReStart") })
+                {
+                    Feld<CheckBox>(fenster, box).Checked = true;
+                    Klick(fenster, handler);
+                    Assert.Equal("1", MyFunctions.Get_InI("Main", schluessel, ""));
+                    Feld<CheckBox>(fenster, box).Checked = false;
+                    Klick(fenster, handler);
+                    Assert.Equal("0", MyFunctions.Get_InI("Main", schluessel, ""));
+                }
+                CheckBox autostart = Feld<CheckBox>(fenster, "CheckBoxAutoStart");
+                autostart.Checked = true;
+                Klick(fenster, "CheckBoxAutoStart_Click");
+                Assert.True(MyFunctions.CheckAutoRun());
+                Assert.Equal("Autostart Eintrag ist vorhanden", autostart.Text);
+                autostart.Checked = false;
+                Klick(fenster, "CheckBoxAutoStart_Click");
+                Assert.False(MyFunctions.CheckAutoRun());
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Debug_Fenster_zeigt_fruehere_und_neue_Meldungen()
+        {
+            var fenster = Fenster();
+            try
+            {
+                // Der Knopf prüft zuerst die Lizenz, die hier ablehnt.
+                string meldung = null;
+                WelleNiaTests.KlickeImDialog("OK", dlg => meldung = WelleNiaTests.Alle(dlg).OfType<Label>().Last().Text);
+                Klick(fenster, "BtnDebug_Click");
+                Assert.Equal("Die Testversion ist abgelaufen", meldung);
+
+                // Hinter der Prüfung: was der Knopf dann tut, mit dem Logger, wie Program.Main ihn einrichtet.
+                typeof(ManagerForm).Assembly.GetType("DMS_Server.Program").GetMethod("InitializeLogger", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                MyFunctions.AddPurMessage("Meldung vor dem Fenster");
+                MainVars.Debug = true;
+                MainVars.DebugFormOpen = true;
+                FrmDebugScreen.Instance.Show();
+                MyFunctions.AddPurMessage("Meldung im Fenster");
+                TextBox text = Feld<TextBox>(FrmDebugScreen.Instance, "DataTextBox");
+                Assert.True(Pumpe(() => text.Text.Contains("Meldung im Fenster"), 10));
+                Assert.Contains("Meldung vor dem Fenster", text.Text);
+                FrmDebugScreen.Instance.Close();
+                Assert.False(MainVars.DebugFormOpen);
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Anzeigen_zeigen_die_Plattenbelegung()
+        {
+            var fenster = Fenster();
+            try
+            {
+                var hdd = Feld<WelleNia.UserControls.IVGaugeControl>(fenster, "gaugeControl3");
+                Assert.True(Pumpe(() => hdd.Value > 0, 10));
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Aus_dem_Infobereich_zurueck_und_Position_bleibt()
+        {
+            var fenster = Fenster();
+            fenster.Location = new System.Drawing.Point(123, 87);
+            // Minimiert liegt das Fenster nur im Infobereich (ohne Fenstermanager unter Xvfb nicht auszulösen):
+            // ein Doppelklick auf das Symbol holt es zurück.
+            fenster.Visible = false;
+            Feld<NotifyIcon>(fenster, "NotifyIcon1").Visible = true;
+            fenster.GetType().GetMethod("NotifyIcon1_MouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(fenster, new object[] { null, new MouseEventArgs(MouseButtons.Left, 2, 0, 0, 0) });
+            Assert.True(Pumpe(() => fenster.Visible && fenster.WindowState == FormWindowState.Normal, 5));
+            Assert.False(Feld<NotifyIcon>(fenster, "NotifyIcon1").Visible);
+            Schliessen(fenster);
+
+            var wieder = Fenster();
+            Assert.Equal(new System.Drawing.Point(123, 87), wieder.Location);
+            Schliessen(wieder);
+        }
+
+        [Fact]
+        public void Protokoll_wird_im_eingestellten_Abstand_gemailt()
+        {
+            string postfach = TestBasis.NeuerOrdner("fenster-mail");
+            using (var smtp = new Dienste.SmtpEmpfaenger(0, postfach))
+            {
+                MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
+                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
+                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
+                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
+                MyFunctions.Write_INI("LoggingSettings", "Interval", "2");
+                MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", DateTime.Now.AddDays(-8).ToString());
+                var fenster = Fenster();
+                try
+                {
+                    Assert.True(Feld<System.Windows.Forms.Timer>(fenster, "InterValTimer").Enabled);
+                    Klick(fenster, "InterValTimer_Tick");
+                    Klick(fenster, "InterValTimer_Tick");
+                    Assert.Single(Directory.GetFiles(postfach));
+                }
+                finally
+                {
+                    MyFunctions.Write_INI("EmailSettings", "Enabled", "0");
+                    MyFunctions.Write_INI("LoggingSettings", "Interval", "0");
+                    Schliessen(fenster);
+                }
+            }
+        }
+
+        [Fact]
+        public void AFS_Bereinigung_aus_dem_Menue_aendert_die_Zeilen()
+        {
+            TestBasis.DatenbankEinstellen();
+            MyFunctions.Write_INI("AFS-Database", "Mandant", "606");
+            MyFunctions.Write_INI("AFS", "Bereinige_AFS_Artikel", "1");
+            TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 606");
+            TestBasis.Sql("afs", "INSERT INTO artikel (Mandant, Art, Artikelnummer, Bezeichnung, Internet) VALUES (606, 0, ' MF-1 ', '  Schraube  ', 1)");
+            var fenster = Fenster();
+            try
+            {
+                WelleNiaTests.KlickeImDialog("Ja");
+                Klick(fenster, "BtnBereinigung_Click");
+                Button knopf = Feld<Button>(fenster, "BtnBereinigung");
+                Assert.True(Pumpe(() => knopf.Text == "Bereinigen", 60));
+                DataRow zeile = TestBasis.Sql("afs", "SELECT Artikelnummer, Bezeichnung FROM artikel WHERE Mandant = 606").Rows[0];
+                Assert.Equal("MF-1", zeile[0]);
+                Assert.Equal("Schraube", zeile[1]);
+            }
+            finally
+            {
+                MyFunctions.Write_INI("AFS", "Bereinige_AFS_Artikel", "0");
+                MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
+                TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 606");
+                Schliessen(fenster);
+            }
+        }
+    }
+}

@@ -260,5 +260,60 @@ namespace Tests
                 Schliessen(fenster);
             }
         }
+
+        [Fact]
+        public void Ordner_leeren_ueber_den_Ordnerdialog()
+        {
+            string ordner = TestBasis.NeuerOrdner("leeren-fenster");
+            Directory.CreateDirectory(Path.Combine(ordner, "alt"));
+            File.WriteAllText(Path.Combine(ordner, "alt", "a.txt"), "x");
+            var fenster = Fenster();
+            try
+            {
+                // Ohne die Dialoge von Windows zeigt das Fenster den FolderBrowserDialog: dort den Ordner wählen.
+                WelleNiaTests.KlickeImDialog("OK", dlg =>
+                {
+                    TreeView baum = WelleNiaTests.Alle(dlg).OfType<TreeView>().First();
+                    var dialog = (FolderBrowserDialog)baum.GetType().GetField("parentDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(baum);
+                    dialog.SelectedPath = ordner;
+                });
+                Klick(fenster, "BtnDeleteFolder_Click");
+                Button knopf = Feld<Button>(fenster, "BtnDeleteFolder");
+                Assert.True(Pumpe(() => knopf.Text == "Ordner leeren", 30));
+                Assert.Empty(Directory.GetFileSystemEntries(ordner));
+                Assert.Equal(ordner, MyFunctions.Get_InI("ManagerForm", "Last_ClearFolder", ""));
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Artikel_anpassen_mit_der_eingegebenen_Nummer()
+        {
+            TestBasis.DatenbankEinstellen();
+            MyFunctions.Write_INI("AFS-Database", "Mandant", "607");
+            TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 607");
+            TestBasis.Sql("afs", "INSERT INTO artikel (Mandant, Art, Artikelnummer, VK1, Internet, Bild1, Werbetext1) VALUES (607, 0, 'MF-ANP', 10, 1, 'bild.jpg', '<p>Intro</p><h4>Technische Daten:</h4><div id=\"AFSDOKUMENTS\"></div>')");
+            var fenster = Fenster();
+            try
+            {
+                WelleNiaTests.KlickeImDialog("&Ausführen", dlg => WelleNiaTests.Alle(dlg).OfType<WelleNia.UserControls.IVTextBox>().Single().Text = "MF-ANP");
+                Klick(fenster, "BtnAnpassen_Click");
+                string meldung = null;
+                WelleNiaTests.KlickeImDialog("OK", dlg => meldung = WelleNiaTests.Alle(dlg).OfType<Label>().Last().Text);
+                Assert.True(Pumpe(() => meldung != null, 60));
+                Assert.Contains("MF-ANP", meldung);
+                Assert.Equal("MF-ANP", RegistryHandler.ReadValue("ManagerForm", "Last_Artikelnummer", ""));
+                Assert.Contains("<p>Intro</p><div id=\"description2\"></div><h4>", TestBasis.Sql("afs", "SELECT Werbetext1 FROM artikel WHERE Mandant = 607").Rows[0][0].ToString());
+            }
+            finally
+            {
+                MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
+                TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 607");
+                Schliessen(fenster);
+            }
+        }
     }
 }

@@ -8,53 +8,26 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using Newtonsoft.Json.Linq;
 
 namespace Dienste
 {
-    public class MerXuDienst : IDisposable
+    public class MerXuDienst : HttpDienst
     {
-        private readonly HttpListener listener = new HttpListener();
         private readonly JArray produkte;
         private readonly string schluessel;
 
-        public int Port { get; }
         public string Url => "http://127.0.0.1:" + Port + "/";
 
         /// <summary>Startet den Dienst mit den Produkten aus datei; Port 0 wählt einen freien Port.</summary>
-        public MerXuDienst(int port, string datei, string schluessel)
+        public MerXuDienst(int port, string datei, string schluessel) : base(port)
         {
             produkte = JArray.Parse(File.ReadAllText(datei));
             this.schluessel = schluessel;
-            if (port == 0)
-            {
-                var frei = new TcpListener(IPAddress.Loopback, 0);
-                frei.Start();
-                port = ((IPEndPoint)frei.LocalEndpoint).Port;
-                frei.Stop();
-            }
-            Port = port;
-            listener.Prefixes.Add(Url);
-            listener.Start();
-            new Thread(Annehmen) { IsBackground = true }.Start();
+            Starten();
         }
 
-        private void Annehmen()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext kontext;
-                try { kontext = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Beantworten(kontext); }
-                catch (Exception) { kontext.Response.Abort(); }
-            }
-        }
-
-        private void Beantworten(HttpListenerContext kontext)
+        protected override void Beantworten(HttpListenerContext kontext)
         {
             HttpListenerRequest anfrage = kontext.Request;
             JToken antwort;
@@ -73,13 +46,8 @@ namespace Dienste
                 kontext.Response.StatusCode = 404;
                 antwort = new JObject { ["error"] = "Unbekannt: " + anfrage.HttpMethod + " " + anfrage.Url.AbsolutePath };
             }
-            byte[] inhalt = Encoding.UTF8.GetBytes(antwort.ToString());
-            kontext.Response.ContentType = "application/json; charset=utf-8";
-            kontext.Response.ContentLength64 = inhalt.Length;
-            kontext.Response.OutputStream.Write(inhalt, 0, inhalt.Length);
-            kontext.Response.Close();
+            Senden(kontext.Response, kontext.Response.StatusCode, "application/json; charset=utf-8", antwort.ToString());
         }
 
-        public void Dispose() => listener.Close();
     }
 }

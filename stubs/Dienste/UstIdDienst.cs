@@ -7,15 +7,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Security;
 using System.Text;
 using System.Text.RegularExpressions;
-using System.Threading;
 
 namespace Dienste
 {
-    public class UstIdDienst : IDisposable
+    public class UstIdDienst : HttpDienst
     {
         // Der Aufbau der USt-IdNr je Mitgliedstaat (ohne Prüfziffern), nach dem Länderkennzeichen.
         private static readonly Dictionary<string, string> Aufbau = new Dictionary<string, string>
@@ -29,46 +27,23 @@ namespace Dienste
             { "SE", @"\d{12}" }, { "SI", @"\d{8}" }, { "SK", @"\d{10}" }, { "XI", @"\d{9}|\d{12}" }
         };
 
-        private readonly HttpListener listener = new HttpListener();
         private readonly Dictionary<string, string[]> register = new Dictionary<string, string[]>(StringComparer.OrdinalIgnoreCase);
 
-        public int Port { get; }
-
         /// <summary>Startet den Dienst; Port 0 wählt einen freien Port. register: Zeilen "Nummer;Name;Ort;PLZ;Strasse".</summary>
-        public UstIdDienst(int port, IEnumerable<string> register)
+        public UstIdDienst(int port, IEnumerable<string> register) : base(port)
         {
             foreach (string zeile in register.Where(z => z.Trim() != ""))
             {
                 string[] felder = (zeile + ";;;;").Split(';').Select(f => f.Trim()).ToArray();
                 this.register[felder[0]] = felder;
             }
-            if (port == 0)
-            {
-                var frei = new TcpListener(IPAddress.Loopback, 0);
-                frei.Start();
-                port = ((IPEndPoint)frei.LocalEndpoint).Port;
-                frei.Stop();
-            }
-            Port = port;
-            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-            listener.Start();
-            new Thread(Annehmen) { IsBackground = true }.Start();
+            Starten();
         }
 
-        private void Annehmen()
+        protected override void Beantworten(HttpListenerContext kontext)
         {
-            while (listener.IsListening)
-            {
-                HttpListenerContext kontext;
-                try { kontext = listener.GetContext(); }
-                catch (Exception) { return; }
-                var anfrage = kontext.Request.QueryString;
-                byte[] antwort = Encoding.UTF8.GetBytes(Antwort(k => anfrage[k] ?? ""));
-                kontext.Response.ContentType = "text/xml; charset=UTF-8";
-                kontext.Response.ContentLength64 = antwort.Length;
-                kontext.Response.OutputStream.Write(antwort, 0, antwort.Length);
-                kontext.Response.Close();
-            }
+            var anfrage = kontext.Request.QueryString;
+            Senden(kontext.Response, 200, "text/xml; charset=UTF-8", Antwort(k => anfrage[k] ?? ""));
         }
 
         private string Antwort(Func<string, string> wert)
@@ -114,6 +89,5 @@ namespace Dienste
 
         private static string Normal(string text) => Regex.Replace(text.Trim().ToUpperInvariant(), @"\s+", " ");
 
-        public void Dispose() => listener.Close();
     }
 }

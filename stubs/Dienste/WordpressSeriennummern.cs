@@ -9,15 +9,13 @@ using System.Collections.Concurrent;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Net.Sockets;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
 using System.Text;
-using System.Threading;
 
 namespace Dienste
 {
-    public class WordpressSeriennummern : IDisposable
+    public class WordpressSeriennummern : HttpDienst
     {
         public const string Pfad = "/wp-json/privemex/v1/serial";
 
@@ -39,48 +37,24 @@ namespace Dienste
             [DataMember] public string serial;
         }
 
-        private readonly HttpListener listener = new HttpListener();
         private readonly string anmeldung;
         private readonly int plaetze;
         private readonly ConcurrentDictionary<string, Eintrag> nummern = new ConcurrentDictionary<string, Eintrag>();
 
-        public int Port { get; }
         public string Url => "http://127.0.0.1:" + Port;
 
         /// <summary>Die gemerkten Seriennummern, sortiert.</summary>
         public string[] Seriennummern => nummern.Keys.OrderBy(s => s, StringComparer.Ordinal).ToArray();
 
         /// <summary>Startet den Ersatz; Port 0 wählt einen freien Port. plaetze ist die Zahl freier Plätze einer neuen Nummer.</summary>
-        public WordpressSeriennummern(int port, string benutzer, string passwort, int plaetze = 1)
+        public WordpressSeriennummern(int port, string benutzer, string passwort, int plaetze = 1) : base(port)
         {
-            if (port == 0)
-            {
-                var frei = new TcpListener(IPAddress.Loopback, 0);
-                frei.Start();
-                port = ((IPEndPoint)frei.LocalEndpoint).Port;
-                frei.Stop();
-            }
-            Port = port;
             this.plaetze = plaetze;
             anmeldung = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(benutzer + ":" + passwort));
-            listener.Prefixes.Add(Url + "/");
-            listener.Start();
-            new Thread(Annehmen) { IsBackground = true }.Start();
+            Starten();
         }
 
-        private void Annehmen()
-        {
-            while (listener.IsListening)
-            {
-                HttpListenerContext kontext;
-                try { kontext = listener.GetContext(); }
-                catch (Exception) { return; }
-                try { Beantworten(kontext); }
-                catch (Exception ex) { Senden(kontext.Response, 500, new Fehler { error = ex.Message }); }
-            }
-        }
-
-        private void Beantworten(HttpListenerContext kontext)
+        protected override void Beantworten(HttpListenerContext kontext)
         {
             HttpListenerRequest anfrage = kontext.Request;
             HttpListenerResponse antwort = kontext.Response;
@@ -140,16 +114,7 @@ namespace Dienste
         {
             var puffer = new MemoryStream();
             new DataContractJsonSerializer(inhalt.GetType()).WriteObject(puffer, inhalt);
-            antwort.StatusCode = status;
-            antwort.ContentType = "application/json; charset=utf-8";
-            antwort.ContentLength64 = puffer.Length;
-            antwort.OutputStream.Write(puffer.ToArray(), 0, (int)puffer.Length);
-            antwort.Close();
-        }
-
-        public void Dispose()
-        {
-            listener.Close();
+            Senden(antwort, status, "application/json; charset=utf-8", Encoding.UTF8.GetString(puffer.ToArray()));
         }
     }
 }

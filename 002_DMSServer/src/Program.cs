@@ -128,6 +128,10 @@ internal static class Program
                     // Blocks the UI thread until the HTTP request finishes; on failure the method
                     // returns NoUpdateFound instead of throwing.
                     UpdateChecker.UpdateCheckResult result = updateChecker.CheckForUpdateAsync().GetAwaiter().GetResult();  // Synchroner Aufruf mit Ergebnis
+                    // Das Update-Fenster auf diesem Thread, dem des Hauptfensters (unter Mono gehören die
+                    // await-Fortsetzungen aller Fenster dem Thread, der das erste Fenster erzeugt).
+                    if (result == UpdateChecker.UpdateCheckResult.UpdateAvailable)
+                        result = updateChecker.ShowUpdateForm(updateChecker.UpdateInfo, updateChecker) == DialogResult.OK ? UpdateChecker.UpdateCheckResult.UpdateFoundAndApplied : UpdateChecker.UpdateCheckResult.UpdateFoundButCancelled;
 
                     Console.WriteLine($"Update-Ergebnis: {result}");
 

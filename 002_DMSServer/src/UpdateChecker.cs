@@ -31,6 +31,9 @@ namespace DMS_Server
             UpdateFoundAndApplied
         }
 
+        // Die Update-Informationen des gefundenen Updates, für ShowUpdateForm
+        public dynamic UpdateInfo { get; private set; }
+
         // URL der JSON-Datei mit den Update-Informationen
         private readonly string updateUrl = "https://dmshelp.example/update_dmserver.json";
          
@@ -66,13 +69,12 @@ namespace DMS_Server
                             // Vergleiche die Versionen
                             if (latestVersion > currentVersion)
                             {
+                                UpdateInfo = updateInfo;
                                 return UpdateCheckResult.UpdateAvailable;
                             }
                         }
                         else
                         {
-                            // The returned JSON object is not passed on, so ShowUpdateForm has to
-                            // get its update info elsewhere.
                             return UpdateCheckResult.NoUpdateFound;
                         }
                     }

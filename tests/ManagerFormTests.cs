@@ -165,6 +165,7 @@ namespace Tests
             }
             finally
             {
+                MainVars.Debug = false;
                 Schliessen(fenster);
             }
         }

@@ -30,6 +30,7 @@ namespace Tests
                     Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal);
                     if (dlg == null) return;
                     TreeView baum = WelleNiaTests.Alle(dlg).OfType<TreeView>().FirstOrDefault();
+                    if (baum != null && (!dlg.Visible || baum.Nodes.Count == 0)) return; // Baum noch nicht gefüllt
                     if (baum != null)
                     {
                         // Mono's Ordner-Dialog: der Baum kennt seinen Dialog, dort steht der gewählte Ordner.

@@ -38,6 +38,17 @@ namespace Tests
 
         internal static ManagerForm Fenster()
         {
+            // Wie unter Application.Run: die BackgroundWorker melden ihr Ende über die Nachrichtenschleife dieses Threads.
+            // Mono legt das Steuerelement dafür einmal je Prozess an, auf dem Thread, der WinForms zuerst benutzt: im
+            // Programm der UI-Thread, im Testlauf womöglich ein Thread des Pools. Dann gehört es hierher.
+            SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+            FieldInfo marshal = typeof(WindowsFormsSynchronizationContext).GetField("invoke_control", BindingFlags.Static | BindingFlags.NonPublic);
+            if (marshal?.GetValue(null) is Control fremd && fremd.InvokeRequired)
+            {
+                var eigen = new Control();
+                _ = eigen.Handle;
+                marshal.SetValue(null, eigen);
+            }
             var fenster = new ManagerForm();
             fenster.Show();
             Assert.True(Pumpe(() => fenster.Visible && Feld<System.Windows.Forms.Timer>(fenster, "InterValTimer") != null, 20));
@@ -262,6 +273,25 @@ namespace Tests
             }
         }
 
+        /// <summary>Wählt im nächsten Ordnerdialog (Mono's FolderBrowserDialog) den Ordner und klickt OK.</summary>
+        internal static void WaehleOrdner(string ordner)
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Modal && f.Visible);
+                TreeView baum = dlg == null ? null : WelleNiaTests.Alle(dlg).OfType<TreeView>().FirstOrDefault();
+                // Erst wenn der Baum gefüllt ist, bleibt der gewählte Ordner stehen.
+                if (baum == null || baum.Nodes.Count == 0) return;
+                var dialog = (FolderBrowserDialog)baum.GetType().GetField("parentDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(baum);
+                dialog.SelectedPath = ordner;
+                if (dialog.SelectedPath != ordner) return;
+                timer.Stop();
+                WelleNiaTests.Alle(dlg).OfType<Button>().First(b => b.Text == "OK").PerformClick();
+            };
+            timer.Start();
+        }
+
         [Fact]
         public void Ordner_leeren_ueber_den_Ordnerdialog()
         {
@@ -272,12 +302,7 @@ namespace Tests
             try
             {
                 // Ohne die Dialoge von Windows zeigt das Fenster den FolderBrowserDialog: dort den Ordner wählen.
-                WelleNiaTests.KlickeImDialog("OK", dlg =>
-                {
-                    TreeView baum = WelleNiaTests.Alle(dlg).OfType<TreeView>().First();
-                    var dialog = (FolderBrowserDialog)baum.GetType().GetField("parentDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(baum);
-                    dialog.SelectedPath = ordner;
-                });
+                WaehleOrdner(ordner);
                 Klick(fenster, "BtnDeleteFolder_Click");
                 Button knopf = Feld<Button>(fenster, "BtnDeleteFolder");
                 Assert.True(Pumpe(() => knopf.Text == "Ordner leeren", 30));

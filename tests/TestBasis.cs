@@ -5,8 +5,9 @@ using System.IO;
 using Garlevex;
 using Xunit;
 
-// Die Tests teilen sich die Einstellungsdatei des Programms und das Fenstersystem: nacheinander ausführen.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
+// Die Tests teilen sich die Einstellungsdatei des Programms und das Fenstersystem: nacheinander ausführen, alle auf
+// demselben Thread (WinForms unter Mono bindet seine Nachrichten an den Thread, der das erste Fenster anlegt).
+[assembly: CollectionBehavior(CollectionBehavior.CollectionPerAssembly, MaxParallelThreads = 1)]
 
 namespace Tests
 {

@@ -165,5 +165,37 @@ namespace Tests
                 }
             }
         }
+
+        [Fact]
+        public void Staffelpreise_und_stuendlicher_Export_des_Dienstes()
+        {
+            TestBasis.DatenbankEinstellen();
+            MyFunctions.Write_INI("AFS-Database", "Mandant", "881");
+            MyFunctions.Write_INI("AFS", "ZusatzFeldName1", "ZusatzFeld5");
+            MyFunctions.Write_INI("AFS", "ZusatzFeldName2", "ZusatzFeld6");
+            TestBasis.Sql("afs", "DELETE FROM vk_staffel WHERE Artikel IN (SELECT Artikel FROM artikel WHERE Mandant = 881)");
+            TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 881");
+            TestBasis.Sql("afs", "DELETE FROM adressen WHERE Mandant = 881");
+            TestBasis.Sql("internet", "DELETE FROM ivg_adressen WHERE Nummer = 'DIENST-K1'");
+            try
+            {
+                TestBasis.Sql("afs", "INSERT INTO artikel (Mandant, Art, Artikelnummer, VK1, VK2, VK3, Internet) VALUES (881, 0, 'DIENST-ST', 20, 10, 0, 1)");
+                object artikel = TestBasis.Sql("afs", "SELECT Artikel FROM artikel WHERE Mandant = 881").Rows[0][0];
+                TestBasis.Sql("afs", "INSERT INTO vk_staffel (Artikel, VK, Menge, Preis) VALUES (?, 2, 1, 10), (?, 2, 25, 9)", artikel, artikel);
+                TestBasis.Sql("afs", "INSERT INTO adressen (Mandant, Art, Nummer, Plz, VK, `Update`, uid) VALUES (881, 0, 'DIENST-K1', '10115', 2, NOW(), 'uid-dienst')");
+
+                MyTasks.Dienst_ProcessCronStaffelPreise(new ManualResetEvent(false));
+                DataRow zeile = TestBasis.Sql("afs", "SELECT ZusatzFeld5, ZusatzFeld6 FROM artikel WHERE Mandant = 881").Rows[0];
+                Assert.Equal(("1", "25"), (zeile[0].ToString(), zeile[1].ToString()));
+
+                MyTasks.Dienst_ProcessIntervallOperations(new ManualResetEvent(false));
+                Assert.Equal("10115", TestBasis.Sql("internet", "SELECT Plz FROM ivg_adressen WHERE Nummer = 'DIENST-K1'").Rows[0][0]);
+            }
+            finally
+            {
+                MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
+                TestBasis.Sql("internet", "DELETE FROM ivg_adressen WHERE Nummer = 'DIENST-K1'");
+            }
+        }
     }
 }

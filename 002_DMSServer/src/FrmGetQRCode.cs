@@ -9,33 +9,16 @@ namespace DMS_Server
     /// <summary>
     /// Liest einen QR-Code vom Bildschirm oder aus einem Bild (ZXing.Net) und zeigt seinen Text zum Kopieren.
     /// </summary>
-    public partial class FrmGetQRCode : DunklesFenster
+    public class FrmGetQRCode : BildFenster
     {
-        public FrmGetQRCode()
+        public FrmGetQRCode() : base("QR-Code lesen", "Bild mit QR-Code öffnen")
         {
-            InitializeComponent();
-            Text = MyFunctions.PKtName + " QR-Code lesen";
-            MyFunctions.ChangeColor(this, "BtnBildschirm,BtnBildOeffnen");
-        }
-
-        private void BtnBildschirm_Click(object sender, EventArgs e)
-        {
-            BildAuswerten(Bildschirmfoto());
-        }
-
-        private void BtnBildOeffnen_Click(object sender, EventArgs e)
-        {
-            using (var dialog = new OpenFileDialog { Title = "Bild mit QR-Code öffnen", Filter = "Bilder|*.png;*.jpg;*.jpeg;*.bmp;*.gif;*.tif;*.tiff|Alle Dateien|*.*" })
-            {
-                if (dialog.ShowDialog(this) == DialogResult.OK)
-                {
-                    BildAuswerten(dialog.FileName);
-                }
-            }
+            Name = "FrmGetQRCode";
+            FormClosed += (s, e) => MainVars.GetQRCodeOpen = false;
         }
 
         /// <summary>Sucht im Bild einen QR-Code und zeigt seinen Text (oder warum keiner da ist).</summary>
-        public void BildAuswerten(string datei)
+        public override void BildAuswerten(string datei)
         {
             try
             {
@@ -53,11 +36,6 @@ namespace DMS_Server
                 MyFunctions.LogError(ex.Message, "FrmGetQRCode");
                 TxtErgebnis.Text = "Das Bild konnte nicht gelesen werden: " + ex.Message;
             }
-        }
-
-        private void FrmGetQRCode_FormClosed(object sender, FormClosedEventArgs e)
-        {
-            MainVars.GetQRCodeOpen = false;
         }
     }
 }

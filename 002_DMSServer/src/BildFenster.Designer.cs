@@ -2,7 +2,7 @@ using System.Drawing;
 
 namespace DMS_Server
 {
-    partial class FrmGetQRCode
+    partial class BildFenster
     {
         /// <summary>
         /// Required designer variable.
@@ -70,14 +70,12 @@ namespace DMS_Server
             TxtErgebnis.Size = new System.Drawing.Size(576, 291);
             TxtErgebnis.TabIndex = 3;
             // 
-            // FrmGetQRCode
+            // BildFenster
             // 
             ClientSize = new System.Drawing.Size(600, 400);
             Controls.Add(TxtErgebnis);
             Controls.Add(BtnBildOeffnen);
             Controls.Add(BtnBildschirm);
-            Name = "FrmGetQRCode";
-            FormClosed += FrmGetQRCode_FormClosed;
             ResumeLayout(false);
             PerformLayout();
         }
@@ -86,6 +84,6 @@ namespace DMS_Server
 
         private System.Windows.Forms.Button BtnBildschirm;
         private System.Windows.Forms.Button BtnBildOeffnen;
-        private System.Windows.Forms.TextBox TxtErgebnis;
+        protected System.Windows.Forms.TextBox TxtErgebnis;
     }
 }

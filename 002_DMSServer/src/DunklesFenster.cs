@@ -10,7 +10,7 @@ using WelleNia;
 namespace DMS_Server
 {
     /// <summary>
-    /// Grundlage der kleinen Fenster (Hilfe, Update, QR-Code, OCR): dunkel und ohne Rahmen, mit der Titelleiste
+    /// Grundlage der neuen Fenster (Einstellungen, Hilfe, Update, QR-Code, OCR): dunkel und ohne Rahmen, mit der Titelleiste
     /// der anderen Formulare (Beschriftung = Text, Minimieren, Schließen, Ziehen an der Leiste). Die Position
     /// steht unter dem Namen des Formulars in der INI.
     /// </summary>

@@ -1,5 +1,4 @@
 using System.Drawing;
-using FontAwesome.Sharp;
 
 namespace DMS_Server
 {
@@ -32,80 +31,12 @@ namespace DMS_Server
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(FrmEinstellungen));
-            PanelTitleBar = new System.Windows.Forms.Panel();
-            IconPictureBox2 = new IconPictureBox();
-            IconPictureBox1 = new IconPictureBox();
-            LabelCaption = new System.Windows.Forms.Label();
             PanelNavigation = new System.Windows.Forms.Panel();
             LblStatus = new System.Windows.Forms.Label();
             BtnSpeichern = new System.Windows.Forms.Button();
             PanelInhalt = new System.Windows.Forms.Panel();
-            PanelTitleBar.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)IconPictureBox2).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)IconPictureBox1).BeginInit();
             PanelNavigation.SuspendLayout();
             SuspendLayout();
-            // 
-            // PanelTitleBar
-            // 
-            PanelTitleBar.BackColor = Color.FromArgb(11, 7, 17);
-            PanelTitleBar.Controls.Add(IconPictureBox2);
-            PanelTitleBar.Controls.Add(IconPictureBox1);
-            PanelTitleBar.Controls.Add(LabelCaption);
-            PanelTitleBar.Dock = System.Windows.Forms.DockStyle.Top;
-            PanelTitleBar.Location = new Point(0, 0);
-            PanelTitleBar.Name = "PanelTitleBar";
-            PanelTitleBar.Size = new Size(1032, 35);
-            PanelTitleBar.TabIndex = 0;
-            PanelTitleBar.MouseDown += MyMouseDown;
-            PanelTitleBar.MouseMove += MyMouseMove;
-            PanelTitleBar.MouseUp += MyMouseUp;
-            // 
-            // IconPictureBox2
-            // 
-            IconPictureBox2.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            IconPictureBox2.BackColor = Color.FromArgb(11, 7, 17);
-            IconPictureBox2.ForeColor = Color.Gainsboro;
-            IconPictureBox2.IconChar = IconChar.RectangleXmark;
-            IconPictureBox2.IconColor = Color.Gainsboro;
-            IconPictureBox2.IconFont = IconFont.Auto;
-            IconPictureBox2.IconSize = 20;
-            IconPictureBox2.Location = new Point(1002, 8);
-            IconPictureBox2.Name = "IconPictureBox2";
-            IconPictureBox2.Size = new Size(20, 20);
-            IconPictureBox2.TabIndex = 2;
-            IconPictureBox2.TabStop = false;
-            IconPictureBox2.Click += IconPictureBox2_Click;
-            // 
-            // IconPictureBox1
-            // 
-            IconPictureBox1.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            IconPictureBox1.BackColor = Color.FromArgb(11, 7, 17);
-            IconPictureBox1.ForeColor = Color.Gainsboro;
-            IconPictureBox1.IconChar = IconChar.WindowMinimize;
-            IconPictureBox1.IconColor = Color.Gainsboro;
-            IconPictureBox1.IconFont = IconFont.Auto;
-            IconPictureBox1.IconSize = 20;
-            IconPictureBox1.Location = new Point(976, 8);
-            IconPictureBox1.Name = "IconPictureBox1";
-            IconPictureBox1.Size = new Size(20, 20);
-            IconPictureBox1.TabIndex = 1;
-            IconPictureBox1.TabStop = false;
-            IconPictureBox1.Click += IconPictureBox1_Click;
-            // 
-            // LabelCaption
-            // 
-            LabelCaption.AutoSize = true;
-            LabelCaption.Font = new Font("Microsoft Sans Serif", 11.25F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            LabelCaption.ForeColor = Color.White;
-            LabelCaption.Location = new Point(12, 10);
-            LabelCaption.Name = "LabelCaption";
-            LabelCaption.Size = new Size(96, 18);
-            LabelCaption.TabIndex = 0;
-            LabelCaption.Text = "Einstellungen";
-            LabelCaption.MouseDown += MyMouseDown;
-            LabelCaption.MouseMove += MyMouseMove;
-            LabelCaption.MouseUp += MyMouseUp;
             // 
             // PanelNavigation
             // 
@@ -165,27 +96,16 @@ namespace DMS_Server
             ClientSize = new Size(1032, 595);
             Controls.Add(PanelInhalt);
             Controls.Add(PanelNavigation);
-            Controls.Add(PanelTitleBar);
-            FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             Icon = (Icon)resources.GetObject("$this.Icon");
             Name = "FrmEinstellungen";
-            StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             Text = "Einstellungen";
             FormClosing += FrmEinstellungen_FormClosing;
-            PanelTitleBar.ResumeLayout(false);
-            PanelTitleBar.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)IconPictureBox2).EndInit();
-            ((System.ComponentModel.ISupportInitialize)IconPictureBox1).EndInit();
             PanelNavigation.ResumeLayout(false);
             ResumeLayout(false);
         }
 
         #endregion
 
-        private System.Windows.Forms.Panel PanelTitleBar;
-        private System.Windows.Forms.Label LabelCaption;
-        private IconPictureBox IconPictureBox2;
-        private IconPictureBox IconPictureBox1;
         private System.Windows.Forms.Panel PanelNavigation;
         private System.Windows.Forms.Label LblStatus;
         private System.Windows.Forms.Button BtnSpeichern;

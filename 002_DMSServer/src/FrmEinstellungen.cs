@@ -19,7 +19,7 @@ namespace DMS_Server
     /// und SharePoint-Ordner gehen als DataTable mit Schema in die Dateien, die die Models lesen. Benutzer, Auto-Dokumente
     /// und Auto-Training sind die vorhandenen Formulare FrmAccounts, FrmDMSAuto und FrmDMSAutoTrain als Seiten.
     /// </summary>
-    public partial class FrmEinstellungen : Form
+    public partial class FrmEinstellungen : DunklesFenster
     {
         private enum Art { Text, Passwort, Schalter, Liste, Wahl }
 
@@ -183,8 +183,6 @@ namespace DMS_Server
             new Dictionary<string, (DataTable, DataGridView, string[], string)>();
         private readonly Dictionary<string, Control> seiten = new Dictionary<string, Control>();
         private Button aktiverNavButton;
-        private bool isDragging;
-        private Point startPoint;
 
         public FrmEinstellungen()
         {
@@ -192,7 +190,8 @@ namespace DMS_Server
             InitializeComponent();
             BackColor = MainColorVars.RGBColors.DarkBackColor;
             Text = MyFunctions.PKtName + " Einstellungen";
-            LabelCaption.Text = Text;
+            // Die Titelleiste von DunklesFenster wird zuerst oben angedockt, vor Navigation und Inhalt.
+            PanelTitleBar.SendToBack();
 
             var namen = Eintraege.Select(e => e.Seite).Distinct().Concat(Listen.Select(l => l.Seite))
                 .Concat(new[] { "Benutzer", "Auto-Dokumente", "Auto-Training" }).ToList();
@@ -212,7 +211,6 @@ namespace DMS_Server
             }
             MyFunctions.ChangeColor(this, "NavButton");
             ZeigeSeite(PanelNavigation.Controls.OfType<Button>().First(b => b.Text == namen[0]));
-            MyFunctions.SetFormPositionFromIni(this);
             Load += (s, e) => Cursor.Current = Cursors.Default;
         }
 
@@ -490,7 +488,6 @@ namespace DMS_Server
         #region Fenster
         private void FrmEinstellungen_FormClosing(object sender, FormClosingEventArgs e)
         {
-            if (WindowState != FormWindowState.Minimized) MyFunctions.Save_Form(this);
             MainVars.SettingsOpen = false;
         }
 
@@ -502,35 +499,6 @@ namespace DMS_Server
         private void Button_MouseLeave(object sender, EventArgs e)
         {
             if (sender is Button button) button.BackColor = button == aktiverNavButton ? AktivFarbe : MainColorVars.RGBColors.ButtonBackColor;
-        }
-
-        private void IconPictureBox1_Click(object sender, EventArgs e)
-        {
-            WindowState = FormWindowState.Minimized;
-        }
-
-        private void IconPictureBox2_Click(object sender, EventArgs e)
-        {
-            Close();
-        }
-
-        private void MyMouseDown(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Left)
-            {
-                isDragging = true;
-                startPoint = new Point(e.X, e.Y);
-            }
-        }
-
-        private void MyMouseMove(object sender, MouseEventArgs e)
-        {
-            if (isDragging) Location = new Point(Location.X + e.X - startPoint.X, Location.Y + e.Y - startPoint.Y);
-        }
-
-        private void MyMouseUp(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Left) isDragging = false;
         }
         #endregion
     }

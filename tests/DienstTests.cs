@@ -50,7 +50,7 @@ namespace Tests
             Process.Start("kill", "-TERM " + pid).WaitForExit();
             Assert.True(Warte(() => !Directory.Exists("/proc/" + pid), 30));
 
-            Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "brief.pdf")));
+            Assert.Contains("Garten", OcrTests.PdfText(File.ReadAllBytes(Path.Combine(ordner["Ausgang"], "brief.pdf"))));
             Assert.True(File.Exists(Path.Combine(ordner["Archiv"], "brief.pdf")));
             Assert.True(File.Exists(Path.Combine(ordner["Unverarbeitet"], "notiz.txt")));
             string log = File.ReadAllText(Path.Combine(FileSystem.Create_System_Folder(MyFunctions.WelviZoFolderName), "service-log.txt"));

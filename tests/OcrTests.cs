@@ -43,6 +43,13 @@ namespace Tests
             return datei;
         }
 
+        /// <summary>Die Wörter der Textebene eines PDF.</summary>
+        internal static string PdfText(byte[] pdf)
+        {
+            using (var gelesen = UglyToad.PdfPig.PdfDocument.Open(pdf))
+                return string.Join(" ", gelesen.GetPages().SelectMany(s => s.GetWords()).Select(w => w.Text));
+        }
+
         [Fact]
         public void Convert_PDF_To_OCR_PDF_schreibt_die_Seiten_lesbar_neu()
         {
@@ -52,6 +59,7 @@ namespace Tests
             Assert.Equal(pdf, Convert_PDF.Convert_PDF_To_OCR_PDF(pdf));
 
             Assert.Equal(2, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
+            Assert.Contains("Lieferschein", PdfText(File.ReadAllBytes(pdf)));
             // Die zweite Seite wieder als Bild: der Text steht ganz auf der Seite.
             var seiten = SautinSoft.Document.DocumentCore.Load(pdf).GetPaginator(new SautinSoft.Document.PaginatorOptions());
             string bild = Path.Combine(ordner, "zurueck.png");
@@ -71,11 +79,16 @@ namespace Tests
 
             string pdf = Convert_PDF.Convert_PNG_To_OCR_PDF(png);
             Assert.Equal(Path.Combine(ordner, "beleg.pdf"), pdf);
-            Assert.Equal(1, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
+            Assert.Contains("Rechnung Garten", PdfText(File.ReadAllBytes(pdf)));
+            using (var gelesen = UglyToad.PdfPig.PdfDocument.Open(File.ReadAllBytes(pdf)))
+            {
+                // Das ganze Bild steht auf der einen Seite.
+                var seite = gelesen.GetPages().Single();
+                Assert.True(seite.GetImages().Single().Bounds.Right <= seite.Width + 1);
+            }
 
             byte[] ocrPdf = Convert_PDF.PerformOCRTesseract(File.ReadAllBytes(png));
-            using (var gelesen = UglyToad.PdfPig.PdfDocument.Open(ocrPdf))
-                Assert.Contains("Garten", string.Join(" ", gelesen.GetPages().SelectMany(s => s.GetWords()).Select(w => w.Text)));
+            Assert.Contains("Garten", PdfText(ocrPdf));
 
             string docx = Convert_PDF.PNG_To_OCR_DOCX(png);
             using (var word = WordprocessingDocument.Open(docx, false))

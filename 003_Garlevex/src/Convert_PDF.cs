@@ -21,7 +21,7 @@ namespace Garlevex
     public static class Convert_PDF
     {
         /// <summary>
-        /// Rasterises each page at 300 DPI and rebuilds the PDF from those images. The result
+        /// Rasterises each page at 300 DPI and rebuilds the PDF from those images, each with its recognised text. The result
         /// overwrites InputFile, and the same path is returned.
         /// </summary>
         public static string Convert_PDF_To_OCR_PDF(string InputFile)
@@ -58,35 +58,30 @@ namespace Garlevex
 
                 //Convert to text
                 var strTessDataPath = MyFunctions.Search_For_TessData_Files();
-                List<String> DetectedOCRTexts = new List<string>();
+                // Tesseract writes each page image with its recognised text over it into a new PDF (name + ".pdf")
+                string ocrPdfFile = Path.GetTempFileName();
+                using (var renderer = ResultRenderer.CreatePdfRenderer(ocrPdfFile, strTessDataPath, false))
+                using (renderer.BeginDocument("Serachablepdf"))
                 using (var engine = new TesseractEngine(strTessDataPath, "eng+deu", EngineMode.Default))
                 {
                     foreach (var outputFile in Pages_As_Images)
                     {
-                        using (var page = engine.Process(Pix.LoadFromFile(outputFile)))
+                        using (var pix = Pix.LoadFromFile(outputFile))
                         {
-                            DetectedOCRTexts.Add(page.GetText());
+                            // The pages were rasterised at 300 DPI: so each page keeps its size.
+                            pix.XRes = pix.YRes = 300;
+                            using (var page = engine.Process(pix))
+                            {
+                                renderer.AddPage(page);
+                            }
                         }
                     }
                 }
 
-                // Create a new PDF document with OCR content
-                var outputPdfDoc = new PdfDocument();
-
-                // Add each image as a page
-                for (int i = 0; i < Pages_As_Images.Count; i++)
-                {
-                    var page = outputPdfDoc.AddPage();
-                    var gfx = XGraphics.FromPdfPage(page);
-                    using (var image = XImage.FromFile(Pages_As_Images[i]))
-                    {
-                        // Each image fills its page, whatever resolution the PNG carries.
-                        gfx.DrawImage(image, 0, 0, page.Width.Point, page.Height.Point);
-                    }
-                }
-
                 // Save the final PDF
-                outputPdfDoc.Save(InputFile);
+                File.Copy(ocrPdfFile + ".pdf", InputFile, true);
+                File.Delete(ocrPdfFile + ".pdf");
+                File.Delete(ocrPdfFile);
                 return InputFile;
             }
             catch (Exception ex)
@@ -108,23 +103,18 @@ namespace Garlevex
                 var strTessDataPath = MyFunctions.Search_For_TessData_Files();
                 if (strTessDataPath != "")
                 {
-                    string text;
+                    // Tesseract writes the image with its recognised text over it to strOutPut (name + ".pdf"),
+                    // the page as large as the image
+                    using (var renderer = ResultRenderer.CreatePdfRenderer(FileSystem.GetFullPathWithoutExtension(InputFile), strTessDataPath, false))
+                    using (renderer.BeginDocument("Serachablepdf"))
                     using (var engine = new TesseractEngine(strTessDataPath, "eng+deu", EngineMode.Default))
                     {
                         using (var pix = Pix.LoadFromFile(InputFile))
                         using (var page = engine.Process(pix))
                         {
-                            text = page.GetText();
+                            renderer.AddPage(page);
                         }
                     }
-                    var outputPdfDoc = new PdfDocument();
-                    var pdfPage = outputPdfDoc.AddPage();
-                    var pdfGfx = XGraphics.FromPdfPage(pdfPage);
-                    using (XImage image = XImage.FromFile(InputFile))
-                    {
-                        pdfGfx.DrawImage(image, 0, 0);
-                    }
-                    outputPdfDoc.Save(strOutPut);
                     return strOutPut;
                 }
                 else

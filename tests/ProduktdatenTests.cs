@@ -104,16 +104,20 @@ namespace Tests
             MyFunctions.Write_INI("DMS", "remoteDirectoryDMS", remote);
             MyFunctions.Write_INI("DMS", "DocUrl", "http://127.0.0.1/dokumente");
             MyFunctions.Write_INI("PRIVEMEX-Products", "DokumentKategorie", "Zertifikate,Datenblätter");
-            int id = Artikel(kennung, "Werbetext1", "<p>Text</p><div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>");
+            int id = Artikel(kennung, "Werbetext1,Bild1", "<p>Text</p><div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>", "bild.jpg");
             string pdf = Path.Combine(lokal, "Artikel", kennung, "Datenblatt Größe.pdf");
             Directory.CreateDirectory(Path.GetDirectoryName(pdf));
             File.WriteAllText(pdf, "%PDF-1.4 Test " + kennung);
             TestBasis.Sql("afs", "INSERT INTO dokument (Artikel, Titel, Dateiname, Thema) VALUES (?, 'Datenblatt Größe.pdf', ?, 'Datenblätter')", id, pdf);
             TestBasis.Sql("afs", "INSERT INTO dokument (Artikel, Titel, Dateiname, Thema, Bemerkung) VALUES (?, 'Zertifikat.pdf', ?, 'Zertifikate', 'Eigene')", id, pdf);
 
-            // wie BackgroundWorker_DMS_DoWork
-            AFS.Aktualisiere_DMS_Bemerkung(false, "", null);
-            AFS.Update_DMS("");
+            // zweimal "Update DMS", wie BackgroundWorker_DMS_DoWork
+            for (int lauf = 0; lauf < 2; lauf++)
+            {
+                AFS.Aktualisiere_DMS_Bemerkung(false, "", null);
+                AFS.Insert_Missing_Tags_in_Werbetext();
+                AFS.Update_DMS("");
+            }
 
             var bemerkungen = TestBasis.Sql("afs", "SELECT Bemerkung FROM dokument WHERE Artikel = ? ORDER BY Zaehler", id).Rows.Cast<DataRow>().Select(r => r[0].ToString());
             Assert.Equal(new[] { "Datenblatt (DE) " + kennung, "Eigene" }, bemerkungen);
@@ -123,6 +127,7 @@ namespace Tests
             Assert.Contains($"href=\"http://127.0.0.1/dokumente/Artikel/{kennung}/Datenblatt-Groesse.pdf\"", text);
             Assert.Contains($">Datenblatt (DE) {kennung}</a>", text);
             Assert.DoesNotContain("[AFSDOKUMENTS]", text);
+            Assert.Equal(text.IndexOf("AFSDOKUMENTS"), text.LastIndexOf("AFSDOKUMENTS")); // nur ein Dokumentblock, auch nach dem zweiten Lauf
         }
 
         [Fact]

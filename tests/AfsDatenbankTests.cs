@@ -93,17 +93,19 @@ namespace Tests
             Neu_Zeile("afs", "seriennummer", "Seriennummer,Artikel,Posten", "AFSTEST-SN1", artikel, posten);
             Neu_Zeile("afs", "seriennummer", "Seriennummer,Artikel,Posten", "AFSTEST-SN2", artikel, 2000000003);
             TestBasis.Sql("afs", "INSERT INTO zahlart (Zahlungsart, Art) VALUES (977, 'AFSTEST-Zahlart')");
+            int nummer = Neu_Zeile("afs", "nummern", "ART,MANDANT,NEXT,Nummer", 976, Mandant, 7, "AFSTEST-EXP-N");
 
             string ordner = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), MyFunctions.PKtFolderName);
             Directory.CreateDirectory(ordner);
             File.WriteAllText(Path.Combine(ordner, "db_mandant.txt"), "alte Liste" + Environment.NewLine);
             await AFS.Export_AFS(Mandant, true, _ => { }, _ => { });
 
-            // Die Adresse des Mandanten ist kopiert und trägt im Export den Mandanten 1, die des fremden Mandanten nicht.
+            // Die Adresse und der Nummernkreis des Mandanten sind kopiert und tragen im Export den Mandanten 1, die Adresse des fremden Mandanten nicht.
             DataRow kopie = Eine("export", "SELECT * FROM adressen WHERE Nummer LIKE 'AFSTEST%'");
             Assert.Equal(adresse, Convert.ToInt32(kopie["Adresse"]));
             Assert.Equal(1, Convert.ToInt32(kopie["Mandant"]));
             Assert.Equal("Export GmbH", kopie["Firma1"]);
+            Assert.Equal(1, Convert.ToInt32(Eine("export", "SELECT MANDANT FROM nummern WHERE ZAEHLER = ?", nummer)[0])); // Spalte in Großbuchstaben
             Assert.Equal(12.5, Convert.ToDouble(Eine("export", "SELECT VK1 FROM artikel WHERE Artikel = ?", artikel)[0]));
             Assert.Equal(99.9, Convert.ToDouble(Eine("export", "SELECT Betrag FROM auftrag WHERE Auftrag = ?", auftrag)[0]));
             // zahlart steht fast am Ende der Liste: Tabellen, die es nicht gibt, halten den Lauf nicht auf.

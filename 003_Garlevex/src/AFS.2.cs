@@ -497,7 +497,7 @@ namespace Garlevex
                                                 OdbcType odbcType = GetOdbcType(updateColumns[i].ColumnType);
                                                 OdbcParameter param;
 
-                                                if (updateColumns[i].ColumnName == "Mandant")
+                                                if (updateColumns[i].ColumnName.Equals("Mandant", StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     param = new OdbcParameter("@param" + i, odbcType) { Value = Mandant };
                                                 }
@@ -578,11 +578,11 @@ namespace Garlevex
                                                 OdbcType odbcType = GetOdbcType(insertColumns[i].ColumnType);
                                                 OdbcParameter param;
 
-                                                // The name match is exact and case-sensitive, so
-                                                // only a column named "Mandant" is replaced.
+                                                // The name match ignores case, so "Mandant" and
+                                                // "MANDANT" (as in nummern) are both replaced.
                                                 // Example: with Mandant 1 and NewMandant 5, the rows
                                                 // of client 1 are inserted with 5.
-                                                if (insertColumns[i].ColumnName == "Mandant")
+                                                if (insertColumns[i].ColumnName.Equals("Mandant", StringComparison.OrdinalIgnoreCase))
                                                 {
                                                     param = new OdbcParameter("@param" + i, odbcType) { Value = NewMandant };
                                                 }

@@ -182,13 +182,15 @@ namespace Tests
         }
 
         [Fact]
-        public void Anzeigen_zeigen_die_Plattenbelegung()
+        public void Anzeigen_zeigen_Speicher_und_Plattenbelegung()
         {
             var fenster = Fenster();
             try
             {
+                var ram = Feld<WelleNia.UserControls.IVGaugeControl>(fenster, "gaugeControl2");
                 var hdd = Feld<WelleNia.UserControls.IVGaugeControl>(fenster, "gaugeControl3");
                 Assert.True(Pumpe(() => hdd.Value > 0, 10));
+                Assert.True(Pumpe(() => ram.Value > 0, 10));
             }
             finally
             {

@@ -29,6 +29,8 @@ namespace DMS_Server
 
         private static System.Diagnostics.PerformanceCounter cpuCounter = null;
         private static System.Diagnostics.PerformanceCounter performanceCounterRAM = null;
+        private static System.Diagnostics.PerformanceCounter ramGesamt = null;
+        private static System.Diagnostics.PerformanceCounter ramFrei = null;
         /// <summary>
         /// Names of the buttons inside the drop-down panels. Hovering one of them only recolours it
         /// and returns early, so hovering a menu item does not close the panel it sits in. A name
@@ -1569,6 +1571,12 @@ namespace DMS_Server
                     CounterName = "% Committed Bytes In Use",
                     CategoryName = "Memory"
                 };
+                // Unter Mono gibt es die Kategorie "Memory" nicht (NextValue liefert dort 0), aber "Mono Memory"
+                if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                {
+                    ramGesamt = new PerformanceCounter("Mono Memory", "Total Physical Memory");
+                    ramFrei = new PerformanceCounter("Mono Memory", "Available Physical Memory");
+                }
 
                 // Anfangswerte auslesen (um sicherzustellen, dass die Counter befüllt werden)
                 float firstValue = cpuCounter.NextValue();
@@ -2112,7 +2120,9 @@ namespace DMS_Server
             // The timer ticks every 1000 ms. Each NextValue covers the time since the previous
             // call, so the CPU gauge shows the average load over roughly the last second.
             gaugeControl1.Value = cpuCounter.NextValue();
-            gaugeControl2.Value = performanceCounterRAM.NextValue();
+            // Belegung des Arbeitsspeichers in Prozent (unter Mono: gesamter minus freier Speicher, geteilt durch den gesamten)
+            gaugeControl2.Value = Environment.OSVersion.Platform == PlatformID.Win32NT ? performanceCounterRAM.NextValue()
+                : (float)(ramGesamt.RawValue - ramFrei.RawValue) / (float)ramGesamt.RawValue * 100f;
             // Belegung des Laufwerks C in Prozent (ohne Laufwerksbuchstaben, unter Mono: das Wurzelverzeichnis)
             DriveInfo drive = new DriveInfo(Environment.OSVersion.Platform == PlatformID.Win32NT ? "C" : "/");
             // Used share of drive C in percent. Example: 500 GB total and 125 GB free gives (500 −

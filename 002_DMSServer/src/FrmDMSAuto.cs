@@ -82,35 +82,26 @@ namespace DMS_Server
 
         private void Button8_Click(object sender, EventArgs e)
         {
-            try
+            AuthenticationManager authenticationManager = new AuthenticationManager();
+            using (ClientContext clientContext = authenticationManager.GetWebLoginClientContext(MainForm.Website, null, true))
             {
-                AuthenticationManager authenticationManager = new AuthenticationManager();
-                using (ClientContext clientContext = authenticationManager.GetWebLoginClientContext(MainForm.Website, null, true))
+                for (int i = 0; i < 1; i++)
                 {
-                    for (int i = 0; i < 1; i++)
-                    {
-                        clientContext.ExecuteQuery();
-                        // Ohne gewählte Dokumentbibliothek (SelectedIndex -1) wird nur die Site geprüft.
-                        if (SelectedIndex < 0) break;
-                        DirectoryInfo info = new DirectoryInfo(MainForm.DMSEntryNames[SelectedIndex]);
-                        CustomMessageBox.Show("ATTRIBUTES: " + info.Attributes.ToString(), MyFunctions.PKtName);
-                        CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
-                        CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
-                        clientContext.ExecuteQuery();
-                    }
+                    clientContext.ExecuteQuery();
+                    // Ohne gewählte Dokumentbibliothek (SelectedIndex -1) wird nur die Site geprüft.
+                    if (SelectedIndex < 0) break;
+                    DirectoryInfo info = new DirectoryInfo(MainForm.DMSEntryNames[SelectedIndex]);
+                    CustomMessageBox.Show("ATTRIBUTES: " + info.Attributes.ToString(), MyFunctions.PKtName);
+                    CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
+                    CustomMessageBox.Show("Extension: " + info.Extension, MyFunctions.PKtName);
+                    clientContext.ExecuteQuery();
                 }
-                DocumnetTypesbox.Items.Add("test1");
-                DocumnetTypesbox.Items.Add("test2");
-                DocumnetTypesbox.Items.Add("test3");
-                DocumnetTypesbox.Items.Add("test4");
-                DocumnetTypesbox.Items.Add("test5");
             }
-            catch (Exception ex)
-            {
-                // Eine nicht erreichbare Site beendet nicht das Programm.
-                MyFunctions.LogError(ex.Message, "FrmDMSAuto Update");
-                CustomMessageBox.Show(ex.Message, MyFunctions.PKtName);
-            }
+            DocumnetTypesbox.Items.Add("test1");
+            DocumnetTypesbox.Items.Add("test2");
+            DocumnetTypesbox.Items.Add("test3");
+            DocumnetTypesbox.Items.Add("test4");
+            DocumnetTypesbox.Items.Add("test5");
         }
         private void Button_MouseHover(object sender, EventArgs e)
         {

@@ -358,8 +358,8 @@ namespace DMS_Server
 
             for (int countsc = 0; countsc < MainForm.ScriptCodeCount; countsc++)
             {
-                if (MainVars.Debug) WelleNia.CustomMessageBox.Show("MainForm.ScriptCodeCount: " + MainForm.ScriptCodeCount.ToString(), MyFunctions.PKtName);
-                if (MainVars.Debug) WelleNia.CustomMessageBox.Show("MainForm.ScriptCode[k].ToLower();: " + MainForm.ScriptCode[countsc]?.ToLower(), MyFunctions.PKtName);
+                WelleNia.CustomMessageBox.Show("MainForm.ScriptCodeCount: " + MainForm.ScriptCodeCount.ToString(), MyFunctions.PKtName);
+                WelleNia.CustomMessageBox.Show("MainForm.ScriptCode[k].ToLower();: " + MainForm.ScriptCode[countsc]?.ToLower(), MyFunctions.PKtName);
                 if (MainForm.ScriptCode[countsc] != null)
                 {
 
@@ -513,9 +513,9 @@ namespace DMS_Server
                                         StructResults[countsc] = executenote;
                                         StructWorks[countsc] = true;
 
-                                        if (MainVars.Debug) WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
+                                        WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
                                     }
-                                    else if (MainVars.Debug)
+                                    else
                                     {
                                         WelleNia.CustomMessageBox.Show("StructWorks[k]: " + StructWorks[countsc].ToString() + " :" + countsc.ToString(), MyFunctions.PKtName);
                                     }
@@ -530,7 +530,7 @@ namespace DMS_Server
 
             }
 
-            if (MainVars.Debug) WelleNia.CustomMessageBox.Show("step2", MyFunctions.PKtName);
+            WelleNia.CustomMessageBox.Show("step2", MyFunctions.PKtName);
             bool Enable = false;
             // Takebtn is enabled once any script has passed and is not disabled here.
             for (int i = 0; i < 1000; i++)
@@ -538,7 +538,7 @@ namespace DMS_Server
                 if (StructWorks[i] == true)
                 {
                     Enable = true;
-                    if (MainVars.Debug) WelleNia.CustomMessageBox.Show("StructWorks[i]" + StructWorks[i].ToString() + " :" + i.ToString(), MyFunctions.PKtName);
+                    WelleNia.CustomMessageBox.Show("StructWorks[i]" + StructWorks[i].ToString() + " :" + i.ToString(), MyFunctions.PKtName);
                 }
             }
             if (Enable)

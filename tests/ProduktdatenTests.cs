@@ -229,7 +229,11 @@ namespace Tests
         public async Task Seriennummern_erreichen_den_Shop_und_der_Abgleich_zaehlt_sie()
         {
             using (var shop = new WordpressSeriennummern(0, "shop", "geheim"))
+            using (var web = new System.Net.WebClient())
             {
+                // Die Antwort des Shops auf die Prüfung (GET ?serial=).
+                web.Headers["Authorization"] = "Basic " + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes("shop:geheim"));
+                bool ImShop(string nummer) => web.DownloadString(shop.Url + WordpressSeriennummern.Pfad + "?serial=" + nummer).Contains("\"found\":true");
                 MyFunctions.Write_INI("PRIVEMEX-Wordpress", "URL", shop.Url);
                 MyFunctions.Write_INI("PRIVEMEX-Wordpress", "Username", "shop");
                 MyFunctions.Write_INI("PRIVEMEX-Wordpress", "Passwort", MyFunctions.Encrypt("geheim"));
@@ -238,19 +242,19 @@ namespace Tests
                     TestBasis.Sql("afs", "INSERT INTO seriennummer (Seriennummer, Artikel) VALUES (?, ?)", kennung + s, id);
 
                 AFS.Export_SerienNummern_to_Internet();
-                Assert.Subset(shop.Seriennummern.ToHashSet(), new[] { kennung + "-1", kennung + "-2" }.ToHashSet());
+                Assert.True(ImShop(kennung + "-1") && ImShop(kennung + "-2"));
 
                 TestBasis.Sql("afs", "INSERT INTO seriennummer (Seriennummer, Artikel) VALUES (?, ?)", kennung + "-3", id);
                 Assert.Equal(1, await AFS.Execute_Sync_Seriennummern(kennung + "-3", null));
                 Assert.Equal(1, await AFS.Execute_Sync_Seriennummern(kennung + "-1", null));
                 Assert.Equal(0, await AFS.Execute_Sync_Seriennummern(kennung + "-fehlt", null));
-                Assert.Contains(kennung + "-3", shop.Seriennummern);
+                Assert.True(ImShop(kennung + "-3"));
 
                 // Mit falschem Passwort weist der Shop ab: nichts wird eingetragen oder gezählt.
                 TestBasis.Sql("afs", "INSERT INTO seriennummer (Seriennummer, Artikel) VALUES (?, ?)", kennung + "-4", id);
                 MyFunctions.Write_INI("PRIVEMEX-Wordpress", "Passwort", MyFunctions.Encrypt("falsch"));
                 Assert.Equal(0, await AFS.Execute_Sync_Seriennummern(kennung + "-4", null));
-                Assert.DoesNotContain(kennung + "-4", shop.Seriennummern);
+                Assert.False(ImShop(kennung + "-4"));
             }
         }
     }

@@ -2,7 +2,7 @@
 // der Produkte und ihre Angebote aus einer JSON-Datei hält, die er beim Start liest:
 //   [ { "id": "...", "sku": "<Artikelnummer>", "ean": "...", "name": "...", "category": "...",
 //       "offers": [ { "seller": "...", "price": 12.5 } ] } ]
-// GET /products liefert sie als JSON-Liste, mit ?sku=...&ean=... gefiltert. Jede Anfrage braucht den
+// GET /products liefert sie als JSON-Liste, mit ?sku=... gefiltert. Jede Anfrage braucht den
 // Schlüssel als "Authorization: Bearer <Schlüssel>", sonst 401.
 using System;
 using System.IO;
@@ -38,8 +38,8 @@ namespace Dienste
             }
             else if (anfrage.HttpMethod == "GET" && anfrage.Url.AbsolutePath.TrimEnd('/') == "/products")
             {
-                string sku = anfrage.QueryString["sku"], ean = anfrage.QueryString["ean"];
-                antwort = new JArray(produkte.Where(p => (sku == null || (string)p["sku"] == sku) && (ean == null || (string)p["ean"] == ean)));
+                string sku = anfrage.QueryString["sku"];
+                antwort = new JArray(produkte.Where(p => sku == null || (string)p["sku"] == sku));
             }
             else
             {

@@ -7,7 +7,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.IO;
-using System.Linq;
 using System.Net;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Json;
@@ -38,18 +37,13 @@ namespace Dienste
         }
 
         private readonly string anmeldung;
-        private readonly int plaetze;
         private readonly ConcurrentDictionary<string, Eintrag> nummern = new ConcurrentDictionary<string, Eintrag>();
 
         public string Url => "http://127.0.0.1:" + Port;
 
-        /// <summary>Die gemerkten Seriennummern, sortiert.</summary>
-        public string[] Seriennummern => nummern.Keys.OrderBy(s => s, StringComparer.Ordinal).ToArray();
-
-        /// <summary>Startet den Ersatz; Port 0 wählt einen freien Port. plaetze ist die Zahl freier Plätze einer neuen Nummer.</summary>
-        public WordpressSeriennummern(int port, string benutzer, string passwort, int plaetze = 1) : base(port)
+        /// <summary>Startet den Ersatz; Port 0 wählt einen freien Port.</summary>
+        public WordpressSeriennummern(int port, string benutzer, string passwort) : base(port)
         {
-            this.plaetze = plaetze;
             anmeldung = "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes(benutzer + ":" + passwort));
             Starten();
         }
@@ -100,7 +94,7 @@ namespace Dienste
                 Eintrag eintrag = nummern.GetOrAdd(neu.serial, s =>
                 {
                     angelegt = true;
-                    return new Eintrag { found = true, serial = s, status = "registriert", remaining_slots = plaetze, artikelnummer = neu.artikelnummer ?? "", bezeichnung = neu.bezeichnung ?? "" };
+                    return new Eintrag { found = true, serial = s, status = "registriert", remaining_slots = 1, artikelnummer = neu.artikelnummer ?? "", bezeichnung = neu.bezeichnung ?? "" };
                 });
                 Senden(antwort, angelegt ? 201 : 200, eintrag);
             }

@@ -6,9 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
-using System.Threading.Tasks;
 using DMS_Server_Service;
-using Dienste;
 using Garlevex;
 using Xunit;
 
@@ -56,34 +54,6 @@ namespace Tests
             string log = File.ReadAllText(Path.Combine(FileSystem.Create_System_Folder(MyFunctions.WelviZoFolderName), "service-log.txt"));
             Assert.Contains("Service started", log);
             Assert.Contains("Service stopped", log);
-        }
-
-        [Fact]
-        public async Task Server_im_Programm_meldet_Lampen_in_Reihenfolge()
-        {
-            string basis = TestBasis.NeuerOrdner("server");
-            var ordner = LokalerOrdnersatz(basis);
-            File.Copy(OcrTests.ZeichneBild(basis, "beleg", "Rechnung Garten"), Path.Combine(ordner["Eingang"], "beleg.png"));
-            var lampen = new List<string>();
-            Action<bool> lampe1 = an => { lock (lampen) lampen.Add("1" + an); };
-            Action<bool> lampe3 = an => { lock (lampen) lampen.Add("3" + an); };
-            MyTasks.OnServer1InfoChanged += lampe1;
-            MyTasks.OnServer3InfoChanged += lampe3;
-            try
-            {
-                MyTasks.Start();
-                Assert.True(Warte(() => File.Exists(Path.Combine(ordner["Archiv"], "beleg.png")), 60));
-                Assert.True(MainVars.ServerStarted);
-                await MyTasks.StopAsync();
-            }
-            finally
-            {
-                MyTasks.OnServer1InfoChanged -= lampe1;
-                MyTasks.OnServer3InfoChanged -= lampe3;
-            }
-            Assert.Equal(new[] { "1True", "3True", "3False", "1False" }, lampen);
-            Assert.False(MainVars.ServerStarted);
-            Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "beleg.pdf")));
         }
 
         [Fact]
@@ -139,12 +109,8 @@ namespace Tests
         public void Protokoll_Zeitgeber_des_Dienstes_sendet_wenn_faellig_und_dann_nicht_mehr()
         {
             string postfach = TestBasis.NeuerOrdner("dienst-mail");
-            using (var smtp = new SmtpEmpfaenger(0, postfach))
+            using (TestBasis.MailEinstellen(postfach))
             {
-                MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
-                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
                 MyFunctions.Write_INI("LoggingSettings", "Interval", "1");
                 MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", DateTime.Now.AddDays(-3).ToString());
                 try

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using Dienste;
 using Garlevex;
 using Xunit;
 
@@ -63,50 +61,6 @@ namespace Tests
             Assert.False(MyFunctions.Registriert);
             Assert.True(MyFunctions.Expiered);
             Assert.False(MyFunctions.Feature2 || MyFunctions.Feature6 || MyFunctions.PRIVEMEXMode);
-        }
-
-        [Fact]
-        public void ClearFolder_leert_den_Ordner_und_haelt_beim_Ereignis_an()
-        {
-            string ordner = TestBasis.NeuerOrdner("leeren");
-            Directory.CreateDirectory(Path.Combine(ordner, "unter"));
-            for (int i = 0; i < 5; i++) File.WriteAllText(Path.Combine(ordner, "unter", i + ".txt"), "x");
-            File.WriteAllText(Path.Combine(ordner, "a.txt"), "x");
-
-            MyFunctions.ClearFolder(ordner, false, new ManualResetEvent(true));
-            Assert.Equal(6, Directory.GetFiles(ordner, "*", SearchOption.AllDirectories).Length);
-
-            MyFunctions.ClearFolder(ordner, false, new ManualResetEvent(false));
-            Assert.True(Directory.Exists(ordner));
-            Assert.Empty(Directory.GetFileSystemEntries(ordner));
-        }
-
-        [Fact]
-        public void Send_LogFile_schickt_das_Protokoll_und_merkt_sich_das_Datum()
-        {
-            string postfach = TestBasis.NeuerOrdner("mail");
-            string logDatei = Path.Combine(TestBasis.NeuerOrdner("mail-log"), "application-log.txt");
-            LogManager.AddProvider(new FileLogProvider(logDatei, 100000));
-            MyFunctions.AddPurMessage("Eintrag für den Versand");
-            using (var smtp = new SmtpEmpfaenger(0, postfach))
-            {
-                MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
-                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
-                MyFunctions.Write_INI("EmailSettings", "Username", "");
-                MyFunctions.Write_INI("LoggingSettings", "EmailReciever", "admin@localhost");
-                MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", "");
-                MainVars.LastLoggingDate = DateTime.Now.AddDays(-3);
-
-                MainFunction.Send_LogFile();
-            }
-            string mail = File.ReadAllText(Directory.GetFiles(postfach).Single());
-            Assert.Contains("admin@localhost", mail);
-            Assert.Contains("application-log.txt", mail);
-            Assert.Equal(DateTime.Now.Date, MainVars.LastLoggingDate);
-            Assert.Equal(DateTime.Now.Date, DateTime.Parse(MyFunctions.Get_InI("LoggingSettings", "LastEmailDeliver", "")).Date);
-            MyFunctions.Write_INI("EmailSettings", "Enabled", "0");
         }
     }
 }

@@ -95,12 +95,21 @@ namespace Tests
         [Fact]
         public void Lampen_folgen_dem_Server_und_Schliessen_wartet_auf_ihn()
         {
+            string basis = TestBasis.NeuerOrdner("server");
+            var ordner = DienstTests.LokalerOrdnersatz(basis);
+            File.Copy(OcrTests.ZeichneBild(basis, "beleg", "Rechnung Garten"), Path.Combine(ordner["Eingang"], "beleg.png"));
             var fenster = Fenster();
+            var lampen = new System.Collections.Generic.List<string>();
+            MyTasks.OnServer1InfoChanged += an => { lock (lampen) lampen.Add("1" + an); };
+            MyTasks.OnServer3InfoChanged += an => { lock (lampen) lampen.Add("3" + an); };
             try
             {
                 Button lampe1 = Feld<Button>(fenster, "Server1Infobtn");
                 MyTasks.Start();
                 Assert.True(Pumpe(() => lampe1.BackColor == MainColorVars.RGBColors.ServerAktiv, 20));
+                // Der Server verarbeitet den lokalen Eingang.
+                Assert.True(Pumpe(() => File.Exists(Path.Combine(ordner["Archiv"], "beleg.png")), 60));
+                Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "beleg.pdf")));
                 // Solange der Server läuft, schließt das Kreuz das Fenster nicht.
                 WelleNiaTests.KlickeImDialog("OK");
                 Klick(fenster, "IconPictureBox2_Click");
@@ -109,6 +118,8 @@ namespace Tests
                 Task stop = MyTasks.StopAsync();
                 Assert.True(Pumpe(() => stop.IsCompleted, 30));
                 Assert.True(Pumpe(() => lampe1.BackColor == MainColorVars.RGBColors.ServerNotAktiv, 20));
+                Assert.Equal(new[] { "1True", "3True", "3False", "1False" }, lampen);
+                Assert.False(MainVars.ServerStarted);
             }
             finally
             {
@@ -220,12 +231,8 @@ namespace Tests
         public void Protokoll_wird_im_eingestellten_Abstand_gemailt()
         {
             string postfach = TestBasis.NeuerOrdner("fenster-mail");
-            using (var smtp = new Dienste.SmtpEmpfaenger(0, postfach))
+            using (TestBasis.MailEinstellen(postfach))
             {
-                MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
-                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
                 MyFunctions.Write_INI("LoggingSettings", "Interval", "2");
                 MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", DateTime.Now.AddDays(-8).ToString());
                 var fenster = Fenster();
@@ -302,10 +309,16 @@ namespace Tests
             try
             {
                 // Ohne die Dialoge von Windows zeigt das Fenster den FolderBrowserDialog: dort den Ordner wählen.
-                WaehleOrdner(ordner);
-                Klick(fenster, "BtnDeleteFolder_Click");
+                // Zuerst mit gesetztem Ereignis (wie nach "Stop"): das Leeren hält gleich an.
                 Button knopf = Feld<Button>(fenster, "BtnDeleteFolder");
-                Assert.True(Pumpe(() => knopf.Text == "Ordner leeren", 30));
+                foreach (bool angehalten in new[] { true, false })
+                {
+                    if (angehalten) ManagerForm._shutdownEvent_DeleteFolder.Set(); else ManagerForm._shutdownEvent_DeleteFolder.Reset();
+                    WaehleOrdner(ordner);
+                    Klick(fenster, "BtnDeleteFolder_Click");
+                    Assert.True(Pumpe(() => knopf.Text == "Ordner leeren", 30));
+                    Assert.Equal(angehalten, File.Exists(Path.Combine(ordner, "alt", "a.txt")));
+                }
                 Assert.Empty(Directory.GetFileSystemEntries(ordner));
                 Assert.Equal(ordner, MyFunctions.Get_InI("ManagerForm", "Last_ClearFolder", ""));
             }

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.Data.Odbc;
 using System.IO;
+using Dienste;
 using Garlevex;
 using Xunit;
 
@@ -38,6 +39,22 @@ namespace Tests
                 MyFunctions.Write_INI(abschnitt, "Passwort", passwort);
             }
             MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
+        }
+
+        /// <summary>
+        /// Startet den SMTP-Empfänger, der die Nachrichten in postfach schreibt, und schaltet [EmailSettings] auf ihn ein,
+        /// ohne Anmeldung (unter Mono gibt es keine Standard-Anmeldedaten).
+        /// </summary>
+        internal static SmtpEmpfaenger MailEinstellen(string postfach)
+        {
+            var smtp = new SmtpEmpfaenger(0, postfach);
+            MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
+            MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
+            MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
+            MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
+            MyFunctions.Write_INI("EmailSettings", "Username", "");
+            MyFunctions.Write_INI("EmailSettings", "Passwort", "");
+            return smtp;
         }
 
         /// <summary>Führt SQL mit ?-Parametern auf einer der Ersatz-Datenbanken aus und gibt das Ergebnis zurück.</summary>

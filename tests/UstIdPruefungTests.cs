@@ -57,7 +57,7 @@ namespace Tests
         {
             string postfach = TestBasis.NeuerOrdner("ustid-mail");
             using (var dienst = new UstIdDienst(0, Register))
-            using (var smtp = new SmtpEmpfaenger(0, postfach))
+            using (TestBasis.MailEinstellen(postfach))
             {
                 string ablage = Einrichten(dienst, "PNG",
                     ("U961-1", "AT", "ATU 123 456 78"),   // gültig und im Register
@@ -66,12 +66,6 @@ namespace Tests
                 MyFunctions.Write_INI("UstIDCheck", "EmailReciever", "buchhaltung@localhost");
                 MyFunctions.Write_INI("UstIDCheck", "NextExecutionDate", "01.06.2026");
                 MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
-                MyFunctions.Write_INI("EmailSettings", "From", "dms@localhost");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server", "127.0.0.1");
-                MyFunctions.Write_INI("EmailSettings", "SMTP-Server-Port", smtp.Port.ToString());
-                // Ohne Anmeldung: unter Mono gibt es keine Standard-Anmeldedaten.
-                MyFunctions.Write_INI("EmailSettings", "Username", "");
-                MyFunctions.Write_INI("EmailSettings", "Passwort", "");
                 await AFS.Umsatzsteuer_Identifikationsnummer();
 
                 string nachweis = Path.Combine(ablage, "U961-1", "U961-1_ustid_" + MyFunctions.GetNextDate() + ".png");

@@ -113,13 +113,19 @@ namespace Tests
             {
                 MyFunctions.Write_INI("LoggingSettings", "Interval", "1");
                 MyFunctions.Write_INI("LoggingSettings", "LastEmailDeliver", DateTime.Now.AddDays(-3).ToString());
+                MyFunctions.Write_INI("LoggingSettings", "EmailReciever", "admin@localhost");
+                LogManager.AddProvider(new FileLogProvider(Path.Combine(TestBasis.NeuerOrdner("dienst-log"), "service-log.txt"), 100000));
+                MyFunctions.AddPurMessage("Eintrag für den Versand");
                 try
                 {
                     using (var dienst = new Service1())
                     {
                         MethodInfo tick = typeof(Service1).GetMethod("OnTimedEvent", BindingFlags.Instance | BindingFlags.NonPublic);
                         tick.Invoke(dienst, new object[] { null, null });
-                        Assert.Single(Directory.GetFiles(postfach));
+                        // Das Protokoll geht als Anhang an den Empfänger aus [LoggingSettings].
+                        string mail = File.ReadAllText(Directory.GetFiles(postfach).Single());
+                        Assert.Contains("To: admin@localhost", mail);
+                        Assert.Contains("filename=service-log.txt", mail);
                         tick.Invoke(dienst, new object[] { null, null });
                         Assert.Single(Directory.GetFiles(postfach));
                     }

@@ -190,11 +190,22 @@ namespace Tests
             string ordner = TestBasis.NeuerOrdner("autodoc-train");
             OcrTests.ZeichneBild(ordner, "rechnung", "Rechnung IBAN DE12 3456 Betrag");
             File.Move(OcrTests.ZeichnePdf(TestBasis.NeuerOrdner("autodoc-pdf"), "Rechnung Nummer 7 Kunde"), Path.Combine(ordner, "zweite.rechnung.pdf"));
+            // Mehr als 100 verschiedene Wörter (die Zahlen 1000 bis 1119) und eine Datei, die kein Dokument ist.
+            using (var bmp = new System.Drawing.Bitmap(1400, 800))
+            using (var g = System.Drawing.Graphics.FromImage(bmp))
+            {
+                g.Clear(System.Drawing.Color.White);
+                g.DrawString(string.Join(" ", Enumerable.Range(1000, 120)), new System.Drawing.Font("DejaVu Sans", 40, System.Drawing.GraphicsUnit.Pixel), System.Drawing.Brushes.Black, new System.Drawing.RectangleF(40, 40, 1320, 720));
+                bmp.Save(Path.Combine(ordner, "zahlen.png"));
+            }
+            File.WriteAllBytes(Path.Combine(ordner, "Thumbs.db"), new byte[] { 1, 2, 3, 4, 5 });
             string vorlagen = Path.Combine(Path.GetDirectoryName(typeof(FrmDMSAutoTrain).Assembly.Location), "Template");
             Directory.CreateDirectory(vorlagen);
             File.WriteAllText(Path.Combine(vorlagen, "autodoc-iban.txt"), "word iban\ncheck 2\nresult 0 == length 4\nresult 1 == contains.number\nexecute\n");
             // Das Wort nach "rechnung" ("iban" oder "nummer") enthält keine Ziffer: die Struktur passt nicht.
             File.WriteAllText(Path.Combine(vorlagen, "autodoc-nummer.txt"), "word rechnung\ncheck 1\nresult 0 == contains.number\nexecute\n");
+            // Das letzte Wort der Liste ("betrag" oder "kunde") hat kein Wort dahinter: der Wert ist leer.
+            File.WriteAllText(Path.Combine(vorlagen, "autodoc-ende.txt"), "word betrag,kunde\ncheck 1\nexecute\n");
             int anzahl = MainForm.AutoDocCount;
             try
             {
@@ -203,7 +214,7 @@ namespace Tests
                 {
                     f.Show();
                     Klick(f, "TrainSelectFolderbtn");
-                    Assert.Equal("Anzahl: 2", Feld<Label>(f, "TrainFilelbl").Text);
+                    Assert.Equal("Anzahl: 4", Feld<Label>(f, "TrainFilelbl").Text);
 
                     Klick(f, "Trainbtn");
                     Warte(() => Zeilen(f, "AutoTrainlist").Length > 0, 120);
@@ -212,14 +223,26 @@ namespace Tests
                     Assert.Contains("iban=1", woerter);
                     Assert.Contains("kunde=1", woerter);
                     Assert.DoesNotContain(woerter, w => w.StartsWith("="));
+                    Assert.True(woerter.Length > 100);
 
-                    foreach (var (name, vorlage) in new[] { ("IBAN", "autodoc-iban"), ("Nummer", "autodoc-nummer") })
+                    // Zweiter Lauf ohne die Zahlen: "Abbrechen", dann "Train"; die Zähler beginnen neu.
+                    File.Delete(Path.Combine(ordner, "zahlen.png"));
+                    Klick(f, "TrainSelectFolderbtn");
+                    Klick(f, "Trainbtn");
+                    Klick(f, "Trainbtn");
+                    Feld<ListView>(f, "AutoTrainlist").Items.Clear();
+                    Warte(() => Zeilen(f, "AutoTrainlist").Length > 0, 120);
+                    woerter = Zeilen(f, "AutoTrainlist");
+                    Assert.Contains("rechnung=2", woerter);
+                    Assert.True(woerter.Length < 100);
+
+                    foreach (var (name, vorlage) in new[] { ("IBAN", "autodoc-iban"), ("Nummer", "autodoc-nummer"), ("Ende", "autodoc-ende") })
                     {
                         Feld<TextBox>(f, "Structtypetb").Text = name;
                         Feld<ComboBox>(f, "Templatelist").SelectedItem = vorlage;
                         Klick(f, "AutoTrainSearchAddbtn");
                     }
-                    Warte(() => Zeilen(f, "AutoTrainSearchlist").Contains("--> Nummer"));
+                    Warte(() => Zeilen(f, "AutoTrainSearchlist").Contains("--> Ende"));
 
                     Klick(f, "Comparebtn");
                     Assert.Contains("DMS Server IBAN: de123456", dialoge.Texte);
@@ -229,13 +252,14 @@ namespace Tests
                 }
                 Assert.Equal(anzahl + 1, MainForm.AutoDocCount);
                 Assert.Equal("Rechnung", MainForm.DocumentTypeNames[anzahl]);
-                Assert.Equal("{IBAN;de123456},", MainForm.WordsCollectionNames[anzahl]);
+                Assert.Equal("{IBAN;de123456},{Ende;},", MainForm.WordsCollectionNames[anzahl]);
             }
             finally
             {
                 MainForm.AutoDocCount = anzahl;
                 File.Delete(Path.Combine(vorlagen, "autodoc-iban.txt"));
                 File.Delete(Path.Combine(vorlagen, "autodoc-nummer.txt"));
+                File.Delete(Path.Combine(vorlagen, "autodoc-ende.txt"));
             }
         }
     }

@@ -86,7 +86,9 @@ namespace DMS_Server
 
                 }
 
-                SautinSoft.Document.DocumentCore dc = SautinSoft.Document.DocumentCore.Load(Directory.GetFiles(TrainFolder)[countf]);
+                // A file the library cannot load is skipped.
+                SautinSoft.Document.DocumentCore dc;
+                try { dc = SautinSoft.Document.DocumentCore.Load(Directory.GetFiles(TrainFolder)[countf]); } catch { continue; }
                 SautinSoft.Document.DocumentPaginator dp = dc.GetPaginator(new SautinSoft.Document.PaginatorOptions());
 
                 SautinSoft.Document.ImageSaveOptions iso = new SautinSoft.Document.ImageSaveOptions() { DpiX = 300, DpiY = 300 };
@@ -428,7 +430,7 @@ namespace DMS_Server
 
                                     for (int check = 0; check < SearchChecks[execid]; check++)
                                     {
-                                        string SplittedExecuted = WordsCollection[y + (check + 1)] ?? "";
+                                        string SplittedExecuted = y + (check + 1) < WordsGlobalCount ? WordsCollection[y + (check + 1)] : "";
                                         if (SplittedExecuted.Contains("."))
                                         {
                                             SplittedExecuted = SplittedExecuted.Replace(".", "");

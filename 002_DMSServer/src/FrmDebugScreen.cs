@@ -215,9 +215,10 @@ namespace DMS_Server
         {
             if (m.Msg == 0x0084) // WM_NCHITTEST
             {
-                // LParam holds screen coordinates, with x in the low word and y in the high word.
-                int x = (int)(m.LParam.ToInt64() & 0xFFFF);
-                int y = (int)((m.LParam.ToInt64() & 0xFFFF0000) >> 16);
+                // LParam holds screen coordinates, with x in the low word and y in the high word,
+                // both signed (negative left of or above the primary monitor).
+                int x = (short)(m.LParam.ToInt64() & 0xFFFF);
+                int y = (short)((m.LParam.ToInt64() & 0xFFFF0000) >> 16);
 
                 Point pos = PointToClient(new Point(x, y));
 

@@ -86,6 +86,14 @@ namespace Tests
         }
 
         [Fact]
+        public void Update_Pruefung_ohne_Server_bei_gesperrtem_Fehlerlog_findet_kein_Update()
+        {
+            // Die Update-Adresse ist hier nicht erreichbar; der Fehler kommt ins ErrorLog.txt im Temp-Ordner, das gesperrt ist.
+            using (new FileStream(Path.Combine(Path.GetTempPath(), "ErrorLog.txt"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+                Assert.Equal(UpdateChecker.UpdateCheckResult.NoUpdateFound, new UpdateChecker().CheckForUpdateAsync().GetAwaiter().GetResult());
+        }
+
+        [Fact]
         public void Jetzt_aktualisieren_laedt_und_startet_das_Setup()
         {
             // Das "Setup" ist ein kleines Programm (die Ersatz-Dienste: ohne Argumente zeigen sie nur ihren Aufruf).

@@ -84,6 +84,25 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void Unbehandelte_Ausnahme_steht_als_Fehler_im_Ereignisprotokoll()
+        {
+            // Mono schreibt das Ereignisprotokoll mit MONO_EVENTLOG_TYPE=local:<Ordner> in Dateien.
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + TestBasis.NeuerOrdner("ereignisse"));
+            try
+            {
+                typeof(ManagerForm).Assembly.GetType("DMS_Server.Program").GetMethod("CurrentDomain_UnhandledException", BindingFlags.Static | BindingFlags.NonPublic)
+                    .Invoke(null, new object[] { null, new UnhandledExceptionEventArgs(new InvalidOperationException("kaputt"), true) });
+                EventLogEntry[] eintraege = new EventLog("Anwendungsprotokoll").Entries.Cast<EventLogEntry>().ToArray();
+                Assert.Equal(2, eintraege.Length);
+                Assert.All(eintraege, e => Assert.Equal(EventLogEntryType.Error, e.EntryType));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+            }
+        }
+
         private static string[] Fenstertitel()
         {
             var xwininfo = Process.Start(new ProcessStartInfo("xwininfo", "-root -children") { UseShellExecute = false, RedirectStandardOutput = true });
@@ -107,6 +126,9 @@ namespace Tests
                 Button lampe1 = Feld<Button>(fenster, "Server1Infobtn");
                 MyTasks.Start();
                 Assert.True(Pumpe(() => lampe1.BackColor == MainColorVars.RGBColors.ServerAktiv, 20));
+                // Die Maus über der Lampe ändert ihre Farbe nicht.
+                fenster.GetType().GetMethod("Serverbtn_MouseHover", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(fenster, new object[] { lampe1, EventArgs.Empty });
+                Assert.Equal(MainColorVars.RGBColors.ServerAktiv, lampe1.BackColor);
                 // Der Server verarbeitet den lokalen Eingang.
                 Assert.True(Pumpe(() => File.Exists(Path.Combine(ordner["Archiv"], "beleg.png")), 60));
                 Assert.True(File.Exists(Path.Combine(ordner["Ausgang"], "beleg.pdf")));
@@ -173,7 +195,7 @@ namespace Tests
                 Assert.Equal("Die Testversion ist abgelaufen", meldung);
 
                 // Hinter der Prüfung: was der Knopf dann tut, mit dem Logger, wie Program.Main ihn einrichtet.
-                typeof(ManagerForm).Assembly.GetType("DMS_Server.Program").GetMethod("InitializeLogger", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                typeof(ManagerForm).Assembly.GetType("DMS_Server.Program").GetMethod("InitializeLogger", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { true });
                 MyFunctions.AddPurMessage("Meldung vor dem Fenster");
                 MainVars.Debug = true;
                 MainVars.DebugFormOpen = true;
@@ -265,13 +287,18 @@ namespace Tests
             var fenster = Fenster();
             try
             {
-                WelleNiaTests.KlickeImDialog("Ja");
-                Klick(fenster, "BtnBereinigung_Click");
+                // Zuerst mit gesetztem Ereignis (wie nach "Stop"): die Bereinigung hält gleich an; der nächste Lauf arbeitet.
                 Button knopf = Feld<Button>(fenster, "BtnBereinigung");
-                Assert.True(Pumpe(() => knopf.Text == "Bereinigen", 60));
-                DataRow zeile = TestBasis.Sql("afs", "SELECT Artikelnummer, Bezeichnung FROM artikel WHERE Mandant = 606").Rows[0];
-                Assert.Equal("MF-1", zeile[0]);
-                Assert.Equal("Schraube", zeile[1]);
+                foreach (bool angehalten in new[] { true, false })
+                {
+                    if (angehalten) ManagerForm._shutdownEvent_Bereinigung.Set();
+                    WelleNiaTests.KlickeImDialog("Ja");
+                    Klick(fenster, "BtnBereinigung_Click");
+                    Assert.True(Pumpe(() => knopf.Text == "Bereinigen", 60));
+                    DataRow zeile = TestBasis.Sql("afs", "SELECT Artikelnummer, Bezeichnung FROM artikel WHERE Mandant = 606").Rows[0];
+                    Assert.Equal(angehalten ? " MF-1 " : "MF-1", zeile[0]);
+                    Assert.Equal(angehalten ? "  Schraube  " : "Schraube", zeile[1]);
+                }
             }
             finally
             {
@@ -281,6 +308,9 @@ namespace Tests
                 Schliessen(fenster);
             }
         }
+
+        /// <summary>Der oberste Knoten im letzten Ordnerdialog.</summary>
+        internal static string Wurzel;
 
         /// <summary>Wählt im nächsten Ordnerdialog (Mono's FolderBrowserDialog) den Ordner und klickt OK.</summary>
         internal static void WaehleOrdner(string ordner)
@@ -292,6 +322,7 @@ namespace Tests
                 TreeView baum = dlg == null ? null : WelleNiaTests.Alle(dlg).OfType<TreeView>().FirstOrDefault();
                 // Erst wenn der Baum gefüllt ist, bleibt der gewählte Ordner stehen.
                 if (baum == null || baum.Nodes.Count == 0) return;
+                Wurzel = baum.Nodes[0].Text;
                 var dialog = (FolderBrowserDialog)baum.GetType().GetField("parentDialog", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(baum);
                 dialog.SelectedPath = ordner;
                 if (dialog.SelectedPath != ordner) return;
@@ -311,17 +342,19 @@ namespace Tests
             try
             {
                 // Ohne die Dialoge von Windows zeigt das Fenster den FolderBrowserDialog: dort den Ordner wählen.
-                // Zuerst mit gesetztem Ereignis (wie nach "Stop"): das Leeren hält gleich an.
+                // Zuerst mit gesetztem Ereignis (wie nach "Stop"): das Leeren hält gleich an, der nächste Lauf leert.
                 Button knopf = Feld<Button>(fenster, "BtnDeleteFolder");
                 foreach (bool angehalten in new[] { true, false })
                 {
-                    if (angehalten) ManagerForm._shutdownEvent_DeleteFolder.Set(); else ManagerForm._shutdownEvent_DeleteFolder.Reset();
+                    if (angehalten) ManagerForm._shutdownEvent_DeleteFolder.Set();
                     WaehleOrdner(ordner);
                     Klick(fenster, "BtnDeleteFolder_Click");
                     Assert.True(Pumpe(() => knopf.Text == "Ordner leeren", 30));
                     Assert.Equal(angehalten, File.Exists(Path.Combine(ordner, "alt", "a.txt")));
                 }
                 Assert.Empty(Directory.GetFileSystemEntries(ordner));
+                // Der Baum beginnt beim Desktop: von dort erreicht der Benutzer jeden Ordner.
+                Assert.Equal("Desktop", Wurzel);
                 Assert.Equal(ordner, MyFunctions.Get_InI("ManagerForm", "Last_ClearFolder", ""));
             }
             finally
@@ -353,6 +386,68 @@ namespace Tests
             {
                 MyFunctions.Write_INI("AFS-Database", "Mandant", "1");
                 TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 607");
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void MerXu_Preise_ohne_Artikel_und_ohne_Datenbank_melden_das()
+        {
+            TestBasis.DatenbankEinstellen();
+            MyFunctions.Write_INI("AFS-Database", "Mandant", "608");
+            var fenster = Fenster();
+            try
+            {
+                // Ein Mandant ohne Artikel, dann eine Datenbank, die es nicht gibt.
+                foreach (var (datenbank, erwartet) in new[] { ("afs", "Es wurden keine Preise abgerufen."), ("gibt_es_nicht", "Beim Abfruf der Preise von merXu ist ein Fehler aufgetreten") })
+                {
+                    MyFunctions.Write_INI("AFS-Database", "Database", datenbank);
+                    string meldung = null;
+                    WelleNiaTests.KlickeImDialog("Ja");
+                    Klick(fenster, "BtnMerXuPreise_Click");
+                    WelleNiaTests.KlickeImDialog("OK", dlg => meldung = WelleNiaTests.Alle(dlg).OfType<Label>().Last().Text);
+                    Assert.True(Pumpe(() => meldung != null, 60));
+                    Assert.StartsWith(erwartet, meldung);
+                }
+            }
+            finally
+            {
+                TestBasis.DatenbankEinstellen();
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void Export_der_Datenbank_mit_Mandant_als_Text_tut_nichts()
+        {
+            TestBasis.DatenbankEinstellen();
+            var fenster = Fenster();
+            try
+            {
+                WelleNiaTests.KlickeImDialog("&Ausführen", dlg => WelleNiaTests.Alle(dlg).OfType<WelleNia.UserControls.IVTextBox>().Single().Text = "eins");
+                fenster.Export_DataBase();
+                Application.DoEvents();
+                Assert.True(Feld<Button>(fenster, "BtnTestFunktion").Enabled);
+            }
+            finally
+            {
+                Schliessen(fenster);
+            }
+        }
+
+        [Fact]
+        public void PDF_Seiten_als_Bilder_in_einen_Ordner_mit_Punkt()
+        {
+            string ordner = Directory.CreateDirectory(Path.Combine(TestBasis.NeuerOrdner("seiten"), "v1.2")).FullName;
+            var fenster = Fenster();
+            try
+            {
+                fenster.ConvertPDFtoPNG(OcrTests.ZeichnePdf(ordner, "Seite eins", "Seite zwei"), Path.Combine(ordner, "bild.png"));
+                Assert.True(File.Exists(Path.Combine(ordner, "bild0.jpg")));
+                Assert.True(File.Exists(Path.Combine(ordner, "bild1.jpg")));
+            }
+            finally
+            {
                 Schliessen(fenster);
             }
         }

@@ -313,6 +313,8 @@ namespace DMS_Server
             {
                 CustomMessageBox.Show("Die AFS Bereinigung wurde abgebrochen", MyFunctions.PKtName);
             }
+            // Nach "Stop" bleibt das Ereignis sonst gesetzt, und jeder weitere Lauf endet sofort.
+            _shutdownEvent_Bereinigung.Reset();
             BtnBereinigung.Text = "Bereinigen";
             BtnBereinigung.Enabled = true;
         }
@@ -333,6 +335,7 @@ namespace DMS_Server
             {
                 CustomMessageBox.Show("Das Ordner leeren wurde abgebrochen", MyFunctions.PKtName);
             }
+            _shutdownEvent_DeleteFolder.Reset();
             BtnDeleteFolder.Text = "Ordner leeren";
         }
         private void BackgroundWorker_DMS_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
@@ -359,6 +362,7 @@ namespace DMS_Server
             {
                 CustomMessageBox.Show("Das Update der Produktbeschreibungen wurde abgebrochen", MyFunctions.PKtName);
             }
+            _shutdownEvent_DMS.Reset();
             BtnUpdate_DMS.Text = "Update DMS";
         }
         private void BackgroundWorker_ExcelImport_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
@@ -546,6 +550,7 @@ namespace DMS_Server
             {
                 CustomMessageBox.Show("Internet abgleichen wurde abgebrochen", MyFunctions.PKtName);
             }
+            _shutdownEvent_Internet.Reset();
             BtnInternetExport.Text = "Export to Internet";
         }
         private void BackgroundWorker_merXu_Preise_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
@@ -611,9 +616,9 @@ namespace DMS_Server
                 }
                 catch (Exception ex)
                 {
-                    // Database errors end the loop. The count reached so far is still returned as
-                    // the result.
+                    // Database errors end the loop and reach the completed handler as e.Error.
                     Console.WriteLine(ex.Message);
+                    throw;
                 }
             }
             e.Result = count; // Anzahl der verarbeiteten Artikel als Ergebnis zurückgeben
@@ -636,7 +641,7 @@ namespace DMS_Server
                 }
                 // Setze den vollständigen Pfad zur merXu_preise.csv-Datei
                 string csvFilePath = Path.Combine(merXuFolder, "merXu_preise.csv");
-                if (!string.IsNullOrEmpty(csvFilePath))
+                if (File.Exists(csvFilePath))
                 {
                     // Konvertiere die CSV-Datei in eine Excel-Datei
                     MerXu_Main.Convert_CSV_to_Excel(csvFilePath);
@@ -691,6 +696,7 @@ namespace DMS_Server
             {
                 CustomMessageBox.Show("Das Uploaden der Bilder wurde abgebrochen", MyFunctions.PKtName);
             }
+            _shutdownEvent_PictureUpload.Reset();
             BtnPictureUpload.Text = "Upload Picture";
             BtnPictureUpload.Enabled = true;
         }
@@ -1403,7 +1409,7 @@ namespace DMS_Server
                     var skBitmap = pages.Pages[i].Rasterize(iso, SautinSoft.Document.Color.White);
 
                     // Speichern Sie das Bild als .jpg
-                    using (var fileStream = new FileStream(destinationPath.Split('.')[0] + i.ToString() + ".jpg", FileMode.Create))
+                    using (var fileStream = new FileStream(Path.ChangeExtension(destinationPath, null) + i.ToString() + ".jpg", FileMode.Create))
                     {
                         skBitmap.Encode(fileStream, SkiaSharp.SKEncodedImageFormat.Jpeg, 100);
                     }
@@ -1470,7 +1476,7 @@ namespace DMS_Server
             // time.
             string Mantant = RegistryHandler.ReadValue(this.Name, "Last_Mandant", "");
             DialogResult Result = CustomMessageBox.ShowInputDialogAusführen("Welcher Mandant soll in die Datenbank " + MyFunctions.Get_InI("Export-Database", "Database") + " geschrieben werden?", ref Mantant, this);
-            if (Result == DialogResult.OK && Mantant != "")
+            if (Result == DialogResult.OK && int.TryParse(Mantant, out int MandatNr))
             {
                 RegistryHandler.WriteValue(this.Name, "Last_Mandant", Mantant);
                 AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
@@ -1482,7 +1488,6 @@ namespace DMS_Server
                     LblCounter.Visible = true;
                     LblTablename.Visible = true;
 
-                    int MandatNr = int.Parse(Mantant);
                     // The export reports progress through UpdateCounterLabel and
                     // UpdateTableNameLabel, which can be called from other threads.
                     // BtnTestFunktion is used as the status display while it runs.
@@ -1673,14 +1678,16 @@ namespace DMS_Server
             // WMI query for the Windows service of this server. If that service is already
             // running, ServerDisable is set below, so this window cannot start a second server
             // next to it.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
+            using ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
 
             try
             {
                 bool serviceFound = false;
 
-                foreach (ManagementObject service in searcher.Get())
+                using ManagementObjectCollection services = searcher.Get();
+                foreach (ManagementObject service in services)
                 {
+                    using ManagementObject dienst = service;
                     serviceFound = true;
                     string serviceState = service["State"].ToString();
 
@@ -1864,7 +1871,7 @@ namespace DMS_Server
             Action uiAction = () =>
             {
                 // CommonOpenFileDialog needs the Vista-style shell dialogs. Otherwise the older
-                // FolderBrowserDialog is used, and it ignores defaultPath.
+                // FolderBrowserDialog is used, rooted at the desktop; it ignores defaultPath.
                 if (CommonFileDialog.IsPlatformSupported)
                 {
                     // Unterstützt moderne Ordnerauswahl für WPF und WinForms
@@ -1884,7 +1891,7 @@ namespace DMS_Server
                     // Alternative für ältere Systeme
                     using FolderBrowserDialog folderDialog = new()
                     {
-                        RootFolder = Environment.SpecialFolder.MyMusic,
+                        RootFolder = Environment.SpecialFolder.Desktop,
                     };
                     if (folderDialog.ShowDialog() == DialogResult.OK)
                     {
@@ -2160,7 +2167,7 @@ namespace DMS_Server
                 Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.Instance.SetProgressValue(percentage, 100);
                 if (percentage == 100)
                 {
-                    Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.Instance.SetProgressState(Microsoft.WindowsAPICodePack.Taskbar.TaskbarProgressBarState.Error);
+                    Microsoft.WindowsAPICodePack.Taskbar.TaskbarManager.Instance.SetProgressState(Microsoft.WindowsAPICodePack.Taskbar.TaskbarProgressBarState.NoProgress);
                 }
                 else
                 {
@@ -2187,6 +2194,7 @@ namespace DMS_Server
                 this.Invoke(new Action(() => UpdateServer1ButtonStatus(isActive)));
                 return;
             }
+            Server1Info = ServerStatuses[Server1Infobtn.Name] = isActive;
             SetButtonColor(Server1Infobtn, isActive);
         }
 
@@ -2204,6 +2212,7 @@ namespace DMS_Server
                 this.Invoke(new Action(() => UpdateServer2ButtonStatus(isActive)));
                 return;
             }
+            Server2Info = ServerStatuses[Server2Infobtn.Name] = isActive;
             SetButtonColor(Server2Infobtn, isActive);
         }
 
@@ -2221,6 +2230,7 @@ namespace DMS_Server
                 this.Invoke(new Action(() => UpdateServer3ButtonStatus(isActive)));
                 return;
             }
+            Server3Info = ServerStatuses[Server3Infobtn.Name] = isActive;
             SetButtonColor(Server3Infobtn, isActive);
         }
 
@@ -2233,6 +2243,7 @@ namespace DMS_Server
                 this.Invoke(new Action(() => UpdateServer4ButtonStatus(isActive)));
                 return;
             }
+            Server4Info = ServerStatuses[Server4Infobtn.Name] = isActive;
             SetButtonColor(Server4Infobtn, isActive);
         }
 
@@ -2243,6 +2254,7 @@ namespace DMS_Server
                 this.Invoke(new Action(() => UpdateServer5ButtonStatus(isActive)));
                 return;
             }
+            Server5Info = ServerStatuses[Server5Infobtn.Name] = isActive;
             SetButtonColor(Server5Infobtn, isActive);
         }
         public void UpdateTableNameLabel(string tableName)

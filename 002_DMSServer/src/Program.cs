@@ -13,16 +13,16 @@ namespace DMS_Server;
 /// </summary>
 internal static class Program
 {
-    private static void InitializeLogger()
+    private static void InitializeLogger(bool createdNew)
     {
         // BasisFolder must be set before the log path below is built from it.
         MainForm.BasisFolder = FileSystem.Create_System_Folder(MyFunctions.PKtFolderName);
         LogManager.AddProvider(new ConsoleLogProvider());
-        // 1. Lösche das alte Log
+        // 1. Lösche das alte Log (nur die erste Instanz; das Log einer laufenden gehört ihr)
         string appLogPath = Path.Combine(MainForm.BasisFolder, "application-log.txt");
-        if (File.Exists(appLogPath))
+        if (createdNew && File.Exists(appLogPath))
         {
-            // Deleting first makes every start begin with an empty log file.
+            // Deleting first makes every first start begin with an empty log file.
             File.Delete(appLogPath);
         }
         // 10485760 bytes is 10 * 1024 * 1024, i.e. 10 MB.
@@ -63,8 +63,8 @@ internal static class Program
             }
 
             // Fehler ins Windows Event Log schreiben
-            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.Message, EventLogEntryType.Information);
-            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.StackTrace, EventLogEntryType.Information);
+            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.Message, EventLogEntryType.Error);
+            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.StackTrace, EventLogEntryType.Error);
         }
     }
 
@@ -111,8 +111,8 @@ internal static class Program
         // createdNew is false when another instance already owns it.
         Mutex mutex = new Mutex(true, Application.ProductName, out createdNew);
 
-        // Runs for second instances too, so a second start also deletes the current log file.
-        InitializeLogger();
+        // Runs for second instances too; they keep the current log file.
+        InitializeLogger(createdNew);
 
 
         try

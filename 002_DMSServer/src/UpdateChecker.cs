@@ -103,13 +103,19 @@ namespace DMS_Server
             {
                 path = Path.Combine(Path.GetTempPath(), "ErrorLog.txt");
             }
-            // The true argument appends, so the log grows across runs; an IO error here escapes
-            // the catch that called it.
-            using (StreamWriter sw = new StreamWriter(path, true))
+            // The true argument appends, so the log grows across runs; a log that cannot be
+            // written is skipped, so the check still ends as NoUpdateFound.
+            try
             {
-                sw.WriteLine("Fehler aufgetreten: " + ex.Message);
-                sw.WriteLine("Stacktrace: " + ex.StackTrace);
-                sw.WriteLine("--------");
+                using (StreamWriter sw = new StreamWriter(path, true))
+                {
+                    sw.WriteLine("Fehler aufgetreten: " + ex.Message);
+                    sw.WriteLine("Stacktrace: " + ex.StackTrace);
+                    sw.WriteLine("--------");
+                }
+            }
+            catch (Exception)
+            {
             }
         }
         // Methode, um zu signalisieren, dass der Setup gestartet wurde

@@ -336,7 +336,7 @@ namespace Tests
             TestBasis.DatenbankEinstellen();
             MyFunctions.Write_INI("AFS-Database", "Mandant", "607");
             TestBasis.Sql("afs", "DELETE FROM artikel WHERE Mandant = 607");
-            TestBasis.Sql("afs", "INSERT INTO artikel (Mandant, Art, Artikelnummer, VK1, Internet, Bild1, Werbetext1) VALUES (607, 0, 'MF-ANP', 10, 1, 'bild.jpg', '<p>Intro</p><h4>Technische Daten:</h4><div id=\"AFSDOKUMENTS\"></div>')");
+            TestBasis.Sql("afs", "INSERT INTO artikel (Mandant, Art, Artikelnummer, VK1, Internet, Bild1, Werbetext1) VALUES (607, 0, 'MF-ANP', 10, 1, 'bild.jpg', '<p>Intro</p><h4>Technische Daten:</h4>')");
             var fenster = Fenster();
             try
             {

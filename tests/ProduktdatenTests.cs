@@ -81,7 +81,7 @@ namespace Tests
         public void Werbetext_Tabelle_wird_DIV_und_bekommt_die_Tags()
         {
             int id = Artikel(kennung, "Bild1,Werbetext1", "bild.jpg",
-                "<p>Intro</p><h4>Technische Daten:</h4><table><tr><td>a</td></tr></table><div class=\"privemex-downloads\"></div><div id=\"AFSDOKUMENTS\"></div>");
+                "<p>Intro</p><h4>Technische Daten:</h4><table><tr><td>a</td></tr></table><div class=\"privemex-downloads\"></div>");
 
             AFS.Replace_Table_to_DIV_in_Werbetext();
             AFS.Insert_Missing_Tags_in_Werbetext(kennung);

@@ -113,9 +113,9 @@ namespace Garlevex
             
             // If either INI value is empty, the text is returned unchanged.
             if (string.IsNullOrEmpty(ReplaceTag) || string.IsNullOrEmpty(Separator)) return WerbeText;
-            // Only texts that already contain the separator are changed; all others come back
-            // exactly as given.
-            if (Returntext.Contains(Separator) == false) return WerbeText;
+            // Texts that already contain the separator were processed before and come back
+            // exactly as given, so repeated runs do not add the document section twice.
+            if (Returntext.Contains(Separator) == true) return WerbeText;
 
             // Suchausdrücke
             List<string> Search = new List<string>
@@ -139,12 +139,12 @@ namespace Garlevex
             string Merkmale_CSS = MyFunctions.Get_InI("CSS", "table", "divProduct", "");
             string Merkmale_CSS_Substr = "<div class=\"" + Merkmale_CSS + "\">";
 
-            // When neither the tag nor the feature table div is present, the document tag takes
-            // the place of everything after the first separator (the document section of an
-            // earlier run), so repeated runs do not add the document section twice.
+            // The separator and document tag are appended only when neither the tag nor the
+            // feature table div is present. This keeps repeated runs from adding the document
+            // section twice.
             if (Returntext.Contains(ReplaceTag) == false && Returntext.Contains(Merkmale_CSS_Substr) == false)
             {
-                Returntext = Returntext.Substring(0, Returntext.IndexOf(Separator) + Separator.Length) + "\r\n" + ReplaceTag;
+                Returntext = Returntext + "\r\n" + Separator + "\r\n" + ReplaceTag;
             }
 
             string Merkmale = MyFunctions.Get_InI("CSS", "title", "<br><h4>Weitere Produkt-Informationen</h4><br>", "");

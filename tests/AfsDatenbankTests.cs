@@ -127,6 +127,17 @@ namespace Tests
         }
 
         [Fact]
+        public void Export_Table_Mandant_gibt_auch_dem_zweiten_Satz_mit_demselben_Schluessel_den_neuen_Mandanten()
+        {
+            Neu_Zeile("afs", "adressen", "Mandant,Nummer", Mandant, "AFSTEST-EXP-DOPPELT");
+            Neu_Zeile("afs", "adressen", "Mandant,Nummer", Mandant, "AFSTEST-EXP-DOPPELT");
+
+            // Schlüssel Nummer: der zweite Satz geht den Weg des Updates.
+            Assert.Equal(2, AFS.Export_Table_Mandant("adressen", "Nummer", Mandant, 1, null));
+            Assert.Equal(1, Convert.ToInt32(Eine("export", "SELECT Mandant FROM adressen WHERE Nummer = 'AFSTEST-EXP-DOPPELT'")[0]));
+        }
+
+        [Fact]
         public async Task Export_ins_Internet_schreibt_neuere_Artikel_Kunden_und_Dokumente_und_laesst_aeltere()
         {
             MyFunctions.Write_INI("PRIVEMEX-Products", "DokumentKategorie", "AfsTestKategorie");
@@ -139,6 +150,9 @@ namespace Tests
             Neu_Zeile("internet", "privemex_artikel", shopArtikel, artAktuell, "AFSTEST-INT-UPD", "Shop", 1.0, 0, Alt);
             Neu_Zeile("internet", "privemex_artikel", shopArtikel, artAelter, "AFSTEST-INT-ALT", "Shop", 1.0, 0, Neu);
             Neu_Zeile("internet", "privemex_artikel", shopArtikel, 2000000010, "AFSTEST-INT-GESPERRT", "Gesperrt", 1.0, 1, Neu);
+            // Zielzeilen ohne Update (NULL) gelten als älter.
+            int artOhne = Neu_Zeile("afs", "artikel", artikelSpalten, Mandant, 0, "AFSTEST-INT-NULL", "Aus AFS", 14.0, 5, 0, Neu);
+            Neu_Zeile("internet", "privemex_artikel", shopArtikel, artOhne, "AFSTEST-INT-NULL", "Shop", 1.0, 0, null);
 
             const string kundenSpalten = "Mandant,Art,Nummer,Plz,VK,Update,uid";
             int kdNeu = Neu_Zeile("afs", "adressen", kundenSpalten, Mandant, 0, "AFSTEST-K-NEU", "10115", 2, Neu, "uid-neu");
@@ -148,6 +162,8 @@ namespace Tests
             const string shopKunden = "Adresse,Mandant,Art,Nummer,Plz,VK,Update,uid";
             Neu_Zeile("internet", "ivg_adressen", shopKunden, kdAktuell, Mandant, 0, "AFSTEST-K-UPD", "00000", 3, Alt, "uid-upd");
             Neu_Zeile("internet", "ivg_adressen", shopKunden, kdAelter, Mandant, 0, "AFSTEST-K-ALT", "00000", 3, Neu, "uid-alt");
+            int kdOhne = Neu_Zeile("afs", "adressen", kundenSpalten, Mandant, 0, "AFSTEST-K-NULL", "10117", 2, Neu, "uid-null");
+            Neu_Zeile("internet", "ivg_adressen", shopKunden, kdOhne, Mandant, 0, "AFSTEST-K-NULL", "00000", 2, null, "uid-null");
 
             const string dokSpalten = "Artikel,Titel,Dateiname,Thema,Update";
             int dokNeu = Neu_Zeile("afs", "dokument", dokSpalten, artNeu, "AFSTEST-D-NEU.pdf", "/dms/neu.pdf", "AfsTestKategorie", Neu);
@@ -158,6 +174,9 @@ namespace Tests
             const string shopDok = "Zaehler,Artikel,Titel,Dateiname,Thema,Update";
             Neu_Zeile("internet", "privemex_dokument", shopDok, dokAktuell, artNeu, "AFSTEST-D-UPD.pdf", "/dms/upd-shop.pdf", "AfsTestKategorie", Alt);
             Neu_Zeile("internet", "privemex_dokument", shopDok, dokAelter, artNeu, "AFSTEST-D-ALT.pdf", "/dms/alt-shop.pdf", "AfsTestKategorie", Neu);
+            // Ein Dokument ohne Update, schon einmal exportiert.
+            int dokOhne = Neu_Zeile("afs", "dokument", dokSpalten, artNeu, "AFSTEST-D-NULL.pdf", "/dms/null.pdf", "AfsTestKategorie", null);
+            Neu_Zeile("internet", "privemex_dokument", shopDok, dokOhne, artNeu, "AFSTEST-D-NULL.pdf", "/dms/null.pdf", "AfsTestKategorie", null);
 
             await AFS.Export_To_Internet_Artikel();
             await AFS.Export_To_Internet_Kunden();
@@ -165,27 +184,40 @@ namespace Tests
 
             var artikel = TestBasis.Sql("internet", "SELECT Artikelnummer, Bezeichnung, VK1, `Update` FROM privemex_artikel WHERE Artikelnummer LIKE 'AFSTEST%' ORDER BY 1")
                 .Rows.Cast<DataRow>().ToDictionary(r => (string)r[0]);
-            Assert.Equal(new[] { "AFSTEST-INT-ALT", "AFSTEST-INT-NEU", "AFSTEST-INT-UPD" }, artikel.Keys);
+            Assert.Equal(new[] { "AFSTEST-INT-ALT", "AFSTEST-INT-NEU", "AFSTEST-INT-NULL", "AFSTEST-INT-UPD" }, artikel.Keys);
             Assert.Equal(10.0, Convert.ToDouble(artikel["AFSTEST-INT-NEU"]["VK1"]));
             Assert.Equal(Neu, artikel["AFSTEST-INT-NEU"]["Update"]);
             Assert.Equal("Neuer in AFS", artikel["AFSTEST-INT-UPD"]["Bezeichnung"]);
             Assert.Equal(11.0, Convert.ToDouble(artikel["AFSTEST-INT-UPD"]["VK1"]));
             Assert.Equal("Shop", artikel["AFSTEST-INT-ALT"]["Bezeichnung"]);
+            Assert.Equal("Aus AFS", artikel["AFSTEST-INT-NULL"]["Bezeichnung"]);
 
             var kunden = TestBasis.Sql("internet", "SELECT Nummer, Adresse, Plz, VK, uid FROM ivg_adressen WHERE Nummer LIKE 'AFSTEST%' ORDER BY 1")
                 .Rows.Cast<DataRow>().ToDictionary(r => (string)r[0]);
-            Assert.Equal(new[] { "AFSTEST-K-ALT", "AFSTEST-K-NEU", "AFSTEST-K-UPD" }, kunden.Keys);
+            Assert.Equal(new[] { "AFSTEST-K-ALT", "AFSTEST-K-NEU", "AFSTEST-K-NULL", "AFSTEST-K-UPD" }, kunden.Keys);
             Assert.Equal(kdNeu, Convert.ToInt32(kunden["AFSTEST-K-NEU"]["Adresse"]));
             Assert.Equal("uid-neu", kunden["AFSTEST-K-NEU"]["uid"]);
             Assert.Equal("20095", kunden["AFSTEST-K-UPD"]["Plz"]);
             Assert.Equal("00000", kunden["AFSTEST-K-ALT"]["Plz"]);
+            Assert.Equal("10117", kunden["AFSTEST-K-NULL"]["Plz"]);
 
             var dokumente = TestBasis.Sql("internet", "SELECT Titel, Zaehler, Dateiname FROM privemex_dokument WHERE Titel LIKE 'AFSTEST%' ORDER BY 1")
                 .Rows.Cast<DataRow>().ToDictionary(r => (string)r[0]);
-            Assert.Equal(new[] { "AFSTEST-D-ALT.pdf", "AFSTEST-D-NEU.pdf", "AFSTEST-D-UPD.pdf" }, dokumente.Keys);
+            Assert.Equal(new[] { "AFSTEST-D-ALT.pdf", "AFSTEST-D-NEU.pdf", "AFSTEST-D-NULL.pdf", "AFSTEST-D-UPD.pdf" }, dokumente.Keys);
             Assert.Equal(dokNeu, Convert.ToInt32(dokumente["AFSTEST-D-NEU.pdf"]["Zaehler"]));
             Assert.Equal("/dms/upd-neu.pdf", dokumente["AFSTEST-D-UPD.pdf"]["Dateiname"]);
             Assert.Equal("/dms/alt-shop.pdf", dokumente["AFSTEST-D-ALT.pdf"]["Dateiname"]);
+        }
+
+        [Fact]
+        public async Task Export_To_Internet_aktualisiert_eine_Zielzeile_ohne_Update()
+        {
+            int kunde = Neu_Zeile("afs", "adressen", "Mandant,Nummer,Plz,Update", Mandant, "AFSTEST-T-NULL", "10117", Neu);
+            Neu_Zeile("internet", "ivg_adressen", "Adresse,Nummer,Plz", kunde, "AFSTEST-T-NULL", "00000");
+
+            await AFS.Export_To_Internet("adressen", "Adresse");
+
+            Assert.Equal("10117", Eine("internet", "SELECT Plz FROM ivg_adressen WHERE Adresse = ?", kunde)[0]);
         }
 
         [Fact]

@@ -128,6 +128,9 @@ namespace Tests
             Assert.Contains($">Datenblatt (DE) {kennung}</a>", text);
             Assert.DoesNotContain("[AFSDOKUMENTS]", text);
             Assert.Equal(text.IndexOf("AFSDOKUMENTS"), text.LastIndexOf("AFSDOKUMENTS")); // nur ein Dokumentblock, auch nach dem zweiten Lauf
+
+            AFS.DatabaseConnectionString = ""; // wie beim Start, bevor eine andere Aufgabe sie gesetzt hat
+            Assert.Contains("Datenblatt-Groesse.pdf", AFS.Generate_Links_From_Dokuments(id.ToString(), null));
         }
 
         [Fact]

@@ -103,6 +103,11 @@ namespace Tests
 
             Assert.Equal(new[] { true, false }, lampe);
             Assert.Contains(System.IO.File.ReadAllLines(logDatei), z => z.Contains("Dienst_ProcessSharePoint") && z.Contains(url));
+
+            // Ohne Kontodatei werden die Ordner trotzdem gelesen, das fehlende Konto wird protokolliert.
+            System.IO.File.Delete(MyFunctions.myAccountFile);
+            MyTasks.Dienst_ProcessSharePoint(1, 1, null);
+            Assert.Contains(System.IO.File.ReadAllLines(logDatei), z => z.Contains("Kein Konto 0 für Dokumente/Eingang"));
         }
     }
 }

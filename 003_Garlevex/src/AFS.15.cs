@@ -197,9 +197,11 @@ namespace Garlevex
                         // Code page 1252 keeps German umlauts as single bytes, as ini readers
                         // expect.
                         var fileEncoding = System.Text.Encoding.GetEncoding(1252);
-                        var fileStreamWriter = new System.IO.StreamWriter(AFS_Ini_File, true, fileEncoding);
-                        fileStreamWriter.Write(strOutputContent);
-                        fileStreamWriter.Close();
+                        using (var fileStreamWriter = new System.IO.StreamWriter(AFS_Ini_File, true, fileEncoding))
+                        {
+                            fileStreamWriter.Write(strOutputContent);
+                            fileStreamWriter.Close();
+                        }
                         successful = true;
                     }
                     catch (Exception ex)

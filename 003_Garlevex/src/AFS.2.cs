@@ -499,7 +499,7 @@ namespace Garlevex
 
                                                 if (updateColumns[i].ColumnName.Equals("Mandant", StringComparison.OrdinalIgnoreCase))
                                                 {
-                                                    param = new OdbcParameter("@param" + i, odbcType) { Value = Mandant };
+                                                    param = new OdbcParameter("@param" + i, odbcType) { Value = NewMandant };
                                                 }
                                                 else if (updateColumns[i].ColumnType == typeof(TimeSpan) && reader[updateColumns[i].ColumnName] is TimeSpan tim)
                                                 {

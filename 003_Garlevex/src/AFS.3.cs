@@ -114,10 +114,10 @@ namespace Garlevex
                                                 using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, connection2))
                                                 {
                                                     updateDateCommand.Parameters.Add(new OdbcParameter("@Artikel", reader["Artikel"]));
-                                                    // The stored Update value goes through text and is
-                                                    // parsed with the current culture.
-                                                    var updateDateResult = updateDateCommand.ExecuteScalar().ToString();
-                                                    afsUpdateDate = Convert.ToDateTime(updateDateResult);
+                                                    // The stored Update value is compared as read, with its
+                                                    // fractions of a second; NULL counts as older than any.
+                                                    var updateDateResult = updateDateCommand.ExecuteScalar();
+                                                    afsUpdateDate = updateDateResult == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(updateDateResult);
                                                 }
 
                                                 DateTime privemexUpdateDate = Convert.ToDateTime(reader["Update"]);
@@ -502,11 +502,11 @@ namespace Garlevex
                                                 using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, connection2))
                                                 {
                                                     updateDateCommand.Parameters.Add(new OdbcParameter("@Zaehler", reader["Zaehler"]));
-                                                    var updateDateResult = updateDateCommand.ExecuteScalar().ToString();
-                                                    afsUpdateDate = Convert.ToDateTime(updateDateResult);
+                                                    var updateDateResult = updateDateCommand.ExecuteScalar();
+                                                    afsUpdateDate = updateDateResult == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(updateDateResult);
                                                 }
 
-                                                DateTime privemexUpdateDate = Convert.ToDateTime(reader["Update"]);
+                                                DateTime privemexUpdateDate = reader["Update"] == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(reader["Update"]);
 
                                                 // A document is updated only when the source Update
                                                 // is strictly later than the stored one.

@@ -110,10 +110,9 @@ namespace Garlevex
                                     {
                                         updateTimeCommand.Parameters.AddWithValue("@id", reader[IDFieldName]);
                                         // The count above guarantees a matching row exists. The
-                                        // value is converted through its string form, so
-                                        // Convert.ToDateTime parses it with the current culture.
-                                        string result = updateTimeCommand.ExecuteScalar().ToString();
-                                        pmCommand = Convert.ToDateTime(result);
+                                        // value is compared as read; NULL counts as older than any.
+                                        object result = updateTimeCommand.ExecuteScalar();
+                                        pmCommand = result == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(result);
                                     }
 
                                     DateTime dateTimeauspmAnlage = Convert.ToDateTime(reader["Update"]);
@@ -442,8 +441,8 @@ namespace Garlevex
                                         using (OdbcCommand updateTimeCommand = new OdbcCommand(queryUpdateTime, destinationConnection))
                                         {
                                             updateTimeCommand.Parameters.AddWithValue("@Adresse", reader["Adresse"]);
-                                            string result = updateTimeCommand.ExecuteScalar().ToString();
-                                            pmCommand = Convert.ToDateTime(result);
+                                            object result = updateTimeCommand.ExecuteScalar();
+                                            pmCommand = result == DBNull.Value ? DateTime.MinValue : Convert.ToDateTime(result);
                                         }
 
                                         DateTime dateTimeauspmAnlage = Convert.ToDateTime(reader["Update"]);
@@ -702,7 +701,7 @@ namespace Garlevex
                 string[] quotedFieldNames = fieldNames.Select(fieldName => $"[{fieldName.Trim()}]").ToArray();
 
                 // Erstellt die INSERT-Abfrage
-                string insertQuery = $"INSERT INTO [{tableName}] ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("@param", fieldNames.Length))})";
+                string insertQuery = $"INSERT INTO [{tableName}] ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("?", fieldNames.Length))})";
                 return insertQuery;
             }
             else if (ServerTyp == 1)

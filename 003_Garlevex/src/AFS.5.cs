@@ -81,7 +81,7 @@ namespace Garlevex
                   $"WHERE (`Artikel` = ? AND UPPER(`Dateiname`) LIKE '%.PDF' AND `Thema` IN ({DocType})) " +
                   $"ORDER BY `Bemerkung`, `Zaehler`";
 
-            using (OdbcConnection connection = new OdbcConnection(DatabaseConnectionString))
+            using (OdbcConnection connection = new OdbcConnection(SourceConnectionString))
             {
                 using (OdbcCommand command = new OdbcCommand(query, connection))
                 {

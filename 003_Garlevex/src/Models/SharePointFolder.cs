@@ -64,10 +64,8 @@ namespace DMS_Server.Models
         {
             var folderList = new List<SharePointFolder>();
 
-            // Existence is tested on myAccountFile, but length and content come from
-            // mySharePointFile; a missing SharePoint file throws in FileInfo.Length and is
-            // swallowed.
-            if (File.Exists(Garlevex.MyFunctions.myAccountFile))
+            // A missing or empty SharePoint folder file gives an empty list.
+            if (File.Exists(Garlevex.MyFunctions.mySharePointFile))
             {
                 try
                 {

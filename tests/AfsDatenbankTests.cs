@@ -341,6 +341,7 @@ namespace Tests
             Assert.Equal("AFSTEST-V-2", zeile["Auftragsnummer"]);
             Assert.Equal(200.0, Convert.ToDouble(zeile["Betrag"]));
             Assert.Equal(0.0, Convert.ToDouble(zeile["Offen"]));
+            Assert.False(AFS.Update_Auftrag(-1, adresse, "AFSTEST-V-2", zahlart, 200.0, 200.0, 0)); // kein solcher Auftrag
         }
 
         [Fact]
@@ -369,6 +370,7 @@ namespace Tests
             Assert.Equal("Hersteller X", zeile["Hersteller"]);
             Assert.Equal(11.0, Convert.ToDouble(zeile["VK1"]));
             Assert.Equal(6, Convert.ToInt32(zeile["Warengruppe"]));
+            Assert.False(AFS.Update_Artikel(-1, "AFSTEST-ART-1", "Geänderter Artikel", "Hersteller X", 11, 9, 8, 7, 6, 5, 1, 6)); // kein solcher Artikel
 
             int posten = AFS.Insert_Positionen(auftrag, adresse, "1", artikel, "AFSTEST-ART-1", "Testartikel", 3, 4.0, 2.5);
             int text = AFS.Insert_Positionen(auftrag, adresse, "2", 0, "", "AFSTEST-Gutschein", 1, -5, 0, "Gutschein ABC");
@@ -392,6 +394,7 @@ namespace Tests
             Assert.Equal("Testartikel neu", zeile["PBezeichnung"]);
             Assert.Equal(20.0, Convert.ToDouble(zeile["GPreis"]));
             Assert.Equal(8.0, Convert.ToDouble(zeile["GEK"]));
+            Assert.False(AFS.Update_Positionen(-1, "1", "AFSTEST-ART-1", "Testartikel neu", 4, 5.0, 2.0)); // keine solche Position
         }
 
         [Fact]

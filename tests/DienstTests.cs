@@ -90,7 +90,7 @@ namespace Tests
         {
             TestBasis.DatenbankEinstellen();
             TestBasis.Sql("afs", "REPLACE INTO artikel (Artikel, Mandant, Artikelnummer, Art, Hersteller, Bezeichnung) VALUES (880101, 1, 'CRON-1', 0, 'alt', 'Akkuschrauber Cronmarke 18V')");
-            MyFunctions.Write_INI("AFS", "Hersteller", "Cronmarke");
+            MyFunctions.Write_INI("AFS", "Hersteller", "Cronmarke;"); // der leere Eintrag hinter dem Trenner ändert nichts
             MyFunctions.Write_INI("Cron", "Update_Hersteller", "1");
             MyFunctions.Write_INI("Cron", "LetzterLauf", DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd"));
 

@@ -93,6 +93,12 @@ namespace Tests
             Assert.Contains("<p>Intro</p><div id=\"description2\"></div><h4>Technische Daten:</h4>", text);
             Assert.Contains("<div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>", text);
             Assert.Contains("<div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>", text);
+
+            // Mit Trennstring, ohne Suchtext: alles ab dem Trennstring wird durch den Update-Tag ersetzt.
+            int ohne = Artikel(kennung + "-T", "Werbetext1", "<p>Intro</p><div id=\"AFSDOKUMENTS\"></div><p>alt</p>");
+            AFS.Reset_Werbetext(kennung + "-T");
+            Assert.Equal("<p>Intro</p><div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>",
+                Zeile("artikel", "Artikel", ohne)["Werbetext1"]);
         }
 
         [Fact]
@@ -227,6 +233,14 @@ namespace Tests
             AFS.Execute_Update_Fachhandelspartner();
 
             DataRow k = TestBasis.Sql("afs", "SELECT ZusatzFeld4, ZusatzFeld5, ZusatzFeld6, ZusatzFeld7 FROM adressen WHERE Nummer = ?", kennung).Rows[0];
+            Assert.Equal(new object[] { "Partner GmbH", "Muster Max", "Weg 1", "12345 Stadt" }, k.ItemArray);
+
+            // Die Variante sucht den Partner über seinen Adress-Schlüssel.
+            TestBasis.Sql("afs", "INSERT INTO adressen (Mandant, Nummer) VALUES (?, ?)", Mandant, kennung + "2");
+            int Schluessel(string nummer) => Convert.ToInt32(TestBasis.Sql("afs", "SELECT Adresse FROM adressen WHERE Nummer = ?", nummer).Rows[0][0]);
+            int kunde = Schluessel(kennung + "2");
+            Assert.True(AFS.Update_Fachhandelspartner_In_Adressen1(kunde, Schluessel(partner)));
+            k = TestBasis.Sql("afs", "SELECT ZusatzFeld4, ZusatzFeld5, ZusatzFeld6, ZusatzFeld7 FROM adressen WHERE Adresse = ?", kunde).Rows[0];
             Assert.Equal(new object[] { "Partner GmbH", "Muster Max", "Weg 1", "12345 Stadt" }, k.ItemArray);
         }
 

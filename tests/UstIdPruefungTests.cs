@@ -33,7 +33,7 @@ namespace Tests
                 TestBasis.Sql("afs", "INSERT INTO adressen (Mandant, Art, Nummer, Firma1, Strasse, Plz, Ort, LandName, EGID) VALUES (?, 0, ?, 'Muster Handel GmbH', 'Ringstrasse 5', '1010', 'Wien', ?, ?)",
                     Mandant, k.nummer, k.land, k.ustid);
             string ablage = TestBasis.NeuerOrdner("ustid-ablage");
-            MyFunctions.Write_INI("UstIDCheck", "Laender", "AT,FR");
+            MyFunctions.Write_INI("UstIDCheck", "Laender", "AT, FR");
             MyFunctions.Write_INI("UstIDCheck", "DocumentenAblage", ablage);
             MyFunctions.Write_INI("UstIDCheck", "Art", art);
             MyFunctions.Write_INI("UstIDCheck", "ErgebnissPath", TestBasis.NeuerOrdner("ustid-ergebnis"));
@@ -62,7 +62,8 @@ namespace Tests
                 string ablage = Einrichten(dienst, "PNG",
                     ("U961-1", "AT", "ATU 123 456 78"),   // gültig und im Register
                     ("U961-2", "FR", "FR12345678901"),    // richtig aufgebaut, nicht im Register
-                    ("U961-3", "AT", "DE123456789"));     // Länderkennzeichen passt nicht zum Land
+                    ("U961-3", "AT", "DE123456789"),      // Länderkennzeichen passt nicht zum Land
+                    ("U961-4", "AT", "1"));               // zu kurz
                 MyFunctions.Write_INI("UstIDCheck", "EmailReciever", "buchhaltung@localhost");
                 MyFunctions.Write_INI("UstIDCheck", "NextExecutionDate", "01.06.2026");
                 MyFunctions.Write_INI("EmailSettings", "Enabled", "1");
@@ -83,6 +84,7 @@ namespace Tests
                 Assert.DoesNotContain("U961-3", inOrdnung);
                 Assert.Contains("<td>U961-2</td><td>FR</td><td>FR12345678901</td><td>USt-IdNr ungültig - ErrorCode: 201", fehlerhaft);
                 Assert.Contains("<td>U961-3</td><td>AT</td><td>DE123456789</td><td>USt-IdNr Syntax falsch</td>", fehlerhaft);
+                Assert.Contains("<td>U961-4</td><td>AT</td><td>1</td><td>USt-IdNr Syntax falsch</td>", fehlerhaft);
                 Assert.DoesNotContain("U961-1", fehlerhaft);
 
                 // Je Bericht eine Mail an den Empfänger.
@@ -118,6 +120,12 @@ namespace Tests
             Assert.Contains("<td>U961-11</td><td>AT</td><td>ATU12345678</td><td>wurde bereits geprüft</td>", WebUtility.HtmlDecode(File.ReadAllText(Bericht("InOrdnung"))));
             Assert.False(File.Exists(Bericht("Fehlerhafte")));
             Assert.Single(TestBasis.Sql("afs", "SELECT d.Zaehler FROM dokument d JOIN adressen a ON a.Adresse = d.Adresse WHERE a.Mandant = ?", Mandant).Rows);
+
+            // Ohne Nachweis muss der beendete Dienst gefragt werden: der Lauf scheitert, der Termin bleibt für die Wiederholung.
+            File.Delete(nachweis);
+            MyFunctions.Write_INI("UstIDCheck", "NextExecutionDate", "01.06.2026");
+            await AFS.Umsatzsteuer_Identifikationsnummer();
+            Assert.Equal("01.06.2026", MyFunctions.Get_InI("UstIDCheck", "NextExecutionDate", ""));
         }
     }
 }

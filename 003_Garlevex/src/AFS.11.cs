@@ -199,12 +199,11 @@ namespace Garlevex
                                             Update_AFS_Werbetext(ArtikelPrimKeyCode, NewWerbetext);
                                             Console.WriteLine(ArtikelnNr);
                                         }
-                                        else if (!ArtikelText1.Contains(Separator)) // Enthält weder Suchtext noch Trennstring
+                                        else if (ArtikelText1.Contains(Separator)) // Enthält den Trennstring, aber nicht den Suchtext
                                         {
+                                            // Everything from the separator on is cut off and
+                                            // UpdateTag is appended in its place.
                                             string resttext = Split_Werbetext(readerDokument, Separator);
-                                            // Split_Werbetext returns the text unchanged when
-                                            // Separator is missing, so together with the check
-                                            // above this branch never writes an update.
                                             if (ArtikelText1 != resttext)
                                             {
                                                 MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelnNr}");
@@ -399,9 +398,10 @@ namespace Garlevex
                     }
                 }
             }
-            // Writing the file replaces any existing file of the same name; the bitmap is not
+            // Writing the file replaces any existing file of the same name; the bitmap is
             // disposed after saving.
             bmp.Save(dateiname, ImageFormat.Png);
+            bmp.Dispose();
         }
 
         public static void SpeichernAlsPdf(string errorCode, string errorText, string firma, string ustid, string url, string dateiname)
@@ -547,9 +547,8 @@ namespace Garlevex
             string datum = DateTime.Now.ToString("yyyy_MM_dd");
             string invalidChars = System.Text.RegularExpressions.Regex.Escape(new string(Path.GetInvalidFileNameChars()) + new string(Path.GetInvalidPathChars()));
             string DateSuffix = MyFunctions.GetNextDate();
-            // Entries are not trimmed, so "AT, DE" passes " DE" with a leading space and that
-            // country finds no addresses.
-            string[] landCodes = LandName.Split(',');
+            // Entries are trimmed, so "AT, DE" passes "DE" without the leading space.
+            string[] landCodes = LandName.Split(',').Select(landCode => landCode.Trim()).ToArray();
             // One ODBC placeholder per entry in the comma list; the parameters below are added in
             // the same order, because ODBC binds "?" by position, not by name.
             string formattedLandName = string.Join(", ", landCodes.Select(landCode => "?"));
@@ -611,11 +610,9 @@ namespace Garlevex
                             }
                             else
                             {
-                                // Only the first two characters are compared, so a country code in
-                                // Landname and a tax number of fewer than two characters throws
-                                // here, and the exception ends the whole loop through the outer
-                                // catch.
-                                if (Landname.Substring(0, 2).ToUpper() == Steuernummer.Substring(0, 2).ToUpper())
+                                // Only the first two characters are compared; a country code or a
+                                // tax number of fewer than two characters counts as a syntax error.
+                                if (Landname.Length >= 2 && Steuernummer.Length >= 2 && Landname.Substring(0, 2).ToUpper() == Steuernummer.Substring(0, 2).ToUpper())
                                 {
                                     switch (Landname)
                                     {
@@ -695,9 +692,10 @@ namespace Garlevex
                 }
                 catch (Exception ex)
                 {
-                    // Any error only goes to the console; the reports below are still written with
-                    // whatever rows were collected up to that point.
-                    Console.WriteLine(ex.Message);
+                    // Any error is logged and ends the run without reports and without moving the
+                    // next execution date, so the check is run again.
+                    MyFunctions.LogError(ex.Message, "Umsatzsteuer_Identifikationsnummer");
+                    return;
                 }
             }
             string OutputFolder = MyFunctions.Get_InI("UstIDCheck", "ErgebnissPath", "", "");
@@ -754,8 +752,7 @@ namespace Garlevex
                     }
                 }
             }
-            // Moves the schedule on even when the database query failed, so a failed run is not
-            // retried before the next date.
+            // Moves the schedule on only after a run without error.
             MyFunctions.NextExecutionDate();
         }
         #endregion UStIdNr Validation

@@ -69,6 +69,8 @@ namespace Garlevex
                                 string name = reader["Name"].ToString() + " " + reader["Vorname"].ToString();
                                 string strasse = reader["Strasse"].ToString();
                                 string location = reader["Plz"].ToString() + " " + reader["Ort"].ToString();
+                                // The connection is freed for the update below.
+                                reader.Close();
 
                                 // Generate the UPDATE query with parameters
                                 string updateQuery = GenerateUpdateQuery(cmdText, "adressen", type) +
@@ -148,27 +150,6 @@ namespace Garlevex
             string name = "";
             string strasse = "";
             string location = "";
-            var cmdText = "Update";
-
-            if (!string.IsNullOrEmpty(firma1) && !string.IsNullOrEmpty(sp_Company))
-            {
-                cmdText += ",ZusatzFeld" + sp_Company;
-            }
-
-            if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(sp_Name))
-            {
-                cmdText += ",ZusatzFeld" + sp_Name;
-            }
-
-            if (!string.IsNullOrEmpty(strasse) && !string.IsNullOrEmpty(sp_Street))
-            {
-                cmdText += ",ZusatzFeld" + sp_Street;
-            }
-
-            if (!string.IsNullOrEmpty(location) && !string.IsNullOrEmpty(sp_City))
-            {
-                cmdText += ",ZusatzFeld" + sp_City;
-            }
 
             try
             {
@@ -195,6 +176,28 @@ namespace Garlevex
                                         name = reader["Name"].ToString() + " " + reader["Vorname"].ToString();
                                         strasse = reader["Strasse"].ToString();
                                         location = reader["Plz"].ToString() + " " + reader["Ort"].ToString();
+                                        // The column list needs the values read above.
+                                        var cmdText = "Update";
+
+                                        if (!string.IsNullOrEmpty(firma1) && !string.IsNullOrEmpty(sp_Company))
+                                        {
+                                            cmdText += ",ZusatzFeld" + sp_Company;
+                                        }
+
+                                        if (!string.IsNullOrEmpty(name) && !string.IsNullOrEmpty(sp_Name))
+                                        {
+                                            cmdText += ",ZusatzFeld" + sp_Name;
+                                        }
+
+                                        if (!string.IsNullOrEmpty(strasse) && !string.IsNullOrEmpty(sp_Street))
+                                        {
+                                            cmdText += ",ZusatzFeld" + sp_Street;
+                                        }
+
+                                        if (!string.IsNullOrEmpty(location) && !string.IsNullOrEmpty(sp_City))
+                                        {
+                                            cmdText += ",ZusatzFeld" + sp_City;
+                                        }
                                         using (var parameterConnection = new OdbcConnection(myCon))
                                         {
                                             string updateQuery = GenerateUpdateQuery(cmdText, "adressen", type) +
@@ -233,7 +236,7 @@ namespace Garlevex
                                                 parameterCommand.Parameters.Add("Adresse", OdbcType.Int).Value = Adresse;
 
                                                 parameterConnection.Open();
-                                                int rowsAffected = command.ExecuteNonQuery();
+                                                int rowsAffected = parameterCommand.ExecuteNonQuery();
                                                 if (rowsAffected > 0)
                                                 {
                                                     RC = true;
@@ -661,8 +664,9 @@ namespace Garlevex
                                                               "] = ? WHERE [Artikel] = ?"
                                                             : "UPDATE `Artikel` SET `" + column.ColumnName +
                                                               "` = ? WHERE `Artikel` = ?";
+                                                        conn.Open();
                                                         OdbcCommand updateCmd =
-                                                            new OdbcCommand(updateQuery, myConnection);
+                                                            new OdbcCommand(updateQuery, conn);
                                                         updateCmd.Parameters.AddWithValue("@Value", newLink);
                                                         updateCmd.Parameters.AddWithValue("@Artikel",
                                                             reader["Artikel"]);

@@ -56,6 +56,9 @@ namespace Garlevex
                                         string herstellerDB = (reader["Hersteller"] as string) ?? "";
                                         double nettogewichtDB = (reader["Nettogewicht"] as double?) ?? 0.0;
                                         double bruttogewichtDB = (reader["Bruttogewicht"] as double?) ?? 0.0;
+                                        // The updates below run on this connection, so the reader
+                                        // is closed once its one row is read.
+                                        reader.Close();
                                         double nettogewichtInt = 0.00;
                                         double bruttogewichtInt = 0.00;
 
@@ -229,6 +232,8 @@ namespace Garlevex
                                         double VK3Int = (reader["VK3"] as double?) ?? 0.0;
                                         double VK4Int = (reader["VK4"] as double?) ?? 0.0;
                                         double KostenInt = (reader["Kosten"] as double?) ?? 0.0;
+                                        // The update below runs on this connection.
+                                        reader.Close();
 
                                         // fehlerabfang falls der Wert einen Komma auffweist "0,12" und kein Punkt "0.12"
                                         if (!MyFunctions.IsNumeric(EK)) { EK = "0"; }
@@ -430,12 +435,11 @@ namespace Garlevex
 
         /// <summary>
         /// Overwrites all listed master-data columns of one article with the given values. The
-        /// result is true in every path, including a missing connection string, a caught error and
-        /// a zero row count, so it tells the caller nothing about success.
+        /// result is true only when the update changed a row.
         /// </summary>
         public static bool Update_Artikel(int ArtikelID, string Artikelnummer, string Bezeichnung, string Hersteller, double VK1, double VK2, double VK3, double VK4, double VK5, double EK, double Kosten, int Warengruppe = 1)
         {
-            bool changesmade = true;
+            bool changesmade = false;
             var connectionString = Create_AFS_ConnectionStrg();
             if (string.IsNullOrEmpty(connectionString)) return changesmade;
 

@@ -40,6 +40,9 @@ namespace Garlevex
                         foreach (string herstellerName in herstellerListe)
                         {
                             string cleanedHerstellerName = herstellerName.Trim();
+                            // An empty entry (e.g. from a trailing separator) would match every
+                            // description.
+                            if (cleanedHerstellerName == "") continue;
                             // Only plain articles (Art 0 or NULL) that already carry a non-empty
                             // Hersteller are changed, so articles without a manufacturer are left
                             // alone. mandant is an int, so only digits go into the text.
@@ -88,9 +91,9 @@ namespace Garlevex
         /// </summary>
         public static bool Update_Auftrag(int Auftrag, int Adresse1, string Vorgangsnummer, int Zahlungsart, double Betrag, double Bezahlt, double Porto)
         {
-            // result starts true and no path sets it false. Callers get true after a missing
-            // connection string, after zero matched rows and after a logged exception alike.
-            bool result = true;
+            // result turns true only when the update changed a row; a missing connection string,
+            // zero rows and a logged exception give false.
+            bool result = false;
             string AFS_ConnectionStrg = Create_AFS_ConnectionStrg();
 
             //Wen keine Verbindung zur Datenbank nichts machen, 
@@ -626,9 +629,8 @@ namespace Garlevex
         /// </summary>
         public static bool Update_Nummern(int Zaehler, int Next)
         {
-            // As in Update_Auftrag, true comes back on every path, so only the error log shows
-            // whether the counter was written.
-            bool result = true;
+            // As in Update_Auftrag, true comes back only when the counter was written.
+            bool result = false;
             string DatabaseConnectionString = Create_AFS_ConnectionStrg();
 
             //Wen keine Verbindung zur Datenbank nichts machen, 
@@ -675,8 +677,8 @@ namespace Garlevex
         /// </summary>
         public static bool Update_Positionen(int Zaehler, string Position, string Artikelnummer, string Bezeichnung, double Menge, double Preis, double PreisEK)
         {
-            // True is returned on every path here as well.
-            bool result = true;
+            // Here as well, true comes back only when the line was written.
+            bool result = false;
             string DatabaseConnectionString = Create_AFS_ConnectionStrg();
 
             //Wen keine Verbindung zur Datenbank nichts machen, 
@@ -865,6 +867,8 @@ namespace Garlevex
                                     {
                                         double preis = Convert.ToDouble(reader["Preis"]);
                                         double menge = Convert.ToDouble(reader["Menge"]);
+                                        // The update below runs on this connection.
+                                        reader.Close();
                                         // nur aktualisieren, wenn sich Preis oder Menge geändert haben
                                         if (preis != NewPreis || menge != NewMenge)
                                         {

@@ -210,17 +210,22 @@ namespace Tests
                 MyFunctions.Write_INI("Main", "SyncField", "ZusatzFeld9");
                 MyFunctions.Write_INI("Main", "Sahl", "0");
                 MyFunctions.Write_INI("Main", "SyncReset", "0");
-                MyFunctions.Write_INI("Main", "DownloadPictures", "0");
+                MyFunctions.Write_INI("Main", "DownloadPictures", "1");
+                MyFunctions.Write_INI("Main", "ExcludeUpdate", "Bild1");
+                string bild = Path.Combine(TestBasis.NeuerOrdner("import-bild"), "bild1.jpg");
+                File.WriteAllText(bild, "Bild");
 
                 Neu_Zeile("internet", "ivg_adressen", "Adresse,Mandant,Art,Nummer,VK,Update,uid", 2000000020, 1, 0, "AFSTEST-IMP", 3, Neu, "afstest-uuid-977");
                 const string shop = "Artikel,Mandant,Art,Artikelnummer,Bezeichnung,Warengruppe,VK1,VK2,VK3,Werbetext1,Update";
                 Neu_Zeile("internet", "ivg_artikel", shop, 2000000101, 1, 0, "AFSTEST-IMP-NEU", "Neu aus dem Shop", 5, 10.0, 9.0, 7.5,
                     "<p>Text</p><div id=\"AFSDOKUMENTS\"></div><a>Dokumente</a>", Neu);
-                Neu_Zeile("internet", "ivg_artikel", shop, 2000000102, 1, 0, "AFSTEST-IMP-UPD", "Neuer Text", 5, 20.0, 19.0, 8.0, "", Neu);
+                Neu_Zeile("internet", "ivg_artikel", shop + ",Bild1", 2000000102, 1, 0, "AFSTEST-IMP-UPD", "Neuer Text", 5, 20.0, 19.0, 8.0, "", Neu, bild);
+                Neu_Zeile("internet", "ivg_artikel", shop, 2000000104, 1, 0, "AFSTEST-IMP-NULL", "Neu statt NULL", 5, 40.0, 39.0, 9.5, "", Neu);
                 Neu_Zeile("internet", "ivg_artikel", shop, 2000000103, 1, 0, "AFSTEST-IMP-ALT", "Shop", 5, 30.0, 29.0, 9.0, "", Alt);
                 const string afs = "Mandant,Artikelnummer,Bezeichnung,VK1,EK,ZusatzFeld9,Update";
                 int aktuell = Neu_Zeile("afs", "artikel", afs, Mandant, "AFSTEST-IMP-UPD", "Alter Text", 1.0, 1.0, "2000000102", Alt);
                 int aelter = Neu_Zeile("afs", "artikel", afs, Mandant, "AFSTEST-IMP-ALT", "AFS", 1.0, 1.0, "2000000103", Neu);
+                int ohneUpdate = Neu_Zeile("afs", "artikel", afs, Mandant, "AFSTEST-IMP-NULL", "AFS", 1.0, 1.0, "2000000104", null);
 
                 AFS.Import_From_Internet_Artikel();
 
@@ -238,9 +243,18 @@ namespace Tests
                 Assert.Equal("Neuer Text", upd["Bezeichnung"]);
                 Assert.Equal(8.0, Convert.ToDouble(upd["EK"]));
                 Assert.Equal(20.0, Convert.ToDouble(upd["VK1"]));
+                Assert.Equal(bild, upd["Bild1"]); // Bild1 steht zuletzt in ExcludeUpdate, wird aber mit DownloadPictures übernommen
+                Assert.Equal("Neu statt NULL", Eine("afs", "SELECT Bezeichnung FROM artikel WHERE Artikel = ?", ohneUpdate)[0]);
                 DataRow alt = Eine("afs", "SELECT * FROM artikel WHERE Artikel = ?", aelter);
                 Assert.Equal("AFS", alt["Bezeichnung"]);
                 Assert.Equal(1.0, Convert.ToDouble(alt["EK"]));
+
+                // Ein Fehler im Lauf (ein SyncField, das es in AFS nicht gibt) steht im Protokoll.
+                string log = Path.Combine(TestBasis.NeuerOrdner("import-log"), "log.txt");
+                LogManager.AddProvider(new FileLogProvider(log, 100000));
+                MyFunctions.Write_INI("Main", "SyncField", "ZusatzFeld99");
+                AFS.Import_From_Internet_Artikel();
+                Assert.Contains("Fehler in Import_From_Internet_Artikel", File.ReadAllText(log));
                 http.Stop();
             }
         }
@@ -371,7 +385,7 @@ namespace Tests
             Assert.Equal(6, Convert.ToInt32(zeile["Warengruppe"]));
 
             int posten = AFS.Insert_Positionen(auftrag, adresse, "1", artikel, "AFSTEST-ART-1", "Testartikel", 3, 4.0, 2.5);
-            int text = AFS.Insert_Positionen(auftrag, adresse, "2", 0, "", "AFSTEST-Gutschein", 1, -5, 0, "Gutschein ABC");
+            int text = AFS.Insert_Positionen(auftrag, adresse, "2", 0, "", "AFSTEST-Gutschein", 1, -5, 2, "Gutschein ABC");
             Assert.True(posten > 0 && text > posten);
             zeile = Eine("afs", "SELECT * FROM positionen WHERE Zaehler = ?", posten);
             Assert.Equal(auftrag, Convert.ToInt32(zeile["Auftrag"]));
@@ -386,6 +400,7 @@ namespace Tests
             Assert.Equal(DBNull.Value, zeile["Artikel"]);
             Assert.Equal(2, Convert.ToInt32(zeile["Art"]));
             Assert.Equal("Gutschein ABC", zeile["Zusatztext1"]);
+            Assert.Equal((0.0, 0.0), (Convert.ToDouble(zeile["EK"]), Convert.ToDouble(zeile["GEK"])));
 
             Assert.True(AFS.Update_Positionen(posten, "1", "AFSTEST-ART-1", "Testartikel neu", 4, 5.0, 2.0));
             zeile = Eine("afs", "SELECT * FROM positionen WHERE Zaehler = ?", posten);

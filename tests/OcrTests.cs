@@ -56,7 +56,9 @@ namespace Tests
             string ordner = TestBasis.NeuerOrdner("ocr-pdf");
             string pdf = ZeichnePdf(ordner, "Rechnung Garten", "Lieferschein Kunde");
 
+            string[] temp = Directory.GetFiles(Path.GetTempPath());
             Assert.Equal(pdf, Convert_PDF.Convert_PDF_To_OCR_PDF(pdf));
+            Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(temp)); // keine Seitenbilder im Temp-Ordner
 
             Assert.Equal(2, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
             Assert.Contains("Lieferschein", PdfText(File.ReadAllBytes(pdf)));
@@ -89,6 +91,10 @@ namespace Tests
 
             byte[] ocrPdf = Convert_PDF.PerformOCRTesseract(File.ReadAllBytes(png));
             Assert.Contains("Garten", PdfText(ocrPdf));
+            // Ein Fehler der Erkennung (kein Bild) kommt mit seinem Grund zurück.
+            byte[] keinBild = System.Text.Encoding.UTF8.GetBytes("kein Bild");
+            string grund = Assert.Throws<System.ArgumentException>(() => Image.FromStream(new MemoryStream(keinBild))).Message;
+            Assert.Equal("Error Tesseract: " + grund, Assert.Throws<System.Exception>(() => Convert_PDF.PerformOCRTesseract(keinBild)).Message);
 
             string docx = Convert_PDF.PNG_To_OCR_DOCX(png);
             using (var word = WordprocessingDocument.Open(docx, false))

@@ -81,7 +81,7 @@ namespace Tests
         public void Werbetext_Tabelle_wird_DIV_und_bekommt_die_Tags()
         {
             int id = Artikel(kennung, "Bild1,Werbetext1", "bild.jpg",
-                "<p>Intro</p><h4>Technische Daten:</h4><table><tr><td>a</td></tr></table><div class=\"privemex-downloads\"></div><div id=\"AFSDOKUMENTS\"></div>");
+                "<p>Intro</p><h4>Technische Daten:</h4><table><tr><td>a</td></tr></table><h4>Technische Daten:</h4><p>Teil 2</p><div class=\"privemex-downloads\"></div><div id=\"AFSDOKUMENTS\"></div>");
 
             AFS.Replace_Table_to_DIV_in_Werbetext();
             AFS.Insert_Missing_Tags_in_Werbetext(kennung);
@@ -91,6 +91,7 @@ namespace Tests
             Assert.DoesNotContain("<table", text);
             Assert.Contains("<div class=\"table\"><div class=\"row\"><div class=\"cell\">a</div></div></div>", text);
             Assert.Contains("<p>Intro</p><div id=\"description2\"></div><h4>Technische Daten:</h4>", text);
+            Assert.Contains("</div><h4>Technische Daten:</h4><p>Teil 2</p>", text); // die zweite Überschrift bleibt mit dem Text danach
             Assert.Contains("<div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>", text);
             Assert.Contains("<div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>", text);
         }

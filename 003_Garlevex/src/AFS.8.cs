@@ -109,8 +109,8 @@ namespace Garlevex
 
 
 				string ExcludeTemplate = "Artikel,VK2,VK3,VK4,VK5,SW6Sichtbarkeit,Bestellstaffel,Lieferzeit,ShopNichtBestellbarBeiBestand0,Marke,Alternativartikel,Update";
-				string updateString = ExcludeTemplate + "," + syncfield + "," + MyFunctions.Get_InI("Main", "ExcludeUpdate", "", "");
-				string insertString = ExcludeTemplate + "," + syncfield + "," + MyFunctions.Get_InI("Main", "ExcludeInsert", "", "");
+				string updateString = ExcludeTemplate + "," + syncfield + "," + MyFunctions.Get_InI("Main", "ExcludeUpdate", "", "") + ",";
+				string insertString = ExcludeTemplate + "," + syncfield + "," + MyFunctions.Get_InI("Main", "ExcludeInsert", "", "") + ",";
 
 
 				if (DownloadAktiv)
@@ -219,7 +219,7 @@ namespace Garlevex
 												double EK = sourceReader_o[queryAdress1] as double? ?? 0.00;
 
 												if (ShowInfos) { Console.WriteLine(string.Format("Lese Informationen zu Artikel: {0}", sourceReader_o["Artikelnummer"])); }
-												string checkDEQuery = "SELECT COUNT(*) FROM `artikel` WHERE `" + syncfield + "` = ?";
+												string checkDEQuery = dbms_type == 0 ? "SELECT COUNT(*) FROM [artikel] WHERE [" + syncfield + "] = ?" : "SELECT COUNT(*) FROM `artikel` WHERE `" + syncfield + "` = ?";
 
 												using (OdbcCommand checkDE = new OdbcCommand(checkDEQuery, destinationConnection_o))
 												{
@@ -230,14 +230,14 @@ namespace Garlevex
 												if (match > 0)
 												{
 													if (ShowInfos) { Console.WriteLine(string.Format("Prüfe ob neuere Informationen für Artikel: {0} verfügbar sind.", sourceReader_o["Artikelnummer"])); }
-													string checkDEQuery2 = "SELECT `Update` FROM `artikel` WHERE `" + syncfield + "` = ?";
+													string checkDEQuery2 = dbms_type == 0 ? "SELECT [Update] FROM [artikel] WHERE [" + syncfield + "] = ?" : "SELECT `Update` FROM `artikel` WHERE `" + syncfield + "` = ?";
 													string check2 = "";
 													DateTime update_intern;
 													using (OdbcCommand checkDE = new OdbcCommand(checkDEQuery2, destinationConnection_o))
 													{
 														checkDE.Parameters.Add(new OdbcParameter("@syncValue", _articleNr));
 														check2 = checkDE.ExecuteScalar().ToString();
-														update_intern = Convert.ToDateTime(checkDE.ExecuteScalar()); ;
+														update_intern = check2 == "" ? DateTime.MinValue : Convert.ToDateTime(checkDE.ExecuteScalar()); ;
 													}
 
 													DateTime update_extern = Convert.ToDateTime(sourceReader_o["Update"]);
@@ -516,7 +516,7 @@ namespace Garlevex
 
 															try
 															{
-																using (OdbcCommand cmd = new OdbcCommand("SELECT LAST_INSERT_ID();", destinationConnection_o))
+																using (OdbcCommand cmd = new OdbcCommand(dbms_type == 0 ? "SELECT @@IDENTITY;" : "SELECT LAST_INSERT_ID();", destinationConnection_o))
 																{
 
 																	Object obj = cmd.ExecuteScalar();
@@ -629,11 +629,11 @@ namespace Garlevex
 								}
 								catch (OdbcException ex)
 								{
-									Console.WriteLine("Ein Datenbankfehler ist aufgetreten: " + ex.Message);
+									MyFunctions.LogError("Ein Datenbankfehler ist aufgetreten: " + ex.Message, "Import_From_Internet_Artikel");
 								}
 								catch (Exception ex)
 								{
-									Console.WriteLine("Ein unerwarteter Fehler ist aufgetreten: " + ex.Message);
+									MyFunctions.LogError("Ein unerwarteter Fehler ist aufgetreten: " + ex.Message, "Import_From_Internet_Artikel");
 								}
 							}
 							else
@@ -645,11 +645,11 @@ namespace Garlevex
 				}
 				catch (OdbcException ex)
 				{
-					Console.WriteLine("Ein Datenbankfehler ist aufgetreten: " + ex.Message);
+					MyFunctions.LogError("Ein Datenbankfehler ist aufgetreten: " + ex.Message, "Import_From_Internet_Artikel");
 				}
 				catch (Exception ex)
 				{
-					Console.WriteLine("Ein unerwarteter Fehler ist aufgetreten: " + ex.Message);
+					MyFunctions.LogError("Ein unerwarteter Fehler ist aufgetreten: " + ex.Message, "Import_From_Internet_Artikel");
 				}
 			}
 			catch (OdbcException ex)

@@ -169,7 +169,7 @@ namespace Garlevex
         /// <summary>
         /// Returns the new row id, or 0 when no connection string is configured, nothing was
         /// inserted or an error was logged. ArtikelID &lt;= 0 makes a free-text line with Artikel
-        /// NULL and Art 2. A non-empty Gutschein sets EK to 0 and puts the text into Zusatztext1.
+        /// NULL and Art 2. A non-empty Gutschein sets EK and GEK to 0 and puts the text into Zusatztext1.
         /// </summary>
         public static int Insert_Positionen(int Auftrag, int Adresse, string Position, int ArtikelID, string Artikelnummer,
             string Bezeichnung, double Menge, double Preis, double PreisEK, string Gutschein = "")
@@ -228,7 +228,7 @@ namespace Garlevex
                         cmd.Parameters.Add("Preiseinheit", OdbcType.Double).Value = 1;
                         // Totals are quantity times unit price. For example, Menge 3 and PreisEK
                         // 2.5 give GEK 7.5, and Menge 3 and Preis 4 give GPreis 12.
-                        cmd.Parameters.Add("GEK", OdbcType.Double).Value = Menge * PreisEK;
+                        cmd.Parameters.Add("GEK", OdbcType.Double).Value = string.IsNullOrEmpty(Gutschein) ? Menge * PreisEK : 0;
                         cmd.Parameters.Add("RabattEK", OdbcType.Double).Value = DBNull.Value;
                         cmd.Parameters.Add("GPreis", OdbcType.Double).Value = Menge * Preis;
                         cmd.Parameters.Add("Liefertermin", OdbcType.Date).Value = DBNull.Value;
@@ -275,7 +275,7 @@ namespace Garlevex
                         {
                             // The last insert id is tracked per connection, so this has to run on
                             // the same open connection right after the insert.
-                            using (OdbcCommand cmdLastID = new OdbcCommand("SELECT LAST_INSERT_ID()", conn))
+                            using (OdbcCommand cmdLastID = new OdbcCommand(Type == 0 ? "SELECT @@IDENTITY" : "SELECT LAST_INSERT_ID()", conn))
                             {
                                 int lastInsertID = Convert.ToInt32(cmdLastID.ExecuteScalar());
                                 lastID = lastInsertID;
@@ -644,7 +644,7 @@ namespace Garlevex
         {
             if (input.Contains(searchStrg1) && !input.Contains(searchStrg2))
             {
-                string[] result = input.Split(new string[] { searchStrg1 }, StringSplitOptions.None);
+                string[] result = input.Split(new string[] { searchStrg1 }, 2, StringSplitOptions.None);
                 // Überprüfen, ob die Anzahl der öffnenden und schließenden divs gleich ist
                 int openingdivs = Regex.Matches(result[0], "<div", RegexOptions.IgnoreCase).Count;
                 int closingdivs = Regex.Matches(result[0], "</div>", RegexOptions.IgnoreCase).Count;

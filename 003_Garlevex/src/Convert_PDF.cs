@@ -47,7 +47,7 @@ namespace Garlevex
                 // Both read the same file, so they are expected to agree.
                 for (int i = 0; i < pdfDoc.Pages.Count; i++)
                 {
-                    string outputFile = Path.GetTempFileName() + ".png";
+                    string outputFile = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".png");
                     var image = paginator.Pages[i].Rasterize(saveImageOptions, SautinSoft.Document.Color.White);
                     using (var imageStream = new FileStream(outputFile, FileMode.Create))
                     {
@@ -75,6 +75,7 @@ namespace Garlevex
                                 renderer.AddPage(page);
                             }
                         }
+                        File.Delete(outputFile);
                     }
                 }
 
@@ -156,7 +157,7 @@ namespace Garlevex
 
                                 using (var memoryStream = new MemoryStream(image))
                                 {
-                                    var img = System.Drawing.Image.FromStream(memoryStream);
+                                    using (var img = System.Drawing.Image.FromStream(memoryStream))
                                     // Each frame is handled separately so that multi-page TIFFs
                                     // give one PDF page per frame.
                                     for (var i = 0; i < img.GetFrameCount(FrameDimension.Page); i++)
@@ -183,6 +184,7 @@ namespace Garlevex
                         {
                             Console.WriteLine("Error: " + e.Message);
                             Console.WriteLine(e.ToString());
+                            throw;
                         }
                     }
                 }
@@ -214,7 +216,6 @@ namespace Garlevex
                 Console.WriteLine();
                 Console.WriteLine(@"Please be sure that you have Language data files (*.traineddata) in your folder ""tessdata""");
                 Console.WriteLine(@"The Language data files can be download from here: https://github.com/tesseract-ocr/tessdata_fast");
-                Console.ReadKey();
                 throw new Exception("Error Tesseract: " + ex.Message);
             }
             finally

@@ -369,7 +369,7 @@ namespace Garlevex
                             // LAST_INSERT_ID is tracked per connection. It must run on this same
                             // open connection, straight after the insert, so it returns this row's
                             // id and not one from another session.
-                            using (OdbcCommand get_LastID = new OdbcCommand("SELECT LAST_INSERT_ID()", connection))
+                            using (OdbcCommand get_LastID = new OdbcCommand(Nummerkreis == 0 ? "SELECT @@IDENTITY" : "SELECT LAST_INSERT_ID()", connection))
                             {
                                 int Auftrag_id = Convert.ToInt32(get_LastID.ExecuteScalar());
                                 output = Auftrag_id;

@@ -265,7 +265,7 @@ namespace Garlevex
                         {
                             // LAST_INSERT_ID is kept per connection, so it must run on this same
                             // open connection, right after the insert and before it is disposed.
-                            using (OdbcCommand cmdSelect = new OdbcCommand("SELECT LAST_INSERT_ID()", connection))
+                            using (OdbcCommand cmdSelect = new OdbcCommand(afsType == 0 ? "SELECT @@IDENTITY" : "SELECT LAST_INSERT_ID()", connection))
                             {
                                 Int32 last_insert_id = Convert.ToInt32(cmdSelect.ExecuteScalar());
                                 ret = last_insert_id;
@@ -379,7 +379,7 @@ namespace Garlevex
                         {
                             // This must run on the same connection as the insert, because
                             // LAST_INSERT_ID is tracked per connection.
-                            using (OdbcCommand cmdSelect = new OdbcCommand("SELECT LAST_INSERT_ID()", connection))
+                            using (OdbcCommand cmdSelect = new OdbcCommand(afsType == 0 ? "SELECT @@IDENTITY" : "SELECT LAST_INSERT_ID()", connection))
                             {
                                 Int32 last_insert_id = Convert.ToInt32(cmdSelect.ExecuteScalar());
                                 ret = last_insert_id;

@@ -39,19 +39,29 @@ namespace Tests
             var ordner = LokalerOrdnersatz(basis);
             File.Copy(OcrTests.ZeichnePdf(basis, "Rechnung Garten"), Path.Combine(ordner["Eingang"], "brief.pdf"));
             File.WriteAllText(Path.Combine(ordner["Eingang"], "notiz.txt"), "kein Dokument");
+            // Ein zweiter Ordnersatz, bei dem nur der Eingang eingetragen ist: sein Fehler gehört ins Protokoll.
+            var saetze = new DataTable();
+            saetze.ReadXml(MyFunctions.myLokalFolderFile);
+            string fax = Directory.CreateDirectory(Path.Combine(basis, "Fax")).FullName;
+            File.WriteAllText(Path.Combine(fax, "fax.txt"), "Fax");
+            saetze.Rows.Add("Fax", fax, "", "", "");
+            saetze.WriteXml(MyFunctions.myLokalFolderFile, XmlWriteMode.WriteSchema);
             string lockDatei = Path.Combine(basis, "dienst.lock");
             string bin = AppDomain.CurrentDomain.BaseDirectory;
+            string logDatei = Path.Combine(FileSystem.Create_System_Folder(MyFunctions.WelviZoFolderName), "service-log.txt");
 
             Process.Start(new ProcessStartInfo("mono-service", $"-l:{lockDatei} -d:{bin} DMSServerService.exe") { UseShellExecute = false }).WaitForExit();
             Assert.True(Warte(() => Directory.GetFiles(ordner["Eingang"]).Length == 0, 120));
+            bool fehlerProtokolliert = Warte(() => File.ReadAllText(logDatei).Contains("Fehler in WorkerMethod"), 30);
             string pid = File.ReadAllText(lockDatei).Trim();
             Process.Start("kill", "-TERM " + pid).WaitForExit();
             Assert.True(Warte(() => !Directory.Exists("/proc/" + pid), 30));
+            Assert.True(fehlerProtokolliert);
 
             Assert.Contains("Garten", OcrTests.PdfText(File.ReadAllBytes(Path.Combine(ordner["Ausgang"], "brief.pdf"))));
             Assert.True(File.Exists(Path.Combine(ordner["Archiv"], "brief.pdf")));
             Assert.True(File.Exists(Path.Combine(ordner["Unverarbeitet"], "notiz.txt")));
-            string log = File.ReadAllText(Path.Combine(FileSystem.Create_System_Folder(MyFunctions.WelviZoFolderName), "service-log.txt"));
+            string log = File.ReadAllText(logDatei);
             Assert.Contains("Service started", log);
             Assert.Contains("Service stopped", log);
         }

@@ -286,8 +286,8 @@ namespace DMS_Server_Service
                 }
                 catch (Exception ex)
                 {
-                    // Any failure is reported and the loop continues with the next pass.
-                    Console.WriteLine(ex.Message);
+                    // Any failure is logged and the loop continues with the next pass.
+                    MyFunctions.LogError(ex.Message, "WorkerMethod");
                 }
 
                 // Sets the pace of every counter above.

@@ -73,6 +73,44 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void Fehler_in_einem_Fensterereignis_steht_als_Fehler_mit_seiner_Stelle_im_Ereignisprotokoll()
+        {
+            // Mono schreibt das Ereignisprotokoll mit MONO_EVENTLOG_TYPE=local:<Ordner> in diesen Ordner.
+            string ordner = Path.GetDirectoryName(new Uri(typeof(Yeastar_Client.FrmYeastar).Assembly.CodeBase).LocalPath);
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + TestBasis.NeuerOrdner("ereignisprotokoll"));
+            AppDomain start = AppDomain.CreateDomain("Start mit Fehler", null, new AppDomainSetup { ApplicationBase = ordner });
+            try
+            {
+                start.DoCallBack(FehlerImFenster);
+                start.ExecuteAssembly(Path.Combine(ordner, "YeastarClient.exe"));
+                var eintraege = new EventLog("Anwendungsprotokoll").Entries.Cast<EventLogEntry>().ToArray();
+                Assert.NotEmpty(eintraege);
+                Assert.All(eintraege, e => Assert.Equal(EventLogEntryType.Error, e.EntryType));
+                Assert.Contains(eintraege, e => e.Message.Contains(nameof(WirftBeimSchliessen)));
+            }
+            finally
+            {
+                AppDomain.Unload(start);
+                Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
+            }
+        }
+
+        /// <summary>Läuft in der AppDomain des Starts: schließt das Hauptfenster, dessen FormClosed-Ereignis wirft.</summary>
+        private static void FehlerImFenster()
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                Application.OpenForms[0].FormClosed += WirftBeimSchliessen;
+                Application.OpenForms[0].Close();
+            };
+            timer.Start();
+        }
+
+        private static void WirftBeimSchliessen(object sender, FormClosedEventArgs e) => throw new InvalidOperationException("Fehler im Fenster");
+
         /// <summary>
         /// Läuft in der AppDomain des zweiten Starts: merkt sich Titel und Text des ersten Fensters,
         /// das aufgeht, und schließt es (so endet der Test auch, wenn statt der Meldung das Hauptfenster kommt).

@@ -11,8 +11,9 @@ namespace Yeastar_Client
         private static void Application_ThreadException(object sender, System.Threading.ThreadExceptionEventArgs e)
         {
             // Rethrowing from the UI-thread handler lets the exception escape the message loop,
-            // where Main's catch or the unhandled-exception handler receives it.
-            throw e.Exception;
+            // where Main's catch or the unhandled-exception handler receives it; the stack trace
+            // keeps the original fault location.
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.Exception).Throw();
         }
 
         /// <summary>
@@ -28,16 +29,22 @@ namespace Yeastar_Client
 
                 string logName = "Anwendungsprotokoll";
                 string sourceName = Garlevex.MyFunctions.PKtName;
-                // Creating an event source needs administrative rights; without them this call can
-                // throw inside the handler itself.
-                if (!System.Diagnostics.EventLog.SourceExists(sourceName))
+                // Looking up and creating an event source needs administrative rights; without them
+                // the entries go in under the existing source "Application".
+                try
                 {
-                    System.Diagnostics.EventLog.CreateEventSource(sourceName, logName);
+                    if (!System.Diagnostics.EventLog.SourceExists(sourceName))
+                    {
+                        System.Diagnostics.EventLog.CreateEventSource(sourceName, logName);
+                    }
                 }
-                // Message and stack trace go in as two separate entries, both with Information
-                // level.
-                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.Message, System.Diagnostics.EventLogEntryType.Information);
-                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.StackTrace, System.Diagnostics.EventLogEntryType.Information);
+                catch (System.Security.SecurityException)
+                {
+                    sourceName = "Application";
+                }
+                // Message and stack trace go in as two separate entries, both with Error level.
+                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.Message, System.Diagnostics.EventLogEntryType.Error);
+                System.Diagnostics.EventLog.WriteEntry(sourceName, "Unbehandelte Ausnahme:" + ex.StackTrace, System.Diagnostics.EventLogEntryType.Error);
             }
         }
 
@@ -101,8 +108,8 @@ namespace Yeastar_Client
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.Message);
-                Console.WriteLine(ex.StackTrace);
+                // Ausnahmen aus dem UI-Thread kommen hier an und werden wie die anderer Threads protokolliert.
+                CurrentDomain_UnhandledException(null, new UnhandledExceptionEventArgs(ex, true));
             }
             finally
             {

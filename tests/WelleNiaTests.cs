@@ -33,8 +33,10 @@ namespace Tests
         [Fact]
         public void Show_JaNein_liefert_den_geklickten_Button()
         {
-            KlickeImDialog("Nein");
+            Form dialog = null;
+            KlickeImDialog("Nein", dlg => dialog = dlg);
             Assert.Equal(DialogResult.No, CustomMessageBox.Show("Wirklich löschen?", "Frage", MessageBoxButtons.YesNo));
+            Assert.True(dialog.IsDisposed);
             KlickeImDialog("Ja");
             Assert.Equal(DialogResult.Yes, CustomMessageBox.Show("Wirklich löschen?", "Frage", MessageBoxButtons.YesNo));
         }
@@ -43,13 +45,28 @@ namespace Tests
         public void ShowInputDialogAusfuehren_gibt_Text_zurueck_und_leer_bei_Abbrechen()
         {
             string eingabe = "alt";
-            KlickeImDialog("&Ausführen", dlg => Alle(dlg).OfType<IVTextBox>().Single().Text = "12345");
+            Form dialog = null;
+            KlickeImDialog("&Ausführen", dlg => Alle(dialog = dlg).OfType<IVTextBox>().Single().Text = "12345");
             Assert.Equal(DialogResult.OK, CustomMessageBox.ShowInputDialogAusführen("Artikelnummer", ref eingabe, null));
             Assert.Equal("12345", eingabe);
+            Assert.True(dialog.IsDisposed);
 
             KlickeImDialog("&Abbrechen", dlg => Alle(dlg).OfType<IVTextBox>().Single().Text = "999");
             Assert.Equal(DialogResult.Cancel, CustomMessageBox.ShowInputDialogAusführen("Artikelnummer", ref eingabe, null));
             Assert.Equal("", eingabe);
+        }
+
+        [Fact]
+        public void ShowInputDialog_und_ShowInputDialogOld_geben_ihr_Fenster_frei()
+        {
+            string eingabe = "alt";
+            Form dialog = null;
+            KlickeImDialog("&Abbrechen", dlg => dialog = dlg);
+            Assert.Equal(DialogResult.Cancel, CustomMessageBox.ShowInputDialog("Name", ref eingabe, null));
+            Assert.True(dialog.IsDisposed);
+            KlickeImDialog("&Speichern", dlg => dialog = dlg);
+            Assert.Equal(DialogResult.OK, CustomMessageBox.ShowInputDialogOld("Name", ref eingabe, null));
+            Assert.True(dialog.IsDisposed);
         }
 
         [Fact]

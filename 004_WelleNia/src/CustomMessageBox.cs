@@ -118,7 +118,7 @@ namespace WelleNia
 
             // Example: three buttons give 3 * 90 + 2 * 10 + 20 = 310. A message measuring 200 x 16
             // then gives width max(310, 240) = 310 and height 16 + 35 + 45 + 30 = 126.
-            Form inputBox = new Form
+            using Form inputBox = new Form
             {
                 MinimumSize = new Size(300, formSize.Height),
                 FormBorderStyle = FormBorderStyle.None,
@@ -314,7 +314,7 @@ namespace WelleNia
             Size formSize = new Size(maxWidth + (buttonSpacing * 4), Height + (buttonSpacing * 4));
 
             // The title bar text stays empty, and the info label below carries the prompt.
-            Form inputBox = new Form
+            using Form inputBox = new Form
             {
                 MinimumSize = new Size(300, formSize.Height),
                 FormBorderStyle = FormBorderStyle.None,
@@ -491,7 +491,7 @@ namespace WelleNia
             int Height = textSize.Height + titelHeight + buttonHeight + OffSet + infoSize.Height;
             Size formSize = new Size(maxWidth + (buttonSpacing * 4), Height + (buttonSpacing * 4));
 
-            Form inputBox = new Form
+            using Form inputBox = new Form
             {
                 MinimumSize = new Size(300, formSize.Height),
                 FormBorderStyle = FormBorderStyle.None,
@@ -664,7 +664,7 @@ namespace WelleNia
             // The 40 equals buttonSpacing * 4 as used in the other input dialogs.
             Size formSize = new Size(maxWidth + 40, Height + 40);
 
-            Form inputBox = new Form
+            using Form inputBox = new Form
             {
                 MinimumSize = new Size(300, formSize.Height),
                 FormBorderStyle = FormBorderStyle.None,

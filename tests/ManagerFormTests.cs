@@ -89,19 +89,41 @@ namespace Tests
         {
             // Mono schreibt das Ereignisprotokoll mit MONO_EVENTLOG_TYPE=local:<Ordner> in Dateien.
             Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + TestBasis.NeuerOrdner("ereignisse"));
+            string ordner = Path.GetDirectoryName(new Uri(typeof(ManagerForm).Assembly.CodeBase).LocalPath);
+            AppDomain start = AppDomain.CreateDomain("Start mit Fehler", null, new AppDomainSetup { ApplicationBase = ordner });
             try
             {
-                typeof(ManagerForm).Assembly.GetType("DMS_Server.Program").GetMethod("CurrentDomain_UnhandledException", BindingFlags.Static | BindingFlags.NonPublic)
-                    .Invoke(null, new object[] { null, new UnhandledExceptionEventArgs(new InvalidOperationException("kaputt"), true) });
+                // Der Start des Programms, dessen Hauptfenster beim Schließen wirft.
+                start.DoCallBack(FehlerImFenster);
+                start.ExecuteAssembly(Path.Combine(ordner, "DMS_Server.exe"));
                 EventLogEntry[] eintraege = new EventLog("Anwendungsprotokoll").Entries.Cast<EventLogEntry>().ToArray();
                 Assert.Equal(2, eintraege.Length);
                 Assert.All(eintraege, e => Assert.Equal(EventLogEntryType.Error, e.EntryType));
+                Assert.Contains(eintraege, e => e.Message.Contains(nameof(WirftBeimSchliessen)));
             }
             finally
             {
+                AppDomain.Unload(start);
                 Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
             }
         }
+
+        /// <summary>Läuft in der AppDomain des Starts: schließt das Hauptfenster, dessen FormClosed-Ereignis wirft.</summary>
+        private static void FehlerImFenster()
+        {
+            MyFunctions.DisableUpdateCheck = true;
+            var timer = new System.Windows.Forms.Timer { Interval = 500 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                Application.OpenForms[0].FormClosed += WirftBeimSchliessen;
+                WelleNiaTests.KlickeImDialog("Ja");
+                Application.OpenForms[0].Close();
+            };
+            timer.Start();
+        }
+
+        private static void WirftBeimSchliessen(object sender, FormClosedEventArgs e) => throw new InvalidOperationException("Fehler im Fenster");
 
         private static string[] Fenstertitel()
         {

@@ -41,8 +41,9 @@ internal static class Program
 
     private static void Application_ThreadException(object sender, ThreadExceptionEventArgs e)
     {
-        // Rethrowing here sends UI-thread exceptions on to the unhandled-exception path.
-        throw e.Exception;
+        // Rethrowing here sends UI-thread exceptions on to the unhandled-exception path; the stack
+        // trace keeps the original fault location.
+        System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.Exception).Throw();
     }
 
     private static void CurrentDomain_UnhandledException(object sender, UnhandledExceptionEventArgs e)
@@ -55,11 +56,18 @@ internal static class Program
             string source1 = "Anwendungsprotokoll";
             string log2 = MyFunctions.PKtName;
 
-            // Creating an event source needs administrator rights; without them this call throws
-            // inside the handler.
-            if (!EventLog.SourceExists(log2))
+            // Looking up and creating an event source needs administrator rights; without them the
+            // entries go in under the existing source "Application".
+            try
             {
-                EventLog.CreateEventSource(log2, source1);
+                if (!EventLog.SourceExists(log2))
+                {
+                    EventLog.CreateEventSource(log2, source1);
+                }
+            }
+            catch (System.Security.SecurityException)
+            {
+                log2 = "Application";
             }
 
             // Fehler ins Windows Event Log schreiben
@@ -150,8 +158,8 @@ internal static class Program
         }
         catch (Exception ex)
         {
-            Console.WriteLine(ex.Message);
-            Console.WriteLine(ex.StackTrace);
+            // Ausnahmen aus dem UI-Thread kommen hier an und werden wie die anderer Threads protokolliert.
+            CurrentDomain_UnhandledException(null, new UnhandledExceptionEventArgs(ex, true));
         }
         finally
         {

@@ -94,12 +94,12 @@ namespace Tests
             try
             {
                 // Der Start des Programms, dessen Hauptfenster beim Schließen wirft.
-                start.DoCallBack(FehlerImFenster);
+                start.DoCallBack(YeastarClientTests.FehlerImFenster);
                 start.ExecuteAssembly(Path.Combine(ordner, "DMS_Server.exe"));
                 EventLogEntry[] eintraege = new EventLog("Anwendungsprotokoll").Entries.Cast<EventLogEntry>().ToArray();
                 Assert.Equal(2, eintraege.Length);
                 Assert.All(eintraege, e => Assert.Equal(EventLogEntryType.Error, e.EntryType));
-                Assert.Contains(eintraege, e => e.Message.Contains(nameof(WirftBeimSchliessen)));
+                Assert.Contains(eintraege, e => e.Message.Contains(nameof(YeastarClientTests.WirftBeimSchliessen)));
             }
             finally
             {
@@ -107,23 +107,6 @@ namespace Tests
                 Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", null);
             }
         }
-
-        /// <summary>Läuft in der AppDomain des Starts: schließt das Hauptfenster, dessen FormClosed-Ereignis wirft.</summary>
-        private static void FehlerImFenster()
-        {
-            MyFunctions.DisableUpdateCheck = true;
-            var timer = new System.Windows.Forms.Timer { Interval = 500 };
-            timer.Tick += (s, e) =>
-            {
-                timer.Stop();
-                Application.OpenForms[0].FormClosed += WirftBeimSchliessen;
-                WelleNiaTests.KlickeImDialog("Ja");
-                Application.OpenForms[0].Close();
-            };
-            timer.Start();
-        }
-
-        private static void WirftBeimSchliessen(object sender, FormClosedEventArgs e) => throw new InvalidOperationException("Fehler im Fenster");
 
         private static string[] Fenstertitel()
         {

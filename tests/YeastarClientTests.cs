@@ -96,20 +96,25 @@ namespace Tests
             }
         }
 
-        /// <summary>Läuft in der AppDomain des Starts: schließt das Hauptfenster, dessen FormClosed-Ereignis wirft.</summary>
-        private static void FehlerImFenster()
+        /// <summary>
+        /// Läuft in der AppDomain des Starts (auch des Hauptprogramms, dort ohne Update-Prüfung): schließt das
+        /// Hauptfenster, dessen FormClosed-Ereignis wirft, und beantwortet eine Rückfrage wie "Program verlassen?" mit Ja.
+        /// </summary>
+        internal static void FehlerImFenster()
         {
+            Garlevex.MyFunctions.DisableUpdateCheck = true;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 timer.Stop();
                 Application.OpenForms[0].FormClosed += WirftBeimSchliessen;
+                WelleNiaTests.KlickeImDialog("Ja");
                 Application.OpenForms[0].Close();
             };
             timer.Start();
         }
 
-        private static void WirftBeimSchliessen(object sender, FormClosedEventArgs e) => throw new InvalidOperationException("Fehler im Fenster");
+        internal static void WirftBeimSchliessen(object sender, FormClosedEventArgs e) => throw new InvalidOperationException("Fehler im Fenster");
 
         /// <summary>
         /// Läuft in der AppDomain des zweiten Starts: merkt sich Titel und Text des ersten Fensters,

@@ -50,7 +50,7 @@ namespace DMS_Server_Service
                         break;
 
                     case "/expert":
-                        MyFunctions.ExportenModus = true;
+                        MyFunctions.ExpertenModus = true;
                         break;
 
                     case "/disableupdate":

@@ -99,7 +99,7 @@ internal static class Program
                 case "/xml": //Xml Exportieren
                     break;
                 case "/expert":
-                    MyFunctions.ExportenModus = true;
+                    MyFunctions.ExpertenModus = true;
                     break;
                 case "/disableupdate":
                     MyFunctions.DisableUpdateCheck = true;

@@ -28,7 +28,7 @@ namespace Garlevex
         // Der Dienst legt seinen Systemordner im selben Ordner an wie das Hauptprogramm.
         public const string WelviZoFolderName = PKtFolderName;
 
-        public static bool ExportenModus;
+        public static bool ExpertenModus;
         public static bool DisableUpdateCheck;
         public static bool IVGMode;
         public static bool AlwinsMode;

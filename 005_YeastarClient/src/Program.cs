@@ -75,7 +75,7 @@ namespace Yeastar_Client
                         break;
 
                     case "/expert":
-                        Garlevex.MyFunctions.ExportenModus = true;
+                        Garlevex.MyFunctions.ExpertenModus = true;
                         break;
                     case "/disableupdate":
                         Garlevex.MyFunctions.DisableUpdateCheck = true;

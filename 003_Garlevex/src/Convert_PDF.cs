@@ -237,12 +237,11 @@ namespace Garlevex
                 var strTessDataPath = MyFunctions.Search_For_TessData_Files();
                 if (strTessDataPath != "")
                 {
-                    string strPicPath = InputFile;
                     string strOutPut = FileSystem.GetFullPathWithoutExtension(InputFile) + ".docx";
 
                     ImageLoadOptions options = new ImageLoadOptions { OCROptions = { OCRMode = OCRMode.Printing, Method = PerformOCRTesseract } };
                     DocumentCore.SetLicense("YOUR-LICENSE-KEY");
-                    DocumentCore dc = DocumentCore.Load(strPicPath, options);
+                    DocumentCore dc = DocumentCore.Load(InputFile, options);
 
                     // Let's exract a whole image text.
                     foreach (var run in dc.GetChildElements(true, ElementType.Run).Cast<Run>())

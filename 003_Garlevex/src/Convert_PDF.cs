@@ -257,8 +257,8 @@ namespace Garlevex
                     section.PageSetup.Orientation = SautinSoft.Document.Orientation.Portrait;
                     // 5 mm is about 14.17 pt (5 / 25.4 × 72). This one value is used for all four
                     // margins.
-                    double LeftMargin = SautinSoft.Document.LengthUnitConverter.Convert(5, LengthUnit.Millimeter, LengthUnit.Point);
-                    section.PageSetup.PageMargins = new PageMargins {Top = LeftMargin, Left = LeftMargin, Right = LeftMargin, Bottom = LeftMargin };
+                    double margin = SautinSoft.Document.LengthUnitConverter.Convert(5, LengthUnit.Millimeter, LengthUnit.Point);
+                    section.PageSetup.PageMargins = new PageMargins {Top = margin, Left = margin, Right = margin, Bottom = margin };
 
 
                     // Save the document to DOCX format.

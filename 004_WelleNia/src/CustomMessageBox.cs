@@ -681,7 +681,7 @@ namespace WelleNia
             {
                 BackColor = RGBColors.TitleBar,
                 Dock = DockStyle.Top, // Panel dockt oben an der Form an
-                Height = 35 // Höhe des Panels, wie gewünscht
+                Height = titelHeight // Höhe des Panels, wie gewünscht
             };
             inputBox.Controls.Add(titelPanel);
 
@@ -764,7 +764,7 @@ namespace WelleNia
             // Benutzerdefiniertes TextBox hinzufügen
             IVTextBox inputTextBox = new IVTextBox
             {
-                Size = new Size(formSize.Width - 10, 23),
+                Size = new Size(formSize.Width - (buttonSpacing), 23),
                 Location = new Point(5, 5),
                 Customizable = true,
                 Style = WelleNia.IVControls.TextBoxStyle.MatteLine,

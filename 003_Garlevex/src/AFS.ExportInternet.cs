@@ -701,8 +701,7 @@ namespace Garlevex
                 string[] quotedFieldNames = fieldNames.Select(fieldName => $"[{fieldName.Trim()}]").ToArray();
 
                 // Erstellt die INSERT-Abfrage
-                string insertQuery = $"INSERT INTO [{tableName}] ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("?", fieldNames.Length))})";
-                return insertQuery;
+                return $"INSERT INTO [{tableName}] ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("?", fieldNames.Length))})";
             }
             else if (ServerTyp == 1)
             { //MySQL
@@ -712,8 +711,7 @@ namespace Garlevex
                 string[] quotedFieldNames = fieldNames.Select(fieldName => $"`{fieldName.Trim()}`").ToArray();
 
                 // Erstellt die INSERT-Abfrage
-                string insertQuery = $"INSERT INTO `{tableName}` ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("?", fieldNames.Length))})";
-                return insertQuery;
+                return $"INSERT INTO `{tableName}` ({string.Join(", ", quotedFieldNames)}) VALUES ({string.Join(", ", Enumerable.Repeat("?", fieldNames.Length))})";
             }
             else
             {
@@ -736,9 +734,7 @@ namespace Garlevex
                 string[] fieldAssignments = fieldNames.Select((fieldName, index) => $"[{fieldName.Trim()}] = ?").ToArray();
 
                 // Erstelle die UPDATE-Abfrage
-                string updateQuery = $"UPDATE [{tableName}] SET {string.Join(", ", fieldAssignments)} ";
-
-                return updateQuery;
+                return $"UPDATE [{tableName}] SET {string.Join(", ", fieldAssignments)} ";
             }
             else if (serverType == 1)
             { // MySQL
@@ -748,9 +744,7 @@ namespace Garlevex
                 string[] fieldAssignments = fieldNames.Select((fieldName, index) => $"`{fieldName.Trim()}` = ?").ToArray();
 
                 // Erstelle die UPDATE-Abfrage
-                string updateQuery = $"UPDATE `{tableName}` SET {string.Join(", ", fieldAssignments)} ";
-
-                return updateQuery;
+                return $"UPDATE `{tableName}` SET {string.Join(", ", fieldAssignments)} ";
             }
             else
             {

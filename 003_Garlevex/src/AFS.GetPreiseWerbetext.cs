@@ -229,12 +229,12 @@ namespace Garlevex
                             if (reader.Read())
                             {
                                 double vk2 = Convert.ToDouble(reader["VK2"]);
-                                double minnPreis = Convert.ToDouble(reader["MinPreis"]);
+                                double minPreis = Convert.ToDouble(reader["MinPreis"]);
                                 
-                                // Setze niedrigsterPreis auf minnPreis, wenn niedriger als VK2 und größer als 0
-                                if (minnPreis < vk2 && minnPreis > 0)
+                                // Setze niedrigsterPreis auf minPreis, wenn niedriger als VK2 und größer als 0
+                                if (minPreis < vk2 && minPreis > 0)
                                 {
-                                    niedrigsterPreis = minnPreis.ToString();
+                                    niedrigsterPreis = minPreis.ToString();
                                 }
                                 else
                                 {

@@ -44,10 +44,10 @@ namespace Garlevex
             {
                 using (OdbcConnection connection = new OdbcConnection(connectionStringAfs))
                 {
-                    using (OdbcConnection connection2 = new OdbcConnection(connectionStringTarget))
+                    using (OdbcConnection destinationConnection = new OdbcConnection(connectionStringTarget))
                     {
                         connection.Open();
-                        connection2.Open();
+                        destinationConnection.Open();
 
                         // These three ini values must be integers, otherwise int.Parse throws.
                         int databaseType = int.Parse(MyFunctions.Get_InI(section: "AFS-Database", key: "Type", Default: "1"));
@@ -100,7 +100,7 @@ namespace Garlevex
                                             string countQuery = $"SELECT COUNT(*) FROM `{privemexTable}` WHERE `Artikel` = ?";
 
                                             int count = 0;
-                                            using (OdbcCommand countCommand = new OdbcCommand(countQuery, connection2))
+                                            using (OdbcCommand countCommand = new OdbcCommand(countQuery, destinationConnection))
                                             {
                                                 countCommand.Parameters.Add(new OdbcParameter("@Artikel", reader["Artikel"]));
                                                 count = Convert.ToInt32(countCommand.ExecuteScalar());
@@ -111,7 +111,7 @@ namespace Garlevex
                                                 string updateDateQuery = $"SELECT `Update` FROM `{privemexTable}` WHERE `Artikel` = ?";
 
                                                 DateTime afsUpdateDate;
-                                                using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, connection2))
+                                                using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, destinationConnection))
                                                 {
                                                     updateDateCommand.Parameters.Add(new OdbcParameter("@Artikel", reader["Artikel"]));
                                                     // The stored Update value is compared as read, with its
@@ -148,7 +148,7 @@ namespace Garlevex
                                                             // This uses the target table schema, not the source
                                                             // schema. Each schema row supplies ColumnName and a
                                                             // .NET type name in DataType.
-                                                            DataTable schemaTableAFS = GetSchema(privemexTable, connection2);
+                                                            DataTable schemaTableAFS = GetSchema(privemexTable, destinationConnection);
                                                             int columnCount = 0;
                                                             foreach (DataRow row in schemaTableAFS.Rows)
                                                             {
@@ -187,7 +187,7 @@ namespace Garlevex
                                                         // `Artikel` = ?".
                                                         string updateQuery = sql.ToString() + whereClause.ToString();                                                        
                                                                                                               
-                                                        using (OdbcCommand updateCommand = new OdbcCommand(updateQuery, connection2))
+                                                        using (OdbcCommand updateCommand = new OdbcCommand(updateQuery, destinationConnection))
                                                         {
                                                             // ODBC binds "?" placeholders by position, not by
                                                             // name. Parameters must therefore be added in the
@@ -258,7 +258,7 @@ namespace Garlevex
                                                         PRIVEMEXColumnInfos = new List<ColumnDetail>();
 
                                                         // Dies gibt das Schema wieder
-                                                        DataTable schemaTableAFS = GetSchema(privemexTable, connection2);
+                                                        DataTable schemaTableAFS = GetSchema(privemexTable, destinationConnection);
                                                         int columnCount = 0;
                                                         foreach (DataRow row in schemaTableAFS.Rows)
                                                         {
@@ -292,7 +292,7 @@ namespace Garlevex
                                                     // used for the column list and placeholders. The
                                                     // command has no key parameter because the key
                                                     // column is part of that list.
-                                                    using (OdbcCommand insertCommand = new OdbcCommand(insertQuery, connection2))
+                                                    using (OdbcCommand insertCommand = new OdbcCommand(insertQuery, destinationConnection))
                                                     {
                                                         for (int i = 0; i < maxColumns && i < PRIVEMEXColumnInfos.Count; i++)
                                                         {
@@ -363,14 +363,14 @@ namespace Garlevex
 
                         // The delete uses its own connection to the target, opened after the
                         // source reader is disposed.
-                        using (OdbcConnection connection3 = new OdbcConnection(connectionStringTarget))
+                        using (OdbcConnection deleteConnection = new OdbcConnection(connectionStringTarget))
                         {
-                            connection3.Open();
+                            deleteConnection.Open();
                             // Only target rows flagged Gesperrt = 1 are deleted. A NULL flag
                             // counts as 0 and is kept.
                             string queryDelete = $"DELETE FROM `{privemexTable}` WHERE COALESCE(`Gesperrt`, 0) = 1";
 
-                            using (OdbcCommand delcommand = new OdbcCommand(queryDelete, connection3))
+                            using (OdbcCommand delcommand = new OdbcCommand(queryDelete, deleteConnection))
                             {
                                 // ExecuteNonQuery returns the number of deleted rows, and that
                                 // number is what gets reported.
@@ -378,11 +378,11 @@ namespace Garlevex
                                 MyFunctions.AddPurMessage($"{AFSprodCount} gesperrte Artikel gelöscht");
                             }
 
-                            if (connection3.State == ConnectionState.Open) connection3.Close();
+                            if (deleteConnection.State == ConnectionState.Open) deleteConnection.Close();
                         }
 
 
-                    }//connection2 odbc
+                    }//destinationConnection odbc
                 }//connection odbc
             }
 
@@ -430,10 +430,10 @@ namespace Garlevex
             {
                 using (OdbcConnection connection = new OdbcConnection(connectionStringAfs))
                 {
-                    using (OdbcConnection connection2 = new OdbcConnection(connectionStringTarget))
+                    using (OdbcConnection destinationConnection = new OdbcConnection(connectionStringTarget))
                     {
                         connection.Open();
-                        connection2.Open();
+                        destinationConnection.Open();
 
                         int databaseType = int.Parse(MyFunctions.Get_InI(section: "AFS-Database", key: "Type", Default: "1"));
                         int AFSmandant = int.Parse(MyFunctions.Get_InI(section: "AFS-Database", key: "Mandant", Default: "1"));
@@ -488,7 +488,7 @@ namespace Garlevex
                                             string countQuery = $"SELECT COUNT(*) FROM `{privemexTable}` WHERE `Zaehler` = ?";
 
                                             int count = 0;
-                                            using (OdbcCommand countCommand = new OdbcCommand(countQuery, connection2))
+                                            using (OdbcCommand countCommand = new OdbcCommand(countQuery, destinationConnection))
                                             {
                                                 countCommand.Parameters.Add(new OdbcParameter("@Zaehler", reader["Zaehler"]));
                                                 count = Convert.ToInt32(countCommand.ExecuteScalar());
@@ -499,7 +499,7 @@ namespace Garlevex
                                                 string updateDateQuery = $"SELECT `Update` FROM `{privemexTable}` WHERE `Zaehler` = ?";
 
                                                 DateTime afsUpdateDate;
-                                                using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, connection2))
+                                                using (OdbcCommand updateDateCommand = new OdbcCommand(updateDateQuery, destinationConnection))
                                                 {
                                                     updateDateCommand.Parameters.Add(new OdbcParameter("@Zaehler", reader["Zaehler"]));
                                                     var updateDateResult = updateDateCommand.ExecuteScalar();
@@ -520,7 +520,7 @@ namespace Garlevex
 
                                                             AFSColumnInfos = new List<ColumnDetail>();
 
-                                                            DataTable schemaTableAFS = GetSchema(privemexTable, connection2);
+                                                            DataTable schemaTableAFS = GetSchema(privemexTable, destinationConnection);
                                                             int columnCount = 0;
                                                             foreach (DataRow row in schemaTableAFS.Rows)
                                                             {
@@ -554,7 +554,7 @@ namespace Garlevex
 
                                                         string updateQuery = sql.ToString() + whereClause.ToString();
 
-                                                        using (OdbcCommand updateCommand = new OdbcCommand(updateQuery, connection2))
+                                                        using (OdbcCommand updateCommand = new OdbcCommand(updateQuery, destinationConnection))
                                                         {
                                                             // Values are bound in SET-list order, and Zaehler is
                                                             // appended last for the WHERE placeholder.
@@ -615,7 +615,7 @@ namespace Garlevex
                                                         PRIVEMEXColumnInfos = new List<ColumnDetail>();
 
                                                         // Dies gibt das Schema wieder
-                                                        DataTable schemaTableAFS = GetSchema(privemexTable, connection2);
+                                                        DataTable schemaTableAFS = GetSchema(privemexTable, destinationConnection);
                                                         int columnCount = 0;
                                                         foreach (DataRow row in schemaTableAFS.Rows)
                                                         {
@@ -644,7 +644,7 @@ namespace Garlevex
                                                         insertStatementCreated = true;
                                                     }
 
-                                                    using (OdbcCommand insertCommand = new OdbcCommand(insertQuery, connection2))
+                                                    using (OdbcCommand insertCommand = new OdbcCommand(insertQuery, destinationConnection))
                                                     {
                                                         // Insert values are bound in the order of the schema
                                                         // columns.
@@ -711,7 +711,7 @@ namespace Garlevex
 
                   
 
-                    }//connection2 odbc
+                    }//destinationConnection odbc
                 }//connection odbc
             }
 

@@ -69,18 +69,18 @@ namespace Garlevex
                     // The delete runs on its own connection, opened and closed around this one
                     // statement. It is not undone if a later step fails, so an error past this
                     // point can leave the target table empty or partly filled.
-                    using (OdbcConnection exportConnection2 = new OdbcConnection(exportConnectionString))
+                    using (OdbcConnection deleteConnection = new OdbcConnection(exportConnectionString))
                     {
-                        exportConnection2.Open();
+                        deleteConnection.Open();
 
                         string deleteStatement = $"DELETE FROM `{Tabelle}`";
-                        using (OdbcCommand deleteCommand = new OdbcCommand(deleteStatement, exportConnection2))
+                        using (OdbcCommand deleteCommand = new OdbcCommand(deleteStatement, deleteConnection))
                         {
                             deleteCommand.ExecuteNonQuery();
                         }
 
-                        if (exportConnection2.State == ConnectionState.Open)
-                            exportConnection2.Close();
+                        if (deleteConnection.State == ConnectionState.Open)
+                            deleteConnection.Close();
                     }
 
                     if (MainVars.DebugFormOpen)
@@ -390,18 +390,18 @@ namespace Garlevex
                         MyFunctions.AddPurMessage("Leere Tabelle " + Tabelle);
                     }
 
-                    using (OdbcConnection exportConnection2 = new OdbcConnection(exportConnectionString))
+                    using (OdbcConnection deleteConnection = new OdbcConnection(exportConnectionString))
                     {
-                        exportConnection2.Open();
+                        deleteConnection.Open();
 
                         string deleteStatement = $"DELETE FROM `{Tabelle}`";
-                        using (OdbcCommand deleteCommand = new OdbcCommand(deleteStatement, exportConnection2))
+                        using (OdbcCommand deleteCommand = new OdbcCommand(deleteStatement, deleteConnection))
                         {
                             deleteCommand.ExecuteNonQuery();
                         }
 
-                        if (exportConnection2.State == ConnectionState.Open)
-                            exportConnection2.Close();
+                        if (deleteConnection.State == ConnectionState.Open)
+                            deleteConnection.Close();
                     }
 
                     if (MainVars.DebugFormOpen)

@@ -273,14 +273,14 @@ namespace Garlevex
                         // With myDirekt set, the login uses the given user name and password;
                         // otherwise it uses Windows authentication and ignores the credentials.
                         return myDirekt 
-                            ? "Driver={query Server};Server=" + myLoginServer + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
-                            : "Driver={query Server};Server=" + myLoginServer + ";Trusted_Connection=Yes;";
+                            ? "Driver={SQL Server};Server=" + myLoginServer + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
+                            : "Driver={SQL Server};Server=" + myLoginServer + ";Trusted_Connection=Yes;";
                     }
                     else
                     {
                         return myDirekt
-                            ? "Driver={query Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
-                            : "Driver={query Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Trusted_Connection=Yes;";
+                            ? "Driver={SQL Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
+                            : "Driver={SQL Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Trusted_Connection=Yes;";
                     }
                     
                 case (int)Database_Types.MySQL:

@@ -393,11 +393,11 @@ namespace Garlevex
                 case 0:
                     return string.IsNullOrEmpty(myDatabase)
         ? (myDirekt
-            ? $@"Driver={{query Server}};Server={Server};Uid={myUsername};Pwd={myPasswort};"
-            : $@"Driver={{query Server}};Server={Server};Trusted_Connection=Yes;")
+            ? $@"Driver={{SQL Server}};Server={Server};Uid={myUsername};Pwd={myPasswort};"
+            : $@"Driver={{SQL Server}};Server={Server};Trusted_Connection=Yes;")
         : (myDirekt
-            ? $@"Driver={{query Server}};Server={Server};Database={myDatabase};Uid={myUsername};Pwd={myPasswort};"
-            : $@"Driver={{query Server}};Server={Server};Database={myDatabase};Trusted_Connection=Yes;");
+            ? $@"Driver={{SQL Server}};Server={Server};Database={myDatabase};Uid={myUsername};Pwd={myPasswort};"
+            : $@"Driver={{SQL Server}};Server={Server};Database={myDatabase};Trusted_Connection=Yes;");
 
                 case 1: // ODBC Treiber für MySQL
                     // For MySQL, an empty connection string is returned when any required value is

@@ -780,11 +780,11 @@ namespace Garlevex
 				case 0: // MSSQL
 					if (string.IsNullOrEmpty(Database))
 					{
-						return Schreibrechte ? "Driver={query Server};Server=" + srvr + ";Uid=" + Benutzername + ";Pwd=" + Passwort + ";" : "Driver={query Server};Server=" + srvr + ";Trusted_Connection=Yes;";
+						return Schreibrechte ? "Driver={SQL Server};Server=" + srvr + ";Uid=" + Benutzername + ";Pwd=" + Passwort + ";" : "Driver={SQL Server};Server=" + srvr + ";Trusted_Connection=Yes;";
 					}
                     else
 					{
-						return Schreibrechte ? "Driver={query Server};Server=" + srvr + ";Database=" + Database + ";Uid=" + Benutzername + ";Pwd=" + Passwort + ";" : "Driver={query Server};Server=" + srvr + ";Database=" + Database + ";Trusted_Connection=Yes;";
+						return Schreibrechte ? "Driver={SQL Server};Server=" + srvr + ";Database=" + Database + ";Uid=" + Benutzername + ";Pwd=" + Passwort + ";" : "Driver={SQL Server};Server=" + srvr + ";Database=" + Database + ";Trusted_Connection=Yes;";
 					}
 				case 1:// MySQL
 					string Port_ = MyFunctions.IsNumeric(Port) ? "Port=" + Port + ";" : "";

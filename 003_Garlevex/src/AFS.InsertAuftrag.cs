@@ -15,7 +15,7 @@ namespace Garlevex
         /// rows, or an exception was caught and logged. Callers must treat 0 as failure, not as an
         /// id.
         /// </summary>
-        public static int Insert_Auftrag(int Adresse1, string Art, int steuer, string Vorgangsnummer, string ZahlungsArt, double Betrag, double Bezahlt, double Porto, string Sendungsnunmer = "", string Paypal_TransaktionsID = "", string L_Name = "", string L_Vorname = "", string L_Firma = "", string L_Strasse = "", string L_PLZ = "", string L_Ort = "", string L_Land = "", string KundenNotiz = "", string BestellNummer = "", string BestellDatum = "", string OrderNumber = "")
+        public static int Insert_Auftrag(int Adresse1, string Art, int steuer, string Vorgangsnummer, string ZahlungsArt, double Betrag, double Bezahlt, double Porto, string Sendungsnummer = "", string Paypal_TransaktionsID = "", string L_Name = "", string L_Vorname = "", string L_Firma = "", string L_Strasse = "", string L_PLZ = "", string L_Ort = "", string L_Land = "", string KundenNotiz = "", string BestellNummer = "", string BestellDatum = "", string OrderNumber = "")
         {
             int output = 0;
             string sConnection = Create_AFS_ConnectionStrg();
@@ -258,9 +258,9 @@ namespace Garlevex
                         command.Parameters.Add("Verpackung", OdbcType.Double).Value = DBNull.Value;
                         command.Parameters.Add("Versicherung", OdbcType.Double).Value = DBNull.Value;
                         command.Parameters.Add("Eilzuschlag", OdbcType.Double).Value = DBNull.Value;
-                        // Sendungsnunmer defaults to an empty string, so Sendungsnummer holds an
+                        // The parameter Sendungsnummer defaults to an empty string, so the column holds an
                         // empty string rather than NULL when no tracking number is passed.
-                        command.Parameters.Add("Sendungsnummer", OdbcType.VarChar).Value = Sendungsnunmer;
+                        command.Parameters.Add("Sendungsnummer", OdbcType.VarChar).Value = Sendungsnummer;
                         command.Parameters.Add("GRabatt", OdbcType.Double).Value = 0;
                         command.Parameters.Add("GXRabatt", OdbcType.Double).Value = 0;
                         command.Parameters.Add("Skonto1", OdbcType.Double).Value = 0;

@@ -524,11 +524,11 @@ namespace Garlevex
                                         // Artikel by name. If the configured field is not an
                                         // artikel column, the indexer throws and the general catch
                                         // logs it.
-                                        string merXuxValue = reader[MyFunctions.MerXuZusatzFeldName1] == DBNull.Value ? "" : reader[MyFunctions.MerXuZusatzFeldName1].ToString();
+                                        string merXuValue = reader[MyFunctions.MerXuZusatzFeldName1] == DBNull.Value ? "" : reader[MyFunctions.MerXuZusatzFeldName1].ToString();
                                         // An existing product ID is never overwritten, since only
                                         // empty or NULL fields are filled, and an empty Value
                                         // writes nothing.
-                                        if (string.IsNullOrEmpty(merXuxValue) && !string.IsNullOrEmpty(Value))
+                                        if (string.IsNullOrEmpty(merXuValue) && !string.IsNullOrEmpty(Value))
                                         {
                                             // The write runs while this reader is still open on
                                             // the connection.

@@ -180,7 +180,7 @@ namespace Garlevex
                                     Console.WriteLine(strSQL + Environment.NewLine + " enthält Datensätze");
                                     while (readerDokument.Read())
                                     {
-                                        string ArtikelnNr = readerDokument["Artikelnummer"].ToString();
+                                        string ArtikelNr = readerDokument["Artikelnummer"].ToString();
                                         string ArtikelText1 = readerDokument["Werbetext1"].ToString();
                                         string ArtikelPrimKeyCode = readerDokument["artikel"].ToString();
                                         // Text that already holds SearchTag is rebuilt as the text
@@ -194,10 +194,10 @@ namespace Garlevex
                                             string Werbetext1 = result.Item1;
                                             string restText = result.Item2;
                                             string NewWerbetext = Werbetext1 + UpdateTag + restText;
-                                            MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelnNr}");
+                                            MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelNr}");
                                             // Update the database with the new Werbetext
                                             Update_AFS_Werbetext(ArtikelPrimKeyCode, NewWerbetext);
-                                            Console.WriteLine(ArtikelnNr);
+                                            Console.WriteLine(ArtikelNr);
                                         }
                                         else if (ArtikelText1.Contains(Separator)) // Enthält den Trennstring, aber nicht den Suchtext
                                         {
@@ -206,10 +206,10 @@ namespace Garlevex
                                             string resttext = Split_Werbetext(readerDokument, Separator);
                                             if (ArtikelText1 != resttext)
                                             {
-                                                MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelnNr}");
+                                                MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelNr}");
                                                 // Update the database with the new Werbetext
                                                 Update_AFS_Werbetext(ArtikelPrimKeyCode, resttext + "\r\n" + UpdateTag);
-                                                Console.WriteLine(ArtikelnNr);
+                                                Console.WriteLine(ArtikelNr);
                                             }
                                         }
                                         // Check if shutdown has been signaled
@@ -243,7 +243,7 @@ namespace Garlevex
         {
             bool ret = false;
             int Type = int.Parse(MyFunctions.Get_InI("AFS-Database", "Type", "1", ""));
-            int Mantant = int.Parse(MyFunctions.Get_InI("AFS-Database", "Mandant", "1", ""));
+            int Mandant = int.Parse(MyFunctions.Get_InI("AFS-Database", "Mandant", "1", ""));
             DatabaseConnectionString = Create_AFS_ConnectionStrg();
             if (string.IsNullOrEmpty(DatabaseConnectionString))
             {
@@ -262,8 +262,8 @@ namespace Garlevex
                 // Clears the field for every article of the mandant at once, not just web
                 // articles.
                 string sql= Type == 0 ? 
-                    "Update [artikel] set [" + FeldNummer + "] = '' WHERE ([Mandant] IN ('" + Mantant.ToString() + "'))" :
-                    "Update `artikel` set `" + FeldNummer + "` = '' WHERE (`Mandant` IN ('" + Mantant.ToString() + "'))";
+                    "Update [artikel] set [" + FeldNummer + "] = '' WHERE ([Mandant] IN ('" + Mandant.ToString() + "'))" :
+                    "Update `artikel` set `" + FeldNummer + "` = '' WHERE (`Mandant` IN ('" + Mandant.ToString() + "'))";
                 OdbcCommand SqlCommandGetArtikel = new OdbcCommand(sql, connSqlServer);
                 connSqlServer.Open();
                 SqlCommandGetArtikel.ExecuteNonQuery();

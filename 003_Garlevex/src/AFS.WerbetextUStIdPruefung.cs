@@ -587,11 +587,11 @@ namespace Garlevex
                             // only used when EGID is empty.
                             if (egidcheck != "")
                             {
-                                Steuernummer = egidcheck.ToString();
+                                Steuernummer = egidcheck;
                             }
                             else
                             {
-                                Steuernummer = usidcheck.ToString();
+                                Steuernummer = usidcheck;
                             }
                             // Everything except letters, digits and underscore is stripped, so
                             // spaces, dots and dashes in the stored number never reach the URL or

@@ -229,12 +229,12 @@ namespace Garlevex
                             if (reader.Read())
                             {
                                 double vk2 = Convert.ToDouble(reader["VK2"]);
-                                double minnPreis = Convert.ToDouble(reader["MinPreis"]);
+                                double minPreis = Convert.ToDouble(reader["MinPreis"]);
                                 
-                                // Setze niedrigsterPreis auf minnPreis, wenn niedriger als VK2 und größer als 0
-                                if (minnPreis < vk2 && minnPreis > 0)
+                                // Setze niedrigsterPreis auf minPreis, wenn niedriger als VK2 und größer als 0
+                                if (minPreis < vk2 && minPreis > 0)
                                 {
-                                    niedrigsterPreis = minnPreis.ToString();
+                                    niedrigsterPreis = minPreis.ToString();
                                 }
                                 else
                                 {
@@ -273,14 +273,14 @@ namespace Garlevex
                         // With myDirekt set, the login uses the given user name and password;
                         // otherwise it uses Windows authentication and ignores the credentials.
                         return myDirekt 
-                            ? "Driver={query Server};Server=" + myLoginServer + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
-                            : "Driver={query Server};Server=" + myLoginServer + ";Trusted_Connection=Yes;";
+                            ? "Driver={SQL Server};Server=" + myLoginServer + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
+                            : "Driver={SQL Server};Server=" + myLoginServer + ";Trusted_Connection=Yes;";
                     }
                     else
                     {
                         return myDirekt
-                            ? "Driver={query Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
-                            : "Driver={query Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Trusted_Connection=Yes;";
+                            ? "Driver={SQL Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Uid=" + myUsername + ";Pwd=" + myPasswort + ";"
+                            : "Driver={SQL Server};Server=" + myLoginServer + ";Database=" + myDatabase + ";Trusted_Connection=Yes;";
                     }
                     
                 case (int)Database_Types.MySQL:

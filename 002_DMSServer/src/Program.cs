@@ -53,26 +53,26 @@ internal static class Program
             Console.WriteLine("Unbehandelte Ausnahme: " + ex.Message);
             Console.WriteLine(ex.StackTrace);
 
-            string source1 = "Anwendungsprotokoll";
-            string log2 = MyFunctions.PKtName;
+            string logName = "Anwendungsprotokoll";
+            string source = MyFunctions.PKtName;
 
             // Looking up and creating an event source needs administrator rights; without them the
             // entries go in under the existing source "Application".
             try
             {
-                if (!EventLog.SourceExists(log2))
+                if (!EventLog.SourceExists(source))
                 {
-                    EventLog.CreateEventSource(log2, source1);
+                    EventLog.CreateEventSource(source, logName);
                 }
             }
             catch (System.Security.SecurityException)
             {
-                log2 = "Application";
+                source = "Application";
             }
 
             // Fehler ins Windows Event Log schreiben
-            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.Message, EventLogEntryType.Error);
-            EventLog.WriteEntry(log2, "Unbehandelte Ausnahme:" + ex.StackTrace, EventLogEntryType.Error);
+            EventLog.WriteEntry(source, "Unbehandelte Ausnahme:" + ex.Message, EventLogEntryType.Error);
+            EventLog.WriteEntry(source, "Unbehandelte Ausnahme:" + ex.StackTrace, EventLogEntryType.Error);
         }
     }
 

@@ -1474,11 +1474,11 @@ namespace DMS_Server
             }
             // The last client number is remembered in the registry and offered as the default next
             // time.
-            string Mantant = RegistryHandler.ReadValue(this.Name, "Last_Mandant", "");
-            DialogResult Result = CustomMessageBox.ShowInputDialogAusführen("Welcher Mandant soll in die Datenbank " + MyFunctions.Get_InI("Export-Database", "Database") + " geschrieben werden?", ref Mantant, this);
-            if (Result == DialogResult.OK && int.TryParse(Mantant, out int MandatNr))
+            string Mandant = RegistryHandler.ReadValue(this.Name, "Last_Mandant", "");
+            DialogResult Result = CustomMessageBox.ShowInputDialogAusführen("Welcher Mandant soll in die Datenbank " + MyFunctions.Get_InI("Export-Database", "Database") + " geschrieben werden?", ref Mandant, this);
+            if (Result == DialogResult.OK && int.TryParse(Mandant, out int MandantNr))
             {
-                RegistryHandler.WriteValue(this.Name, "Last_Mandant", Mantant);
+                RegistryHandler.WriteValue(this.Name, "Last_Mandant", Mandant);
                 AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
                 if (AFS.DatabaseConnectionString != "")
                 {
@@ -1491,9 +1491,9 @@ namespace DMS_Server
                     // The export reports progress through UpdateCounterLabel and
                     // UpdateTableNameLabel, which can be called from other threads.
                     // BtnTestFunktion is used as the status display while it runs.
-                    await AFS.Export_AFS(MandatNr, false, UpdateCounterLabel, UpdateTableNameLabel);
+                    await AFS.Export_AFS(MandantNr, false, UpdateCounterLabel, UpdateTableNameLabel);
 
-                    CustomMessageBox.Show("Fertig, alle Datensätze für Mandant " + Mantant + " in Ziel-Datenbank exportiert", MyFunctions.PKtName);
+                    CustomMessageBox.Show("Fertig, alle Datensätze für Mandant " + Mandant + " in Ziel-Datenbank exportiert", MyFunctions.PKtName);
 
                     BtnTestFunktion.Enabled = true;
                     BtnTestFunktion.Text = "Test";

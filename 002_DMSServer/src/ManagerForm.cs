@@ -77,7 +77,7 @@ namespace DMS_Server
             string[] split = version.Split('.');
             LabelCaption.Text = $"{MyFunctions.PKtName} Version {split[0]}.{split[1]}{split[2]}";
             Text = $"{MyFunctions.PKtName} Version {split[0]}.{split[1]}{split[2]}";
-            MouseLeave += MainForm_MouseLeave;
+            MouseLeave += ManagerForm_MouseLeave;
             // The four menu buttons sit side by side under the title bar with 2 px gaps. Example
             // with 111 px wide buttons: Tools at x=0, AFS at x=113, merXu at x=226, PRIVEMEX at
             // x=339.
@@ -1641,7 +1641,7 @@ namespace DMS_Server
             PanelMerXu.Visible = false;
             PanelPRIVEMEX.Visible = false;
         }
-        private void MainForm_MouseLeave(object sender, EventArgs e)
+        private void ManagerForm_MouseLeave(object sender, EventArgs e)
         {
             PanelMerXu.Visible = false;
             PanelAFS.Visible = false;

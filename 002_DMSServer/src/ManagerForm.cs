@@ -858,7 +858,7 @@ namespace DMS_Server
                 }
                 string initialPath = this.GetLastSelectedPath();
                 // An empty string means the folder dialog was cancelled.
-                string Path = OnOutputPathButtonClick(initialPath, this);
+                string Path = ShowFolderDialog(initialPath, this);
                 if (Path != "")
                 {
                     // The folder chosen last is kept in the ini, while the other dialogs keep
@@ -1862,7 +1862,7 @@ namespace DMS_Server
         /// </summary>
         /// <param name="defaultPath">Der Startpfad für die Ordnerauswahl.</param>
         /// <returns>Der ausgewählte Pfad oder ein leerer String, falls der Benutzer abbricht.</returns>
-        private static string OnOutputPathButtonClick(string defaultPath, Control uiControl)
+        private static string ShowFolderDialog(string defaultPath, Control uiControl)
         {
             // The dialog writes into this captured variable. Invoke runs synchronously, so path is
             // set before it is returned. An empty string means the user cancelled.

@@ -1108,13 +1108,13 @@ namespace DMS_Server
             if (Result == DialogResult.Yes)
             {
                 // There is no worker and no busy check here. The disabled button is what prevents
-                // a second run while Teste_merXu is awaited.
+                // a second run while Update_merXu is awaited.
                 BtnMerXuUpdate.Enabled = false;
                 BtnMerXuUpdate.Text = "Läuft";
                 Application.DoEvents();
                 using (new WelleNia.CursorWait())
                 {
-                    string retStr = await Teste_merXu();
+                    string retStr = await Update_merXu();
                     CustomMessageBox.Show(retStr, MyFunctions.PKtName);
                 }
                 BtnMerXuUpdate.Enabled = true;
@@ -2096,7 +2096,7 @@ namespace DMS_Server
                 Server5Infobtn.Visible = false;
             }
         }
-        public async Task<string> Teste_merXu()
+        public async Task<string> Update_merXu()
         {
             AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
             string retStr;

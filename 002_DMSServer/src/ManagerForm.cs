@@ -435,8 +435,7 @@ namespace DMS_Server
             AFS.Replace_Table_to_DIV_in_Werbetext();
             AFS.Execute_Update_Zusatzfelder();
             AFS.Execute_Update_AFS_Preisstaffel();
-            string ExportFilePath = MerXu_Main.Export_To_merXu(true);
-            e.Result = ExportFilePath;
+            e.Result = MerXu_Main.Export_To_merXu(true);
         }
         private void BackgroundWorker_Export_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
@@ -1347,8 +1346,7 @@ namespace DMS_Server
             // The static flag and the ini are updated together, so the current run and the next
             // start behave the same way.
             MainForm.Autorestart = CheckBoxAutorestart.Checked;
-            string Autorestart = (CheckBoxAutorestart.Checked) ? "1" : "0";
-            MyFunctions.Write_INI("Main", "AutoReStart", Autorestart);
+            MyFunctions.Write_INI("Main", "AutoReStart", (CheckBoxAutorestart.Checked) ? "1" : "0");
         }
         private void CheckBoxAutoStart_CheckedChanged(object? sender, EventArgs e)
         {
@@ -1584,8 +1582,8 @@ namespace DMS_Server
                 }
 
                 // Anfangswerte auslesen (um sicherzustellen, dass die Counter befüllt werden)
-                float firstValue = cpuCounter.NextValue();
-                float secondValue = performanceCounterRAM.NextValue();
+                cpuCounter.NextValue();
+                performanceCounterRAM.NextValue();
             });
 
             // Diese Methode initialisiert alle GaugeControl-Objekte und den Timer.    

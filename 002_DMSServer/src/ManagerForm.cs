@@ -2127,13 +2127,13 @@ namespace DMS_Server
             gaugeControl1.Value = cpuCounter.NextValue();
             // Belegung des Arbeitsspeichers in Prozent (unter Mono: gesamter minus freier Speicher, geteilt durch den gesamten)
             gaugeControl2.Value = Environment.OSVersion.Platform == PlatformID.Win32NT ? performanceCounterRAM.NextValue()
-                : (float)(ramGesamt.RawValue - ramFrei.RawValue) / (float)ramGesamt.RawValue * 100f;
+                : (float)(ramGesamt.RawValue - ramFrei.RawValue) / ramGesamt.RawValue * 100f;
             // Belegung des Laufwerks C in Prozent (ohne Laufwerksbuchstaben, unter Mono: das Wurzelverzeichnis)
             DriveInfo drive = new DriveInfo(Environment.OSVersion.Platform == PlatformID.Win32NT ? "C" : "/");
             // Used share of drive C in percent. Example: 500 GB total and 125 GB free gives (500 −
             // 125) / 500 × 100 = 75. The cast to float before dividing keeps the fraction instead
             // of truncating it to 0.
-            float usedPercent = (float)(drive.TotalSize - drive.TotalFreeSpace) / (float)drive.TotalSize * 100f;
+            float usedPercent = (float)(drive.TotalSize - drive.TotalFreeSpace) / drive.TotalSize * 100f;
             gaugeControl3.Value = usedPercent;
             gaugeControl1.Invalidate();
             gaugeControl2.Invalidate();

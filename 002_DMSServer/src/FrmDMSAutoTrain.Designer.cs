@@ -400,7 +400,7 @@ namespace DMS_Server
             this.Name = "FrmDMSAutoTrain";
             this.Text = "DMS Auto Train";
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.FrmDMSAutoTrain_FormClosing);
-            this.Load += new System.EventHandler(this.FRMDMSAutoTrain_Load);
+            this.Load += new System.EventHandler(this.FrmDMSAutoTrain_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
 

@@ -554,7 +554,7 @@ namespace DMS_Server
         {
         }
 
-        private void FRMDMSAutoTrain_Load(object sender, EventArgs e)
+        private void FrmDMSAutoTrain_Load(object sender, EventArgs e)
         {
             UpdateLongtm_Tick(sender, e);
 

@@ -100,9 +100,9 @@ namespace DMS_Server
                     try
                     {
                         // Images are named StName plus zahler, for example "a0.jpg", "a1.jpg".
-                        string shower = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
+                        string imagePath = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
                         using (SKBitmap bitmap = dp.Pages[countd].Rasterize(iso, SautinSoft.Document.Color.White))
-                        using (FileStream fs = new FileStream(shower, FileMode.Create))
+                        using (FileStream fs = new FileStream(imagePath, FileMode.Create))
                         {
                             bitmap.Encode(fs, SKEncodedImageFormat.Jpeg, 100);
                         }
@@ -113,19 +113,19 @@ namespace DMS_Server
 
                         // The text is read from the saved image, which the using block above has
                         // already closed.
-                        string shower = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
-                        string textshower = MainForm.PDFGetText(shower);
+                        string imagePath = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
+                        string pageText = MainForm.PDFGetText(imagePath);
 
-                        if (textshower.ToLower().Replace(Environment.NewLine, "").Contains(" "))
+                        if (pageText.ToLower().Replace(Environment.NewLine, "").Contains(" "))
                         {
                             // Line breaks count as spaces, and each lowercased piece between
                             // single spaces is taken as a word.
-                            for (int countb = 0; countb < textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ').Length; countb++)
+                            for (int countb = 0; countb < pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ').Length; countb++)
                             {
-                                if (textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
+                                if (pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
                                 {
                                     // All pages of one file fill the same row, in page order.
-                                    TrainFilesNames[countf, TrainFileNamesCount[countf]] = textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
+                                    TrainFilesNames[countf, TrainFileNamesCount[countf]] = pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
 
                                     TrainFileNamesCount[countf]++;
 
@@ -304,10 +304,10 @@ namespace DMS_Server
 
                         // The ".txt" file with the matched name is read, whatever extension the
                         // matched file had. Both "abc.cfg" and "abc.txt" load "abc.txt".
-                        string filed = File.ReadAllText(Path.Combine(ExePath, "Template", Templatelist.Text + ".txt"));
+                        string templateText = File.ReadAllText(Path.Combine(ExePath, "Template", Templatelist.Text + ".txt"));
 
                         Code2tb.Text = "";
-                        Code2tb.Text = filed;
+                        Code2tb.Text = templateText;
                         // ScriptCode takes the text back from Code2tb. A RichTextBox returns line
                         // breaks as '\n', which is the separator Comparebtn_Click splits on.
                         MainForm.ScriptCode[MainForm.ScriptCodeCount] = Code2tb.Text;

@@ -27,11 +27,11 @@ namespace DMS_Server
         public static int TrainFileCount = 0;
 
         /// <summary>
-        /// One row per training file, in Directory.GetFiles order. TrainFileNamesCount[f] gives how
+        /// One row per training file, in Directory.GetFiles order. TrainFileWordCount[f] gives how
         /// many columns of row f are filled. Limits are 100 files and 50000 words per file.
         /// </summary>
-        public static string[,] TrainFilesNames = new string[100, 50000];
-        public static int[] TrainFileNamesCount = new int[100];
+        public static string[,] TrainFileWords = new string[100, 50000];
+        public static int[] TrainFileWordCount = new int[100];
 
         /// <summary>
         /// Distinct words in first-seen order, at most 50000. WordsGlobalCount gives how many are
@@ -64,7 +64,7 @@ namespace DMS_Server
         {
             // Every run starts with empty counts.
             WordsGlobalCount = 0;
-            Array.Clear(TrainFileNamesCount, 0, TrainFileNamesCount.Length);
+            Array.Clear(TrainFileWordCount, 0, TrainFileWordCount.Length);
             Array.Clear(WordsCollectionCount, 0, WordsCollectionCount.Length);
 
             //Extracting Data from Pages
@@ -125,9 +125,9 @@ namespace DMS_Server
                                 if (pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
                                 {
                                     // All pages of one file fill the same row, in page order.
-                                    TrainFilesNames[countf, TrainFileNamesCount[countf]] = pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
+                                    TrainFileWords[countf, TrainFileWordCount[countf]] = pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
 
-                                    TrainFileNamesCount[countf]++;
+                                    TrainFileWordCount[countf]++;
 
                                 }
                             }
@@ -161,17 +161,17 @@ namespace DMS_Server
                 {
 
 
-                    for (int countb = 0; countb < TrainFileNamesCount[countf]; countb++)
+                    for (int countb = 0; countb < TrainFileWordCount[countf]; countb++)
                     {
-                        for (int countd = 0; countd < TrainFileNamesCount[countc]; countd++)
+                        for (int countd = 0; countd < TrainFileWordCount[countc]; countd++)
                         {
 
                             bool PassWordTest = true;
-                            if (TrainFilesNames[countf, countb].Contains(" "))
+                            if (TrainFileWords[countf, countb].Contains(" "))
                             {
-                                for (int counte = 0; counte < TrainFilesNames[countf, countb].Length; counte++)
+                                for (int counte = 0; counte < TrainFileWords[countf, countb].Length; counte++)
                                 {
-                                    if (TrainFilesNames[countf, countb][counte] == ' ')
+                                    if (TrainFileWords[countf, countb][counte] == ' ')
                                     {
                                         PassWordTest = false;
 
@@ -180,18 +180,18 @@ namespace DMS_Server
                             }
                             if (PassWordTest)
                             {
-                                if (TrainFilesNames[countf, countb] == TrainFilesNames[countc, countd])
+                                if (TrainFileWords[countf, countb] == TrainFileWords[countc, countd])
                                 {
                                     bool WordFound = false;
                                     for (int counte = 0; counte < WordsGlobalCount; counte++)
                                     {
-                                        if (TrainFilesNames[countf, countb] == WordsCollection[counte])
+                                        if (TrainFileWords[countf, countb] == WordsCollection[counte])
                                         {
                                             WordFound = true;
-                                            if (!CheckWordperPage(CheckForWordperPage, ZahlerCheckForWordperPage, TrainFilesNames[countf, countb]))
+                                            if (!CheckWordperPage(CheckForWordperPage, ZahlerCheckForWordperPage, TrainFileWords[countf, countb]))
                                             {
 
-                                                CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFilesNames[countf, countb];
+                                                CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFileWords[countf, countb];
                                                 ZahlerCheckForWordperPage++;
                                                 WordsCollectionCount[counte]++;
                                             }
@@ -200,10 +200,10 @@ namespace DMS_Server
 
                                     if (!WordFound || WordsGlobalCount < 1)
                                     {
-                                        WordsCollection[WordsGlobalCount] = TrainFilesNames[countf, countb];
+                                        WordsCollection[WordsGlobalCount] = TrainFileWords[countf, countb];
                                         WordsCollectionCount[WordsGlobalCount]++;
                                         WordsGlobalCount++;
-                                        CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFilesNames[countf, countb];
+                                        CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFileWords[countf, countb];
                                         ZahlerCheckForWordperPage++;
                                     }
                                 }

@@ -140,10 +140,8 @@ namespace DMS_Server
 
                 }
 
-                string c = (countf + 1).ToString() ?? "";
-                string d = (TrainFileCount).ToString() ?? "";
                 // Example: 3 files give 33, 67, then 100.
-                ProgressValue = System.Convert.ToInt32((float.Parse(c) / float.Parse(d)) * 100);
+                ProgressValue = System.Convert.ToInt32(((float)(countf + 1) / TrainFileCount) * 100);
 
             }
 
@@ -568,14 +566,14 @@ namespace DMS_Server
 
                 if (AutoTrainSelectedIndexes[i] > 0)
                 {
-                    lvi.SubItems.Add(WordsCollectionCount[i].ToString() ?? "");
+                    lvi.SubItems.Add(WordsCollectionCount[i].ToString());
 
                     LV1.Items.Add(lvi);
                     lvi.BackColor = Color.FromArgb(64, 128, 64);
                 }
                 else
                 {
-                    lvi.SubItems.Add(WordsCollectionCount[i].ToString() ?? "");
+                    lvi.SubItems.Add(WordsCollectionCount[i].ToString());
 
                     LV1.Items.Add(lvi);
                 }
@@ -689,7 +687,7 @@ namespace DMS_Server
                         Directory.Delete(Path.Combine(TrainFolder, "TrainIMGData"), true);
                     }
 
-                    TrainFileCount = Convert.ToInt32(Directory.GetFiles(TrainFolder).Length);
+                    TrainFileCount = Directory.GetFiles(TrainFolder).Length;
                     TrainFilelbl.Text = "Anzahl: " + TrainFileCount.ToString();
 
                     if (!Directory.Exists(Path.Combine(TrainFolder, "TrainIMGData")))

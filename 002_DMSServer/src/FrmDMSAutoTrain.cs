@@ -632,7 +632,7 @@ namespace DMS_Server
 
             if (TrainFolder != "")
             {
-                System.Threading.Thread cancelit = new System.Threading.Thread(AnalyseDataandExtract);
+                System.Threading.Thread newThread = new System.Threading.Thread(AnalyseDataandExtract);
                 bool rechecked = false;
 
                 // rechecked lets only one branch run per click. Without it, the start branch sets
@@ -640,8 +640,8 @@ namespace DMS_Server
                 if (TrainOn == false && !rechecked)
                 {
 
-                    TrainThread = cancelit;
-                    cancelit.Start();
+                    TrainThread = newThread;
+                    newThread.Start();
                     Trainbtn.Text = "Abbrechen";
                     Trainbtn.BackColor = Color.FromArgb(128, 64, 64);
                     rechecked = true;

@@ -423,8 +423,8 @@ namespace DMS_Server
                                 {
                                     string[] executesplit = new string[1000];
                                     string executenote = "";
-                                    int SelfZ2 = 0;
-                                    int SelfZ = 0;
+                                    int passedTests = 0;
+                                    int testCount = 0;
 
                                     for (int check = 0; check < SearchChecks[execid]; check++)
                                     {
@@ -458,26 +458,26 @@ namespace DMS_Server
                                             {
 
 
-                                                string EXC = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (EXC.Length == Convert.ToInt32(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Length == Convert.ToInt32(SearchColums[execid, i2].Split(' ')[4]))
                                                 {
-                                                    SelfZ2++;
+                                                    passedTests++;
                                                 }
 
                                             }
 
                                             if (SearchColums[execid, i2].Split(' ')[3] == "contains.number")
                                             {
-                                                bool BreakIt = false;
+                                                bool numberFound = false;
                                                 for (int castid = 0; castid < executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])].Length; castid++)
                                                 {
-                                                    if (!BreakIt)
+                                                    if (!numberFound)
                                                     {
                                                         try
                                                         {
                                                             int.Parse(executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])][castid].ToString());
-                                                            SelfZ2++;
-                                                            BreakIt = true;
+                                                            passedTests++;
+                                                            numberFound = true;
                                                         }
                                                         catch { }
                                                     }
@@ -488,22 +488,22 @@ namespace DMS_Server
                                             // along with the whole script.
                                             if (SearchColums[execid, i2].Split(' ')[3] == "contains")
                                             {
-                                                string EXC = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (EXC.Contains(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Contains(SearchColums[execid, i2].Split(' ')[4]))
                                                 {
-                                                    SelfZ2++;
+                                                    passedTests++;
                                                 }
                                             }
 
 
-                                            SelfZ++;
+                                            testCount++;
 
                                         }
 
                                     }
                                     // A block passes only if every result line passed. A block
                                     // with no result lines passes, since 0 == 0.
-                                    if (SelfZ2 == SelfZ)
+                                    if (passedTests == testCount)
                                     {
                                         WelleNia.CustomMessageBox.Show(TrainFilesSearchTypes[countsc] + ": " + executenote, MyFunctions.PKtName);
 

@@ -368,7 +368,7 @@ namespace DMS_Server
                     string[] SearchWords = new string[1000];
                     int ZSearchWords = 0;
                     int[] SearchChecks = new int[1000];
-                    string[,] SearchColums = new string[100, 200];
+                    string[,] ResultLines = new string[100, 200];
                     int SelfZahler = 0;
                     int GlobalZahler = 0;
                     for (int i = 0; i < Script2.Split('\n').Length; i++)
@@ -396,7 +396,7 @@ namespace DMS_Server
 
                         if (Script2.Split('\n')[i].Contains("==") && Script2.Split('\n')[i].Split(' ')[0].ToLower() == "result")
                         {
-                            SearchColums[GlobalZahler, SelfZahler] = Script2.Split('\n')[i].ToLower();
+                            ResultLines[GlobalZahler, SelfZahler] = Script2.Split('\n')[i].ToLower();
                             SelfZahler++;
                         }
 
@@ -448,34 +448,34 @@ namespace DMS_Server
                                     // Only the first 50 result lines of a block are tested.
                                     for (int i2 = 0; i2 < 50; i2++)
                                     {
-                                        if (SearchColums[execid, i2] != null)
+                                        if (ResultLines[execid, i2] != null)
                                         {
                                             // In a result line, token 1 indexes the taken words,
                                             // token 3 names the test and token 4 is its operand.
                                             // So "result 0 == length 4" passes when the first
                                             // taken word has 4 characters.
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "length")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "length")
                                             {
 
 
-                                                string takenWord = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (takenWord.Length == Convert.ToInt32(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Length == Convert.ToInt32(ResultLines[execid, i2].Split(' ')[4]))
                                                 {
                                                     passedTests++;
                                                 }
 
                                             }
 
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "contains.number")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "contains.number")
                                             {
                                                 bool numberFound = false;
-                                                for (int castid = 0; castid < executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])].Length; castid++)
+                                                for (int castid = 0; castid < executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])].Length; castid++)
                                                 {
                                                     if (!numberFound)
                                                     {
                                                         try
                                                         {
-                                                            int.Parse(executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])][castid].ToString());
+                                                            int.Parse(executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])][castid].ToString());
                                                             passedTests++;
                                                             numberFound = true;
                                                         }
@@ -486,10 +486,10 @@ namespace DMS_Server
 
                                             // Ordinal substring test. The operand was lowercased
                                             // along with the whole script.
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "contains")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "contains")
                                             {
-                                                string takenWord = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (takenWord.Contains(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Contains(ResultLines[execid, i2].Split(' ')[4]))
                                                 {
                                                     passedTests++;
                                                 }

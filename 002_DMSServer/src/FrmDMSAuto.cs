@@ -55,8 +55,8 @@ namespace DMS_Server
             bool AutoDocFound = false;
             // The test reads the image text from Train\scimg.png under the user's Pictures folder,
             // so the file must exist there before this runs.
-            var filepath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "Train");
-            var path = Path.Combine(filepath, "scimg.png");
+            var trainFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.MyPictures), "Train");
+            var path = Path.Combine(trainFolder, "scimg.png");
             var scImagetext = MainForm.PDFGetText(path).Replace('\n', ' ');
             // The first document type with a matching word wins; once AutoDocFound is set, later
             // types are skipped, but the current type still walks all remaining words.

@@ -11,7 +11,7 @@ namespace DMS_Server
         private Button Button10;
         private Label AutoDocDMSEntrylbl;
         private Button Button8;
-        private Label AutoDocWebistelbl;
+        private Label AutoDocWebsitelbl;
         private RichTextBox WordsCollectiontb;
         private ComboBox DocumnetTypesbox;
         private ListView AutoDocList;
@@ -49,7 +49,7 @@ namespace DMS_Server
             Button10 = new Button();
             AutoDocDMSEntrylbl = new Label();
             Button8 = new Button();
-            AutoDocWebistelbl = new Label();
+            AutoDocWebsitelbl = new Label();
             WordsCollectiontb = new RichTextBox();
             DocumnetTypesbox = new ComboBox();
             AutoDocList = new ListView();
@@ -110,16 +110,16 @@ namespace DMS_Server
             Button8.MouseLeave += Button_MouseLeave;
             Button8.MouseHover += Button_MouseHover;
             // 
-            // AutoDocWebistelbl
+            // AutoDocWebsitelbl
             // 
-            AutoDocWebistelbl.AutoSize = true;
-            AutoDocWebistelbl.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            AutoDocWebistelbl.ForeColor = Color.FromArgb(224, 224, 224);
-            AutoDocWebistelbl.Location = new Point(7, 6);
-            AutoDocWebistelbl.Name = "AutoDocWebistelbl";
-            AutoDocWebistelbl.Size = new Size(71, 16);
-            AutoDocWebistelbl.TabIndex = 58;
-            AutoDocWebistelbl.Text = "Webseite: ";
+            AutoDocWebsitelbl.AutoSize = true;
+            AutoDocWebsitelbl.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            AutoDocWebsitelbl.ForeColor = Color.FromArgb(224, 224, 224);
+            AutoDocWebsitelbl.Location = new Point(7, 6);
+            AutoDocWebsitelbl.Name = "AutoDocWebsitelbl";
+            AutoDocWebsitelbl.Size = new Size(71, 16);
+            AutoDocWebsitelbl.TabIndex = 58;
+            AutoDocWebsitelbl.Text = "Webseite: ";
             // 
             // WordsCollectiontb
             // 
@@ -236,7 +236,7 @@ namespace DMS_Server
             Controls.Add(Button10);
             Controls.Add(AutoDocDMSEntrylbl);
             Controls.Add(Button8);
-            Controls.Add(AutoDocWebistelbl);
+            Controls.Add(AutoDocWebsitelbl);
             Controls.Add(WordsCollectiontb);
             Controls.Add(DocumnetTypesbox);
             Controls.Add(AutoDocList);

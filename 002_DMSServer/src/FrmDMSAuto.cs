@@ -155,7 +155,7 @@ namespace DMS_Server
             }
             if (MouseButtonLeftDown > 0 && SwitchType == 1)
             {
-                AutoDocWebistelbl.Text = "Website: " + MainForm.Website;
+                AutoDocWebsitelbl.Text = "Website: " + MainForm.Website;
                 AutoDocDMSEntrylbl.Text = "Dokumeten-Bibliothek: " + MainForm.DMSEntryNames[SelectedIndex];
                 MouseButtonLeftDown = 0;
                 SwitchType = -1;

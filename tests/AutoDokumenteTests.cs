@@ -145,7 +145,7 @@ namespace Tests
                     f.Show();
                     Warte(() => Zeilen(f, "AutoDocList").Contains("Rechnung=Rechnungsnummer"));
 
-                    Feld<ComboBox>(f, "DocumnetTypesbox").Text = "Mahnung";
+                    Feld<ComboBox>(f, "DocumentTypesbox").Text = "Mahnung";
                     Feld<RichTextBox>(f, "WordsCollectiontb").Text = "Mahnung";
                     Klick(f, "AddAutoDocbtn");
                     Warte(() => Zeilen(f, "AutoDocList").Contains("Mahnung=Mahnung"));
@@ -170,7 +170,7 @@ namespace Tests
             using (var f = new FrmDMSAuto())
             {
                 f.Show();
-                var typen = Feld<ComboBox>(f, "DocumnetTypesbox");
+                var typen = Feld<ComboBox>(f, "DocumentTypesbox");
                 int vorher = typen.Items.Count;
 
                 SharePointKonto("file://" + site);
@@ -247,7 +247,7 @@ namespace Tests
                     Klick(f, "Comparebtn");
                     Assert.Contains("DMS Server IBAN: de123456", dialoge.Texte);
                     Klick(f, "Takebtn");
-                    Feld<ComboBox>(f, "DocumnetTypesbox2").Text = "Rechnung";
+                    Feld<ComboBox>(f, "DocumentTypesbox2").Text = "Rechnung";
                     Klick(f, "AutoTrainSavebtn");
                 }
                 Assert.Equal(anzahl + 1, MainForm.AutoDocCount);

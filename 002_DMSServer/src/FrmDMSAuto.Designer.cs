@@ -13,7 +13,7 @@ namespace DMS_Server
         private Button Button8;
         private Label AutoDocWebsitelbl;
         private RichTextBox WordsCollectiontb;
-        private ComboBox DocumnetTypesbox;
+        private ComboBox DocumentTypesbox;
         private ListView AutoDocList;
         private ColumnHeader columnHeader4;
         private ColumnHeader columnHeader5;
@@ -51,7 +51,7 @@ namespace DMS_Server
             Button8 = new Button();
             AutoDocWebsitelbl = new Label();
             WordsCollectiontb = new RichTextBox();
-            DocumnetTypesbox = new ComboBox();
+            DocumentTypesbox = new ComboBox();
             AutoDocList = new ListView();
             columnHeader4 = new ColumnHeader();
             columnHeader5 = new ColumnHeader();
@@ -132,17 +132,17 @@ namespace DMS_Server
             WordsCollectiontb.TabIndex = 56;
             WordsCollectiontb.Text = "";
             // 
-            // DocumnetTypesbox
+            // DocumentTypesbox
             // 
-            DocumnetTypesbox.BackColor = Color.FromArgb(32, 32, 32);
-            DocumnetTypesbox.FlatStyle = FlatStyle.Flat;
-            DocumnetTypesbox.ForeColor = Color.White;
-            DocumnetTypesbox.FormattingEnabled = true;
-            DocumnetTypesbox.Items.AddRange(new object[] { "Kündigung" });
-            DocumnetTypesbox.Location = new Point(6, 78);
-            DocumnetTypesbox.Name = "DocumnetTypesbox";
-            DocumnetTypesbox.Size = new Size(245, 21);
-            DocumnetTypesbox.TabIndex = 55;
+            DocumentTypesbox.BackColor = Color.FromArgb(32, 32, 32);
+            DocumentTypesbox.FlatStyle = FlatStyle.Flat;
+            DocumentTypesbox.ForeColor = Color.White;
+            DocumentTypesbox.FormattingEnabled = true;
+            DocumentTypesbox.Items.AddRange(new object[] { "Kündigung" });
+            DocumentTypesbox.Location = new Point(6, 78);
+            DocumentTypesbox.Name = "DocumentTypesbox";
+            DocumentTypesbox.Size = new Size(245, 21);
+            DocumentTypesbox.TabIndex = 55;
             // 
             // AutoDocList
             // 
@@ -238,7 +238,7 @@ namespace DMS_Server
             Controls.Add(Button8);
             Controls.Add(AutoDocWebsitelbl);
             Controls.Add(WordsCollectiontb);
-            Controls.Add(DocumnetTypesbox);
+            Controls.Add(DocumentTypesbox);
             Controls.Add(AutoDocList);
             Controls.Add(AddAutoDocbtn);
             Controls.Add(label5);

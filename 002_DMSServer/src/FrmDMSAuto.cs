@@ -35,12 +35,12 @@ namespace DMS_Server
 
         private void AddAutoDocbtn_Click(object sender, EventArgs e)
         {
-            if (DocumnetTypesbox.Text.Length > 0 && WordsCollectiontb.Text.Length > 0)
+            if (DocumentTypesbox.Text.Length > 0 && WordsCollectiontb.Text.Length > 0)
             {
                 // Entries 0..AutoDocCount-1 of both MainForm arrays form the list; the type and
                 // its terms share one index, so they must be written together before the count
                 // grows.
-                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumnetTypesbox.Text;
+                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumentTypesbox.Text;
                 MainForm.WordsCollectionNames[MainForm.AutoDocCount] = WordsCollectiontb.Text;
                 MainForm.AutoDocCount++;
                 // The list is rebuilt only on the next Updatetm tick, which picks up this flag.
@@ -97,11 +97,11 @@ namespace DMS_Server
                     clientContext.ExecuteQuery();
                 }
             }
-            DocumnetTypesbox.Items.Add("test1");
-            DocumnetTypesbox.Items.Add("test2");
-            DocumnetTypesbox.Items.Add("test3");
-            DocumnetTypesbox.Items.Add("test4");
-            DocumnetTypesbox.Items.Add("test5");
+            DocumentTypesbox.Items.Add("test1");
+            DocumentTypesbox.Items.Add("test2");
+            DocumentTypesbox.Items.Add("test3");
+            DocumentTypesbox.Items.Add("test4");
+            DocumentTypesbox.Items.Add("test5");
         }
         private void Button_MouseHover(object sender, EventArgs e)
         {

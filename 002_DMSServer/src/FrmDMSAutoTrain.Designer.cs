@@ -37,7 +37,7 @@ namespace DMS_Server
             this.Comparebtn = new System.Windows.Forms.Button();
             this.AutoTrainSearchSubbtn = new System.Windows.Forms.Button();
             this.AutoTrainSearchAddbtn = new System.Windows.Forms.Button();
-            this.DocumnetTypesbox2 = new System.Windows.Forms.ComboBox();
+            this.DocumentTypesbox2 = new System.Windows.Forms.ComboBox();
             this.label16 = new System.Windows.Forms.Label();
             this.TrainTimelbl = new System.Windows.Forms.Label();
             this.AutoTrainSearchlist = new System.Windows.Forms.ListView();
@@ -153,18 +153,18 @@ namespace DMS_Server
             this.AutoTrainSearchAddbtn.MouseLeave += new System.EventHandler(this.Button_MouseLeave);
             this.AutoTrainSearchAddbtn.MouseHover += new System.EventHandler(this.Button_MouseHover);
             // 
-            // DocumnetTypesbox2
+            // DocumentTypesbox2
             // 
-            this.DocumnetTypesbox2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(32)))), ((int)(((byte)(32)))), ((int)(((byte)(32)))));
-            this.DocumnetTypesbox2.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-            this.DocumnetTypesbox2.ForeColor = System.Drawing.Color.Gainsboro;
-            this.DocumnetTypesbox2.FormattingEnabled = true;
-            this.DocumnetTypesbox2.Items.AddRange(new object[] {
+            this.DocumentTypesbox2.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(32)))), ((int)(((byte)(32)))), ((int)(((byte)(32)))));
+            this.DocumentTypesbox2.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+            this.DocumentTypesbox2.ForeColor = System.Drawing.Color.Gainsboro;
+            this.DocumentTypesbox2.FormattingEnabled = true;
+            this.DocumentTypesbox2.Items.AddRange(new object[] {
             "Kündigung"});
-            this.DocumnetTypesbox2.Location = new System.Drawing.Point(626, 56);
-            this.DocumnetTypesbox2.Name = "DocumnetTypesbox2";
-            this.DocumnetTypesbox2.Size = new System.Drawing.Size(211, 21);
-            this.DocumnetTypesbox2.TabIndex = 72;
+            this.DocumentTypesbox2.Location = new System.Drawing.Point(626, 56);
+            this.DocumentTypesbox2.Name = "DocumentTypesbox2";
+            this.DocumentTypesbox2.Size = new System.Drawing.Size(211, 21);
+            this.DocumentTypesbox2.TabIndex = 72;
             // 
             // label16
             // 
@@ -384,7 +384,7 @@ namespace DMS_Server
             this.Controls.Add(this.Comparebtn);
             this.Controls.Add(this.AutoTrainSearchSubbtn);
             this.Controls.Add(this.AutoTrainSearchAddbtn);
-            this.Controls.Add(this.DocumnetTypesbox2);
+            this.Controls.Add(this.DocumentTypesbox2);
             this.Controls.Add(this.label16);
             this.Controls.Add(this.TrainTimelbl);
             this.Controls.Add(this.AutoTrainSearchlist);
@@ -417,7 +417,7 @@ namespace DMS_Server
         private System.Windows.Forms.Button Comparebtn;
         private System.Windows.Forms.Button AutoTrainSearchSubbtn;
         private System.Windows.Forms.Button AutoTrainSearchAddbtn;
-        private System.Windows.Forms.ComboBox DocumnetTypesbox2;
+        private System.Windows.Forms.ComboBox DocumentTypesbox2;
         private System.Windows.Forms.Label label16;
         private System.Windows.Forms.Label TrainTimelbl;
         private System.Windows.Forms.ListView AutoTrainSearchlist;

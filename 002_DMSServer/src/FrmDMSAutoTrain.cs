@@ -262,9 +262,9 @@ namespace DMS_Server
         /// </summary>
         private void AutoTrainSavebtn_Click(object sender, EventArgs e)
         {
-            if (DocumnetTypesbox2.Text.Length > 0 && WordsCollectiontb2.Text.Length > 0)
+            if (DocumentTypesbox2.Text.Length > 0 && WordsCollectiontb2.Text.Length > 0)
             {
-                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumnetTypesbox2.Text;
+                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumentTypesbox2.Text;
                 MainForm.WordsCollectionNames[MainForm.AutoDocCount] = WordsCollectiontb2.Text;
                 MainForm.AutoDocCount++;
             }

@@ -55,7 +55,6 @@ namespace DMS_Server
 
         private void DeleteAccountbtn_Click(object sender, EventArgs e)
         {
-            string[] TemporaryAccounts = MainForm._Username;
             if (MainForm.SelectedAccountIndex != -1)
             {
                 MainForm._Username[MainForm.SelectedAccountIndex] = " ";
@@ -67,7 +66,7 @@ namespace DMS_Server
                     {
                         for (int B = A + 1; B < MainForm._UserCount; B++)
                         {
-                            MainForm._Username[B - 1] = TemporaryAccounts[B];
+                            MainForm._Username[B - 1] = MainForm._Username[B];
                             MainForm._Password[B - 1] = MainForm._Password[B];
                             MainForm._AccountType[B - 1] = MainForm._AccountType[B];
                         }

@@ -449,16 +449,16 @@ namespace DMS_Server
             }
             else
             {
-                var txtFile = e.Result.ToString();
+                var exportFile = e.Result.ToString();
                 // An empty path from Export_To_merXu means the file could not be created.
-                if (txtFile != "")
+                if (exportFile != "")
                 {
-                    string Ordner = Path.GetDirectoryName(txtFile);
+                    string Ordner = Path.GetDirectoryName(exportFile);
                     DialogResult dr;
-                    dr = CustomMessageBox.Show("Fertig, " + Environment.NewLine + txtFile + Environment.NewLine + "erstellt" + Environment.NewLine + "Ordner " + Ordner + " öffnen?", MyFunctions.PKtName, MessageBoxButtons.YesNo);
+                    dr = CustomMessageBox.Show("Fertig, " + Environment.NewLine + exportFile + Environment.NewLine + "erstellt" + Environment.NewLine + "Ordner " + Ordner + " öffnen?", MyFunctions.PKtName, MessageBoxButtons.YesNo);
                     if (dr == DialogResult.Yes)
                     {
-                        Ordner = Path.GetDirectoryName(txtFile);
+                        Ordner = Path.GetDirectoryName(exportFile);
                         System.Diagnostics.Process.Start("explorer.exe", Ordner);
                     }
                 }
@@ -563,12 +563,12 @@ namespace DMS_Server
             {
                 Directory.CreateDirectory(merXuFolder);
             }
-            string txtFile = Path.Combine(merXuFolder, "merXu_preise.csv");
+            string csvFilePath = Path.Combine(merXuFolder, "merXu_preise.csv");
             // If the old CSV cannot be deleted, nothing is fetched and the result stays 0.
             bool shouldContinue = true;
-            if (File.Exists(txtFile))
+            if (File.Exists(csvFilePath))
             {
-                shouldContinue = FileSystem.SafeFileDelete(txtFile);
+                shouldContinue = FileSystem.SafeFileDelete(csvFilePath);
             }
             if (shouldContinue)
             {
@@ -591,7 +591,7 @@ namespace DMS_Server
                     {
                         merXuMain = new();
                         // Schreibe die Kopfzeile in die CSV-Datei
-                        MerXu_Main.WriteSingleLineHeader(txtFile);
+                        MerXu_Main.WriteSingleLineHeader(csvFilePath);
                         while (reader.Read())
                         {
                             string Artikelnummer = reader["Artikelnummer"].ToString();
@@ -599,7 +599,7 @@ namespace DMS_Server
                             // This blocks the worker thread until the price for one article is in,
                             // so articles are processed one after another and CSV rows are
                             // appended in reader order.
-                            int rc = Task.Run(() => merXuMain.Get_merXu_Preis(Artikelnummer, VK2, txtFile)).GetAwaiter().GetResult();
+                            int rc = Task.Run(() => merXuMain.Get_merXu_Preis(Artikelnummer, VK2, csvFilePath)).GetAwaiter().GetResult();
                             // Only articles for which Get_merXu_Preis returns a positive code are
                             // counted.
                             if (rc > 0)

@@ -363,25 +363,25 @@ namespace DMS_Server
                 if (MainForm.ScriptCode[countsc] != null)
                 {
 
-                    string Script2 = MainForm.ScriptCode[countsc].ToLower();
+                    string Script = MainForm.ScriptCode[countsc].ToLower();
 
                     string[] SearchWords = new string[1000];
-                    int ZSearchWords = 0;
+                    int SearchWordCount = 0;
                     int[] SearchChecks = new int[1000];
                     string[,] ResultLines = new string[100, 200];
                     int SelfZahler = 0;
                     int GlobalZahler = 0;
-                    for (int i = 0; i < Script2.Split('\n').Length; i++)
+                    for (int i = 0; i < Script.Split('\n').Length; i++)
                     {
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "word")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "word")
                         {
-                            for (int countb = 0; countb < Script2.Split('\n')[i].Split(' ')[1].Split(',').Length; countb++)
+                            for (int countb = 0; countb < Script.Split('\n')[i].Split(' ')[1].Split(',').Length; countb++)
                             {
-                                if (!CheckIfEmpty(Script2.Split('\n')[i].Split(' ')[1].Split(',')[countb]))
+                                if (!CheckIfEmpty(Script.Split('\n')[i].Split(' ')[1].Split(',')[countb]))
                                 {
-                                    SearchWords[ZSearchWords] = Script2.Split('\n')[i].Split(' ')[1].Split(',')[countb];
-                                    ZSearchWords++;
+                                    SearchWords[SearchWordCount] = Script.Split('\n')[i].Split(' ')[1].Split(',')[countb];
+                                    SearchWordCount++;
 
                                 }
 
@@ -389,18 +389,18 @@ namespace DMS_Server
 
                         }
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "check")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "check")
                         {
-                            SearchChecks[GlobalZahler] = Convert.ToInt32(Script2.Split('\n')[i].Split(' ')[1]);
+                            SearchChecks[GlobalZahler] = Convert.ToInt32(Script.Split('\n')[i].Split(' ')[1]);
                         }
 
-                        if (Script2.Split('\n')[i].Contains("==") && Script2.Split('\n')[i].Split(' ')[0].ToLower() == "result")
+                        if (Script.Split('\n')[i].Contains("==") && Script.Split('\n')[i].Split(' ')[0].ToLower() == "result")
                         {
-                            ResultLines[GlobalZahler, SelfZahler] = Script2.Split('\n')[i].ToLower();
+                            ResultLines[GlobalZahler, SelfZahler] = Script.Split('\n')[i].ToLower();
                             SelfZahler++;
                         }
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "execute")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "execute")
                         {
                             GlobalZahler++;
                             SelfZahler = 0;
@@ -415,7 +415,7 @@ namespace DMS_Server
                     // count as empty.
                     for (int y = 0; y < WordsGlobalCount; y++)
                     {
-                        for (int i = 0; i < ZSearchWords; i++)
+                        for (int i = 0; i < SearchWordCount; i++)
                         {
                             if (WordsCollection[y] == SearchWords[i])
                             {

@@ -1236,8 +1236,8 @@ namespace DMS_Server
             LblDummy.Focus();
             Application.DoEvents();
             AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
-            int i = await AFS.Execute_Sync_Seriennummern("00804000C8210745", _shutdownEvent_CheckSerial);
-            CustomMessageBox.Show($"Check erledigt: {i} Datensätze", "Info");
+            int count = await AFS.Execute_Sync_Seriennummern("00804000C8210745", _shutdownEvent_CheckSerial);
+            CustomMessageBox.Show($"Check erledigt: {count} Datensätze", "Info");
         }
         private void BtnUpdate_DMS_Click(object sender, EventArgs e)
         {

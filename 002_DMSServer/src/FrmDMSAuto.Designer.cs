@@ -11,9 +11,9 @@ namespace DMS_Server
         private Button Button10;
         private Label AutoDocDMSEntrylbl;
         private Button Button8;
-        private Label AutoDocWebistelbl;
+        private Label AutoDocWebsitelbl;
         private RichTextBox WordsCollectiontb;
-        private ComboBox DocumnetTypesbox;
+        private ComboBox DocumentTypesbox;
         private ListView AutoDocList;
         private ColumnHeader columnHeader4;
         private ColumnHeader columnHeader5;
@@ -49,9 +49,9 @@ namespace DMS_Server
             Button10 = new Button();
             AutoDocDMSEntrylbl = new Label();
             Button8 = new Button();
-            AutoDocWebistelbl = new Label();
+            AutoDocWebsitelbl = new Label();
             WordsCollectiontb = new RichTextBox();
-            DocumnetTypesbox = new ComboBox();
+            DocumentTypesbox = new ComboBox();
             AutoDocList = new ListView();
             columnHeader4 = new ColumnHeader();
             columnHeader5 = new ColumnHeader();
@@ -110,16 +110,16 @@ namespace DMS_Server
             Button8.MouseLeave += Button_MouseLeave;
             Button8.MouseHover += Button_MouseHover;
             // 
-            // AutoDocWebistelbl
+            // AutoDocWebsitelbl
             // 
-            AutoDocWebistelbl.AutoSize = true;
-            AutoDocWebistelbl.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
-            AutoDocWebistelbl.ForeColor = Color.FromArgb(224, 224, 224);
-            AutoDocWebistelbl.Location = new Point(7, 6);
-            AutoDocWebistelbl.Name = "AutoDocWebistelbl";
-            AutoDocWebistelbl.Size = new Size(71, 16);
-            AutoDocWebistelbl.TabIndex = 58;
-            AutoDocWebistelbl.Text = "Webseite: ";
+            AutoDocWebsitelbl.AutoSize = true;
+            AutoDocWebsitelbl.Font = new Font("Microsoft Sans Serif", 9.75F, FontStyle.Regular, GraphicsUnit.Point, 0);
+            AutoDocWebsitelbl.ForeColor = Color.FromArgb(224, 224, 224);
+            AutoDocWebsitelbl.Location = new Point(7, 6);
+            AutoDocWebsitelbl.Name = "AutoDocWebsitelbl";
+            AutoDocWebsitelbl.Size = new Size(71, 16);
+            AutoDocWebsitelbl.TabIndex = 58;
+            AutoDocWebsitelbl.Text = "Webseite: ";
             // 
             // WordsCollectiontb
             // 
@@ -132,17 +132,17 @@ namespace DMS_Server
             WordsCollectiontb.TabIndex = 56;
             WordsCollectiontb.Text = "";
             // 
-            // DocumnetTypesbox
+            // DocumentTypesbox
             // 
-            DocumnetTypesbox.BackColor = Color.FromArgb(32, 32, 32);
-            DocumnetTypesbox.FlatStyle = FlatStyle.Flat;
-            DocumnetTypesbox.ForeColor = Color.White;
-            DocumnetTypesbox.FormattingEnabled = true;
-            DocumnetTypesbox.Items.AddRange(new object[] { "Kündigung" });
-            DocumnetTypesbox.Location = new Point(6, 78);
-            DocumnetTypesbox.Name = "DocumnetTypesbox";
-            DocumnetTypesbox.Size = new Size(245, 21);
-            DocumnetTypesbox.TabIndex = 55;
+            DocumentTypesbox.BackColor = Color.FromArgb(32, 32, 32);
+            DocumentTypesbox.FlatStyle = FlatStyle.Flat;
+            DocumentTypesbox.ForeColor = Color.White;
+            DocumentTypesbox.FormattingEnabled = true;
+            DocumentTypesbox.Items.AddRange(new object[] { "Kündigung" });
+            DocumentTypesbox.Location = new Point(6, 78);
+            DocumentTypesbox.Name = "DocumentTypesbox";
+            DocumentTypesbox.Size = new Size(245, 21);
+            DocumentTypesbox.TabIndex = 55;
             // 
             // AutoDocList
             // 
@@ -236,9 +236,9 @@ namespace DMS_Server
             Controls.Add(Button10);
             Controls.Add(AutoDocDMSEntrylbl);
             Controls.Add(Button8);
-            Controls.Add(AutoDocWebistelbl);
+            Controls.Add(AutoDocWebsitelbl);
             Controls.Add(WordsCollectiontb);
-            Controls.Add(DocumnetTypesbox);
+            Controls.Add(DocumentTypesbox);
             Controls.Add(AutoDocList);
             Controls.Add(AddAutoDocbtn);
             Controls.Add(label5);

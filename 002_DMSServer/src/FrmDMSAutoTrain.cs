@@ -27,11 +27,11 @@ namespace DMS_Server
         public static int TrainFileCount = 0;
 
         /// <summary>
-        /// One row per training file, in Directory.GetFiles order. TrainFileNamesCount[f] gives how
+        /// One row per training file, in Directory.GetFiles order. TrainFileWordCount[f] gives how
         /// many columns of row f are filled. Limits are 100 files and 50000 words per file.
         /// </summary>
-        public static string[,] TrainFilesNames = new string[100, 50000];
-        public static int[] TrainFileNamesCount = new int[100];
+        public static string[,] TrainFileWords = new string[100, 50000];
+        public static int[] TrainFileWordCount = new int[100];
 
         /// <summary>
         /// Distinct words in first-seen order, at most 50000. WordsGlobalCount gives how many are
@@ -64,7 +64,7 @@ namespace DMS_Server
         {
             // Every run starts with empty counts.
             WordsGlobalCount = 0;
-            Array.Clear(TrainFileNamesCount, 0, TrainFileNamesCount.Length);
+            Array.Clear(TrainFileWordCount, 0, TrainFileWordCount.Length);
             Array.Clear(WordsCollectionCount, 0, WordsCollectionCount.Length);
 
             //Extracting Data from Pages
@@ -100,9 +100,9 @@ namespace DMS_Server
                     try
                     {
                         // Images are named StName plus zahler, for example "a0.jpg", "a1.jpg".
-                        string shower = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
+                        string imagePath = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
                         using (SKBitmap bitmap = dp.Pages[countd].Rasterize(iso, SautinSoft.Document.Color.White))
-                        using (FileStream fs = new FileStream(shower, FileMode.Create))
+                        using (FileStream fs = new FileStream(imagePath, FileMode.Create))
                         {
                             bitmap.Encode(fs, SKEncodedImageFormat.Jpeg, 100);
                         }
@@ -113,21 +113,21 @@ namespace DMS_Server
 
                         // The text is read from the saved image, which the using block above has
                         // already closed.
-                        string shower = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
-                        string textshower = MainForm.PDFGetText(shower);
+                        string imagePath = Path.Combine(Path.Combine(TrainFolder, "TrainIMGData"), StName + zahler.ToString() + ".jpg");
+                        string pageText = MainForm.PDFGetText(imagePath);
 
-                        if (textshower.ToLower().Replace(Environment.NewLine, "").Contains(" "))
+                        if (pageText.ToLower().Replace(Environment.NewLine, "").Contains(" "))
                         {
                             // Line breaks count as spaces, and each lowercased piece between
                             // single spaces is taken as a word.
-                            for (int countb = 0; countb < textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ').Length; countb++)
+                            for (int countb = 0; countb < pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ').Length; countb++)
                             {
-                                if (textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
+                                if (pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != null && pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb] != "")
                                 {
                                     // All pages of one file fill the same row, in page order.
-                                    TrainFilesNames[countf, TrainFileNamesCount[countf]] = textshower.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
+                                    TrainFileWords[countf, TrainFileWordCount[countf]] = pageText.ToLower().Replace(Environment.NewLine, " ").Split(' ')[countb];
 
-                                    TrainFileNamesCount[countf]++;
+                                    TrainFileWordCount[countf]++;
 
                                 }
                             }
@@ -140,10 +140,8 @@ namespace DMS_Server
 
                 }
 
-                string c = (countf + 1).ToString() ?? "";
-                string d = (TrainFileCount).ToString() ?? "";
                 // Example: 3 files give 33, 67, then 100.
-                ProgressValue = System.Convert.ToInt32((float.Parse(c) / float.Parse(d)) * 100);
+                ProgressValue = System.Convert.ToInt32(((float)(countf + 1) / TrainFileCount) * 100);
 
             }
 
@@ -161,17 +159,17 @@ namespace DMS_Server
                 {
 
 
-                    for (int countb = 0; countb < TrainFileNamesCount[countf]; countb++)
+                    for (int countb = 0; countb < TrainFileWordCount[countf]; countb++)
                     {
-                        for (int countd = 0; countd < TrainFileNamesCount[countc]; countd++)
+                        for (int countd = 0; countd < TrainFileWordCount[countc]; countd++)
                         {
 
                             bool PassWordTest = true;
-                            if (TrainFilesNames[countf, countb].Contains(" "))
+                            if (TrainFileWords[countf, countb].Contains(" "))
                             {
-                                for (int counte = 0; counte < TrainFilesNames[countf, countb].Length; counte++)
+                                for (int counte = 0; counte < TrainFileWords[countf, countb].Length; counte++)
                                 {
-                                    if (TrainFilesNames[countf, countb][counte] == ' ')
+                                    if (TrainFileWords[countf, countb][counte] == ' ')
                                     {
                                         PassWordTest = false;
 
@@ -180,18 +178,18 @@ namespace DMS_Server
                             }
                             if (PassWordTest)
                             {
-                                if (TrainFilesNames[countf, countb] == TrainFilesNames[countc, countd])
+                                if (TrainFileWords[countf, countb] == TrainFileWords[countc, countd])
                                 {
                                     bool WordFound = false;
                                     for (int counte = 0; counte < WordsGlobalCount; counte++)
                                     {
-                                        if (TrainFilesNames[countf, countb] == WordsCollection[counte])
+                                        if (TrainFileWords[countf, countb] == WordsCollection[counte])
                                         {
                                             WordFound = true;
-                                            if (!CheckWordperPage(CheckForWordperPage, ZahlerCheckForWordperPage, TrainFilesNames[countf, countb]))
+                                            if (!CheckWordperPage(CheckForWordperPage, ZahlerCheckForWordperPage, TrainFileWords[countf, countb]))
                                             {
 
-                                                CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFilesNames[countf, countb];
+                                                CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFileWords[countf, countb];
                                                 ZahlerCheckForWordperPage++;
                                                 WordsCollectionCount[counte]++;
                                             }
@@ -200,10 +198,10 @@ namespace DMS_Server
 
                                     if (!WordFound || WordsGlobalCount < 1)
                                     {
-                                        WordsCollection[WordsGlobalCount] = TrainFilesNames[countf, countb];
+                                        WordsCollection[WordsGlobalCount] = TrainFileWords[countf, countb];
                                         WordsCollectionCount[WordsGlobalCount]++;
                                         WordsGlobalCount++;
-                                        CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFilesNames[countf, countb];
+                                        CheckForWordperPage[ZahlerCheckForWordperPage] = TrainFileWords[countf, countb];
                                         ZahlerCheckForWordperPage++;
                                     }
                                 }
@@ -264,9 +262,9 @@ namespace DMS_Server
         /// </summary>
         private void AutoTrainSavebtn_Click(object sender, EventArgs e)
         {
-            if (DocumnetTypesbox2.Text.Length > 0 && WordsCollectiontb2.Text.Length > 0)
+            if (DocumentTypesbox2.Text.Length > 0 && WordsCollectiontb2.Text.Length > 0)
             {
-                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumnetTypesbox2.Text;
+                MainForm.DocumentTypeNames[MainForm.AutoDocCount] = DocumentTypesbox2.Text;
                 MainForm.WordsCollectionNames[MainForm.AutoDocCount] = WordsCollectiontb2.Text;
                 MainForm.AutoDocCount++;
             }
@@ -304,10 +302,10 @@ namespace DMS_Server
 
                         // The ".txt" file with the matched name is read, whatever extension the
                         // matched file had. Both "abc.cfg" and "abc.txt" load "abc.txt".
-                        string filed = File.ReadAllText(Path.Combine(ExePath, "Template", Templatelist.Text + ".txt"));
+                        string templateText = File.ReadAllText(Path.Combine(ExePath, "Template", Templatelist.Text + ".txt"));
 
                         Code2tb.Text = "";
-                        Code2tb.Text = filed;
+                        Code2tb.Text = templateText;
                         // ScriptCode takes the text back from Code2tb. A RichTextBox returns line
                         // breaks as '\n', which is the separator Comparebtn_Click splits on.
                         MainForm.ScriptCode[MainForm.ScriptCodeCount] = Code2tb.Text;
@@ -365,25 +363,25 @@ namespace DMS_Server
                 if (MainForm.ScriptCode[countsc] != null)
                 {
 
-                    string Script2 = MainForm.ScriptCode[countsc].ToLower();
+                    string Script = MainForm.ScriptCode[countsc].ToLower();
 
                     string[] SearchWords = new string[1000];
-                    int ZSearchWords = 0;
+                    int SearchWordCount = 0;
                     int[] SearchChecks = new int[1000];
-                    string[,] SearchColums = new string[100, 200];
+                    string[,] ResultLines = new string[100, 200];
                     int SelfZahler = 0;
                     int GlobalZahler = 0;
-                    for (int i = 0; i < Script2.Split('\n').Length; i++)
+                    for (int i = 0; i < Script.Split('\n').Length; i++)
                     {
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "word")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "word")
                         {
-                            for (int countb = 0; countb < Script2.Split('\n')[i].Split(' ')[1].Split(',').Length; countb++)
+                            for (int countb = 0; countb < Script.Split('\n')[i].Split(' ')[1].Split(',').Length; countb++)
                             {
-                                if (!CheckIfEmpty(Script2.Split('\n')[i].Split(' ')[1].Split(',')[countb]))
+                                if (!CheckIfEmpty(Script.Split('\n')[i].Split(' ')[1].Split(',')[countb]))
                                 {
-                                    SearchWords[ZSearchWords] = Script2.Split('\n')[i].Split(' ')[1].Split(',')[countb];
-                                    ZSearchWords++;
+                                    SearchWords[SearchWordCount] = Script.Split('\n')[i].Split(' ')[1].Split(',')[countb];
+                                    SearchWordCount++;
 
                                 }
 
@@ -391,18 +389,18 @@ namespace DMS_Server
 
                         }
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "check")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "check")
                         {
-                            SearchChecks[GlobalZahler] = Convert.ToInt32(Script2.Split('\n')[i].Split(' ')[1]);
+                            SearchChecks[GlobalZahler] = Convert.ToInt32(Script.Split('\n')[i].Split(' ')[1]);
                         }
 
-                        if (Script2.Split('\n')[i].Contains("==") && Script2.Split('\n')[i].Split(' ')[0].ToLower() == "result")
+                        if (Script.Split('\n')[i].Contains("==") && Script.Split('\n')[i].Split(' ')[0].ToLower() == "result")
                         {
-                            SearchColums[GlobalZahler, SelfZahler] = Script2.Split('\n')[i].ToLower();
+                            ResultLines[GlobalZahler, SelfZahler] = Script.Split('\n')[i].ToLower();
                             SelfZahler++;
                         }
 
-                        if (Script2.Split('\n')[i].Split(' ')[0].ToLower() == "execute")
+                        if (Script.Split('\n')[i].Split(' ')[0].ToLower() == "execute")
                         {
                             GlobalZahler++;
                             SelfZahler = 0;
@@ -417,7 +415,7 @@ namespace DMS_Server
                     // count as empty.
                     for (int y = 0; y < WordsGlobalCount; y++)
                     {
-                        for (int i = 0; i < ZSearchWords; i++)
+                        for (int i = 0; i < SearchWordCount; i++)
                         {
                             if (WordsCollection[y] == SearchWords[i])
                             {
@@ -425,8 +423,8 @@ namespace DMS_Server
                                 {
                                     string[] executesplit = new string[1000];
                                     string executenote = "";
-                                    int SelfZ2 = 0;
-                                    int SelfZ = 0;
+                                    int passedTests = 0;
+                                    int testCount = 0;
 
                                     for (int check = 0; check < SearchChecks[execid]; check++)
                                     {
@@ -450,36 +448,36 @@ namespace DMS_Server
                                     // Only the first 50 result lines of a block are tested.
                                     for (int i2 = 0; i2 < 50; i2++)
                                     {
-                                        if (SearchColums[execid, i2] != null)
+                                        if (ResultLines[execid, i2] != null)
                                         {
                                             // In a result line, token 1 indexes the taken words,
                                             // token 3 names the test and token 4 is its operand.
                                             // So "result 0 == length 4" passes when the first
                                             // taken word has 4 characters.
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "length")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "length")
                                             {
 
 
-                                                string EXC = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (EXC.Length == Convert.ToInt32(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Length == Convert.ToInt32(ResultLines[execid, i2].Split(' ')[4]))
                                                 {
-                                                    SelfZ2++;
+                                                    passedTests++;
                                                 }
 
                                             }
 
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "contains.number")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "contains.number")
                                             {
-                                                bool BreakIt = false;
-                                                for (int castid = 0; castid < executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])].Length; castid++)
+                                                bool numberFound = false;
+                                                for (int castid = 0; castid < executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])].Length; castid++)
                                                 {
-                                                    if (!BreakIt)
+                                                    if (!numberFound)
                                                     {
                                                         try
                                                         {
-                                                            int.Parse(executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])][castid].ToString());
-                                                            SelfZ2++;
-                                                            BreakIt = true;
+                                                            int.Parse(executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])][castid].ToString());
+                                                            passedTests++;
+                                                            numberFound = true;
                                                         }
                                                         catch { }
                                                     }
@@ -488,24 +486,24 @@ namespace DMS_Server
 
                                             // Ordinal substring test. The operand was lowercased
                                             // along with the whole script.
-                                            if (SearchColums[execid, i2].Split(' ')[3] == "contains")
+                                            if (ResultLines[execid, i2].Split(' ')[3] == "contains")
                                             {
-                                                string EXC = executesplit[Convert.ToInt32(SearchColums[execid, i2].Split(' ')[1])];
-                                                if (EXC.Contains(SearchColums[execid, i2].Split(' ')[4]))
+                                                string takenWord = executesplit[Convert.ToInt32(ResultLines[execid, i2].Split(' ')[1])];
+                                                if (takenWord.Contains(ResultLines[execid, i2].Split(' ')[4]))
                                                 {
-                                                    SelfZ2++;
+                                                    passedTests++;
                                                 }
                                             }
 
 
-                                            SelfZ++;
+                                            testCount++;
 
                                         }
 
                                     }
                                     // A block passes only if every result line passed. A block
                                     // with no result lines passes, since 0 == 0.
-                                    if (SelfZ2 == SelfZ)
+                                    if (passedTests == testCount)
                                     {
                                         WelleNia.CustomMessageBox.Show(TrainFilesSearchTypes[countsc] + ": " + executenote, MyFunctions.PKtName);
 
@@ -554,7 +552,7 @@ namespace DMS_Server
         {
         }
 
-        private void FRMDMSAutoTrain_Load(object sender, EventArgs e)
+        private void FrmDMSAutoTrain_Load(object sender, EventArgs e)
         {
             UpdateLongtm_Tick(sender, e);
 
@@ -568,14 +566,14 @@ namespace DMS_Server
 
                 if (AutoTrainSelectedIndexes[i] > 0)
                 {
-                    lvi.SubItems.Add(WordsCollectionCount[i].ToString() ?? "");
+                    lvi.SubItems.Add(WordsCollectionCount[i].ToString());
 
                     LV1.Items.Add(lvi);
                     lvi.BackColor = Color.FromArgb(64, 128, 64);
                 }
                 else
                 {
-                    lvi.SubItems.Add(WordsCollectionCount[i].ToString() ?? "");
+                    lvi.SubItems.Add(WordsCollectionCount[i].ToString());
 
                     LV1.Items.Add(lvi);
                 }
@@ -634,7 +632,7 @@ namespace DMS_Server
 
             if (TrainFolder != "")
             {
-                System.Threading.Thread cancelit = new System.Threading.Thread(AnalyseDataandExtract);
+                System.Threading.Thread newThread = new System.Threading.Thread(AnalyseDataandExtract);
                 bool rechecked = false;
 
                 // rechecked lets only one branch run per click. Without it, the start branch sets
@@ -642,8 +640,8 @@ namespace DMS_Server
                 if (TrainOn == false && !rechecked)
                 {
 
-                    TrainThread = cancelit;
-                    cancelit.Start();
+                    TrainThread = newThread;
+                    newThread.Start();
                     Trainbtn.Text = "Abbrechen";
                     Trainbtn.BackColor = Color.FromArgb(128, 64, 64);
                     rechecked = true;
@@ -689,7 +687,7 @@ namespace DMS_Server
                         Directory.Delete(Path.Combine(TrainFolder, "TrainIMGData"), true);
                     }
 
-                    TrainFileCount = Convert.ToInt32(Directory.GetFiles(TrainFolder).Length);
+                    TrainFileCount = Directory.GetFiles(TrainFolder).Length;
                     TrainFilelbl.Text = "Anzahl: " + TrainFileCount.ToString();
 
                     if (!Directory.Exists(Path.Combine(TrainFolder, "TrainIMGData")))

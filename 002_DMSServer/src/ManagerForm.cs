@@ -77,7 +77,7 @@ namespace DMS_Server
             string[] split = version.Split('.');
             LabelCaption.Text = $"{MyFunctions.PKtName} Version {split[0]}.{split[1]}{split[2]}";
             Text = $"{MyFunctions.PKtName} Version {split[0]}.{split[1]}{split[2]}";
-            MouseLeave += MainForm_MouseLeave;
+            MouseLeave += ManagerForm_MouseLeave;
             // The four menu buttons sit side by side under the title bar with 2 px gaps. Example
             // with 111 px wide buttons: Tools at x=0, AFS at x=113, merXu at x=226, PRIVEMEX at
             // x=339.
@@ -435,8 +435,7 @@ namespace DMS_Server
             AFS.Replace_Table_to_DIV_in_Werbetext();
             AFS.Execute_Update_Zusatzfelder();
             AFS.Execute_Update_AFS_Preisstaffel();
-            string ExportFilePath = MerXu_Main.Export_To_merXu(true);
-            e.Result = ExportFilePath;
+            e.Result = MerXu_Main.Export_To_merXu(true);
         }
         private void BackgroundWorker_Export_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
@@ -450,16 +449,16 @@ namespace DMS_Server
             }
             else
             {
-                var txtFile = e.Result.ToString();
+                var exportFile = e.Result.ToString();
                 // An empty path from Export_To_merXu means the file could not be created.
-                if (txtFile != "")
+                if (exportFile != "")
                 {
-                    string Ordner = Path.GetDirectoryName(txtFile);
+                    string Ordner = Path.GetDirectoryName(exportFile);
                     DialogResult dr;
-                    dr = CustomMessageBox.Show("Fertig, " + Environment.NewLine + txtFile + Environment.NewLine + "erstellt" + Environment.NewLine + "Ordner " + Ordner + " öffnen?", MyFunctions.PKtName, MessageBoxButtons.YesNo);
+                    dr = CustomMessageBox.Show("Fertig, " + Environment.NewLine + exportFile + Environment.NewLine + "erstellt" + Environment.NewLine + "Ordner " + Ordner + " öffnen?", MyFunctions.PKtName, MessageBoxButtons.YesNo);
                     if (dr == DialogResult.Yes)
                     {
-                        Ordner = Path.GetDirectoryName(txtFile);
+                        Ordner = Path.GetDirectoryName(exportFile);
                         System.Diagnostics.Process.Start("explorer.exe", Ordner);
                     }
                 }
@@ -564,12 +563,12 @@ namespace DMS_Server
             {
                 Directory.CreateDirectory(merXuFolder);
             }
-            string txtFile = Path.Combine(merXuFolder, "merXu_preise.csv");
+            string csvFilePath = Path.Combine(merXuFolder, "merXu_preise.csv");
             // If the old CSV cannot be deleted, nothing is fetched and the result stays 0.
             bool shouldContinue = true;
-            if (File.Exists(txtFile))
+            if (File.Exists(csvFilePath))
             {
-                shouldContinue = FileSystem.SafeFileDelete(txtFile);
+                shouldContinue = FileSystem.SafeFileDelete(csvFilePath);
             }
             if (shouldContinue)
             {
@@ -592,7 +591,7 @@ namespace DMS_Server
                     {
                         merXuMain = new();
                         // Schreibe die Kopfzeile in die CSV-Datei
-                        MerXu_Main.WriteSingleLineHeader(txtFile);
+                        MerXu_Main.WriteSingleLineHeader(csvFilePath);
                         while (reader.Read())
                         {
                             string Artikelnummer = reader["Artikelnummer"].ToString();
@@ -600,7 +599,7 @@ namespace DMS_Server
                             // This blocks the worker thread until the price for one article is in,
                             // so articles are processed one after another and CSV rows are
                             // appended in reader order.
-                            int rc = Task.Run(() => merXuMain.Get_merXu_Preis(Artikelnummer, VK2, txtFile)).GetAwaiter().GetResult();
+                            int rc = Task.Run(() => merXuMain.Get_merXu_Preis(Artikelnummer, VK2, csvFilePath)).GetAwaiter().GetResult();
                             // Only articles for which Get_merXu_Preis returns a positive code are
                             // counted.
                             if (rc > 0)
@@ -858,7 +857,7 @@ namespace DMS_Server
                 }
                 string initialPath = this.GetLastSelectedPath();
                 // An empty string means the folder dialog was cancelled.
-                string Path = OnOutputPathButtonClick(initialPath, this);
+                string Path = ShowFolderDialog(initialPath, this);
                 if (Path != "")
                 {
                     // The folder chosen last is kept in the ini, while the other dialogs keep
@@ -1108,13 +1107,13 @@ namespace DMS_Server
             if (Result == DialogResult.Yes)
             {
                 // There is no worker and no busy check here. The disabled button is what prevents
-                // a second run while Teste_merXu is awaited.
+                // a second run while Update_merXu is awaited.
                 BtnMerXuUpdate.Enabled = false;
                 BtnMerXuUpdate.Text = "Läuft";
                 Application.DoEvents();
                 using (new WelleNia.CursorWait())
                 {
-                    string retStr = await Teste_merXu();
+                    string retStr = await Update_merXu();
                     CustomMessageBox.Show(retStr, MyFunctions.PKtName);
                 }
                 BtnMerXuUpdate.Enabled = true;
@@ -1237,8 +1236,8 @@ namespace DMS_Server
             LblDummy.Focus();
             Application.DoEvents();
             AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
-            int i = await AFS.Execute_Sync_Seriennummern("00804000C8210745", _shutdownEvent_CheckSerial);
-            CustomMessageBox.Show($"Check erledigt: {i} Datensätze", "Info");
+            int count = await AFS.Execute_Sync_Seriennummern("00804000C8210745", _shutdownEvent_CheckSerial);
+            CustomMessageBox.Show($"Check erledigt: {count} Datensätze", "Info");
         }
         private void BtnUpdate_DMS_Click(object sender, EventArgs e)
         {
@@ -1347,8 +1346,7 @@ namespace DMS_Server
             // The static flag and the ini are updated together, so the current run and the next
             // start behave the same way.
             MainForm.Autorestart = CheckBoxAutorestart.Checked;
-            string Autorestart = (CheckBoxAutorestart.Checked) ? "1" : "0";
-            MyFunctions.Write_INI("Main", "AutoReStart", Autorestart);
+            MyFunctions.Write_INI("Main", "AutoReStart", (CheckBoxAutorestart.Checked) ? "1" : "0");
         }
         private void CheckBoxAutoStart_CheckedChanged(object? sender, EventArgs e)
         {
@@ -1474,11 +1472,11 @@ namespace DMS_Server
             }
             // The last client number is remembered in the registry and offered as the default next
             // time.
-            string Mantant = RegistryHandler.ReadValue(this.Name, "Last_Mandant", "");
-            DialogResult Result = CustomMessageBox.ShowInputDialogAusführen("Welcher Mandant soll in die Datenbank " + MyFunctions.Get_InI("Export-Database", "Database") + " geschrieben werden?", ref Mantant, this);
-            if (Result == DialogResult.OK && int.TryParse(Mantant, out int MandatNr))
+            string Mandant = RegistryHandler.ReadValue(this.Name, "Last_Mandant", "");
+            DialogResult Result = CustomMessageBox.ShowInputDialogAusführen("Welcher Mandant soll in die Datenbank " + MyFunctions.Get_InI("Export-Database", "Database") + " geschrieben werden?", ref Mandant, this);
+            if (Result == DialogResult.OK && int.TryParse(Mandant, out int MandantNr))
             {
-                RegistryHandler.WriteValue(this.Name, "Last_Mandant", Mantant);
+                RegistryHandler.WriteValue(this.Name, "Last_Mandant", Mandant);
                 AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
                 if (AFS.DatabaseConnectionString != "")
                 {
@@ -1491,9 +1489,9 @@ namespace DMS_Server
                     // The export reports progress through UpdateCounterLabel and
                     // UpdateTableNameLabel, which can be called from other threads.
                     // BtnTestFunktion is used as the status display while it runs.
-                    await AFS.Export_AFS(MandatNr, false, UpdateCounterLabel, UpdateTableNameLabel);
+                    await AFS.Export_AFS(MandantNr, false, UpdateCounterLabel, UpdateTableNameLabel);
 
-                    CustomMessageBox.Show("Fertig, alle Datensätze für Mandant " + Mantant + " in Ziel-Datenbank exportiert", MyFunctions.PKtName);
+                    CustomMessageBox.Show("Fertig, alle Datensätze für Mandant " + Mandant + " in Ziel-Datenbank exportiert", MyFunctions.PKtName);
 
                     BtnTestFunktion.Enabled = true;
                     BtnTestFunktion.Text = "Test";
@@ -1584,8 +1582,8 @@ namespace DMS_Server
                 }
 
                 // Anfangswerte auslesen (um sicherzustellen, dass die Counter befüllt werden)
-                float firstValue = cpuCounter.NextValue();
-                float secondValue = performanceCounterRAM.NextValue();
+                cpuCounter.NextValue();
+                performanceCounterRAM.NextValue();
             });
 
             // Diese Methode initialisiert alle GaugeControl-Objekte und den Timer.    
@@ -1641,7 +1639,7 @@ namespace DMS_Server
             PanelMerXu.Visible = false;
             PanelPRIVEMEX.Visible = false;
         }
-        private void MainForm_MouseLeave(object sender, EventArgs e)
+        private void ManagerForm_MouseLeave(object sender, EventArgs e)
         {
             PanelMerXu.Visible = false;
             PanelAFS.Visible = false;
@@ -1862,7 +1860,7 @@ namespace DMS_Server
         /// </summary>
         /// <param name="defaultPath">Der Startpfad für die Ordnerauswahl.</param>
         /// <returns>Der ausgewählte Pfad oder ein leerer String, falls der Benutzer abbricht.</returns>
-        private static string OnOutputPathButtonClick(string defaultPath, Control uiControl)
+        private static string ShowFolderDialog(string defaultPath, Control uiControl)
         {
             // The dialog writes into this captured variable. Invoke runs synchronously, so path is
             // set before it is returned. An empty string means the user cancelled.
@@ -2096,7 +2094,7 @@ namespace DMS_Server
                 Server5Infobtn.Visible = false;
             }
         }
-        public async Task<string> Teste_merXu()
+        public async Task<string> Update_merXu()
         {
             AFS.DatabaseConnectionString = AFS.Create_AFS_ConnectionStrg();
             string retStr;
@@ -2129,13 +2127,13 @@ namespace DMS_Server
             gaugeControl1.Value = cpuCounter.NextValue();
             // Belegung des Arbeitsspeichers in Prozent (unter Mono: gesamter minus freier Speicher, geteilt durch den gesamten)
             gaugeControl2.Value = Environment.OSVersion.Platform == PlatformID.Win32NT ? performanceCounterRAM.NextValue()
-                : (float)(ramGesamt.RawValue - ramFrei.RawValue) / (float)ramGesamt.RawValue * 100f;
+                : (float)(ramGesamt.RawValue - ramFrei.RawValue) / ramGesamt.RawValue * 100f;
             // Belegung des Laufwerks C in Prozent (ohne Laufwerksbuchstaben, unter Mono: das Wurzelverzeichnis)
             DriveInfo drive = new DriveInfo(Environment.OSVersion.Platform == PlatformID.Win32NT ? "C" : "/");
             // Used share of drive C in percent. Example: 500 GB total and 125 GB free gives (500 −
             // 125) / 500 × 100 = 75. The cast to float before dividing keeps the fraction instead
             // of truncating it to 0.
-            float usedPercent = (float)(drive.TotalSize - drive.TotalFreeSpace) / (float)drive.TotalSize * 100f;
+            float usedPercent = (float)(drive.TotalSize - drive.TotalFreeSpace) / drive.TotalSize * 100f;
             gaugeControl3.Value = usedPercent;
             gaugeControl1.Invalidate();
             gaugeControl2.Invalidate();

@@ -2,7 +2,7 @@
 # Startet die Ersatz-Datenbanken für die Tests: Debians MariaDB auf 127.0.0.1:3306 mit
 # lower_case_table_names=1, die Datenbanken afs, internet und export (Benutzer dms, Passwort dms)
 # frisch mit den Schemas aus stubs/db, und meldet Debians odbc-mariadb unter den Treibernamen an,
-# die die Verbindungszeichenfolgen in 003_Garlevex/src (AFS.GetTabellenEinstellungen.cs, AFS.GetWerte.cs,
+# die die Verbindungszeichenfolgen in Garlevex/src (AFS.GetTabellenEinstellungen.cs, AFS.GetWerte.cs,
 # AFS.GetPreiseWerbetext.cs) nennen.
 # Läuft der Server schon richtig, kostet ein weiterer Aufruf nur das Neuanlegen der Datenbanken.
 set -euo pipefail

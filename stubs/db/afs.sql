@@ -1,6 +1,6 @@
 -- Ersatz-Schema (Stand-in) für eine Datenbank, die einem anderen Programm gehört: die
 -- AFS-ERP-Datenbank ([AFS-Database], Type=1 = MySQL/MariaDB). Es enthält nur die Tabellen und
--- Spalten, die das SQL in 003_Garlevex/src und 002_DMSServer/src/ManagerForm.cs liest oder
+-- Spalten, die das SQL in Garlevex/src und DMSServer/src/ManagerForm.cs liest oder
 -- schreibt, plus die Primärschlüssel. Die Typen folgen den Bindungen (OdbcType) und Lesezugriffen
 -- im Code: Preise und Gewichte DOUBLE (gelesen mit "as double?"), Schalter TINYINT (als Text mit
 -- "0"/"1" verglichen), vk_staffel.Zaehler ein vorzeichenbehaftetes INT (gelesen mit "(int)").

@@ -1,6 +1,6 @@
 -- Ersatz-Schema (Stand-in) für eine Datenbank, die einem anderen Programm gehört: die
 -- Datenbank des Internet-Shops ([Source-Database], immer MySQL/MariaDB). Es enthält nur die
--- Tabellen und Spalten, die das SQL in 003_Garlevex/src liest oder schreibt, plus die
+-- Tabellen und Spalten, die das SQL in Garlevex/src liest oder schreibt, plus die
 -- Primärschlüssel. Geladen von .ci/datenbank.sh in die Datenbank internet.
 --
 -- Die Exporte aus AFS (Export_To_Internet_*) bauen UPDATE und INSERT aus den Spalten der

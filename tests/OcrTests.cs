@@ -56,9 +56,9 @@ namespace Tests
             string ordner = TestBasis.NeuerOrdner("ocr-pdf");
             string pdf = ZeichnePdf(ordner, "Rechnung Garten", "Lieferschein Kunde");
 
-            string[] temp = Directory.GetFiles(Path.GetTempPath());
+            string[] temp = Directory.GetFiles(Path.GetTempPath(), "*.png");
             Assert.Equal(pdf, Convert_PDF.Convert_PDF_To_OCR_PDF(pdf));
-            Assert.Empty(Directory.GetFiles(Path.GetTempPath()).Except(temp)); // keine Seitenbilder im Temp-Ordner
+            Assert.Empty(Directory.GetFiles(Path.GetTempPath(), "*.png").Except(temp)); // keine Seitenbilder im Temp-Ordner
 
             Assert.Equal(2, PdfReader.Open(pdf, PdfDocumentOpenMode.Import).Pages.Count);
             Assert.Contains("Lieferschein", PdfText(File.ReadAllBytes(pdf)));

@@ -95,10 +95,10 @@ namespace Tests
             Assert.Contains("<div id=\"AFSDOKUMENTS\"></div><div class=\"afsdokuments\">[AFSDOKUMENTS]</div>", text);
             Assert.Contains("<div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>", text);
 
-            // Mit Trennstring, ohne Suchtext: alles ab dem Trennstring wird durch den Update-Tag ersetzt.
+            // Mit Trennstring, ohne Suchtext: alles hinter dem Trennstring wird durch den Update-Tag ersetzt.
             int ohne = Artikel(kennung + "-T", "Werbetext1", "<p>Intro</p><div id=\"AFSDOKUMENTS\"></div><p>alt</p>");
             AFS.Reset_Werbetext(kennung + "-T");
-            Assert.Equal("<p>Intro</p><div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>",
+            Assert.Equal("<p>Intro</p><div id=\"AFSDOKUMENTS\"></div><div class=\"privemex-downloads\"><div class=\"afsdokuments\">[AFSDOKUMENTS]</div></div>",
                 Zeile("artikel", "Artikel", ohne)["Werbetext1"]);
         }
 
@@ -118,23 +118,26 @@ namespace Tests
             TestBasis.Sql("afs", "INSERT INTO dokument (Artikel, Titel, Dateiname, Thema) VALUES (?, 'Datenblatt Größe.pdf', ?, 'Datenblätter')", id, pdf);
             TestBasis.Sql("afs", "INSERT INTO dokument (Artikel, Titel, Dateiname, Thema, Bemerkung) VALUES (?, 'Zertifikat.pdf', ?, 'Zertifikate', 'Eigene')", id, pdf);
 
-            // zweimal "Update DMS", wie BackgroundWorker_DMS_DoWork
-            for (int lauf = 0; lauf < 2; lauf++)
+            // zweimal "Update DMS", wie BackgroundWorker_DMS_DoWork, danach zweimal mit [DMS] Reset_Werbetext=1
+            for (int lauf = 0; lauf < 4; lauf++)
             {
                 AFS.Aktualisiere_DMS_Bemerkung(false, "", null);
                 AFS.Insert_Missing_Tags_in_Werbetext();
+                if (lauf >= 2) AFS.Reset_Werbetext("");
                 AFS.Update_DMS("");
+                if (lauf % 2 == 0) continue;
+                string text = Zeile("artikel", "Artikel", id)["Werbetext1"].ToString();
+                string link = $">Datenblatt (DE) {kennung}</a>";
+                Assert.Contains($"href=\"http://127.0.0.1/dokumente/Artikel/{kennung}/Datenblatt-Groesse.pdf\"", text);
+                Assert.Contains(link, text);
+                Assert.DoesNotContain("[AFSDOKUMENTS]", text);
+                Assert.Equal(text.IndexOf(link), text.LastIndexOf(link)); // nur ein Dokumentblock, auch nach dem zweiten Lauf
             }
 
             var bemerkungen = TestBasis.Sql("afs", "SELECT Bemerkung FROM dokument WHERE Artikel = ? ORDER BY Zaehler", id).Rows.Cast<DataRow>().Select(r => r[0].ToString());
             Assert.Equal(new[] { "Datenblatt (DE) " + kennung, "Eigene" }, bemerkungen);
             string hochgeladen = Path.Combine(FtpOrdner, remote, "Artikel", kennung, "Datenblatt-Groesse.pdf");
             Assert.Equal(File.ReadAllText(pdf), File.ReadAllText(hochgeladen));
-            string text = Zeile("artikel", "Artikel", id)["Werbetext1"].ToString();
-            Assert.Contains($"href=\"http://127.0.0.1/dokumente/Artikel/{kennung}/Datenblatt-Groesse.pdf\"", text);
-            Assert.Contains($">Datenblatt (DE) {kennung}</a>", text);
-            Assert.DoesNotContain("[AFSDOKUMENTS]", text);
-            Assert.Equal(text.IndexOf("AFSDOKUMENTS"), text.LastIndexOf("AFSDOKUMENTS")); // nur ein Dokumentblock, auch nach dem zweiten Lauf
 
             AFS.DatabaseConnectionString = ""; // wie beim Start, bevor eine andere Aufgabe sie gesetzt hat
             Assert.Contains("Datenblatt-Groesse.pdf", AFS.Generate_Links_From_Dokuments(id.ToString(), null));

@@ -201,14 +201,15 @@ namespace Garlevex
                                         }
                                         else if (ArtikelText1.Contains(Separator)) // Enthält den Trennstring, aber nicht den Suchtext
                                         {
-                                            // Everything from the separator on is cut off and
-                                            // UpdateTag is appended in its place.
+                                            // Everything after the separator is cut off and
+                                            // UpdateTag is appended behind it; the separator stays,
+                                            // so Update_DMS takes the article again.
                                             string resttext = Split_Werbetext(readerDokument, Separator);
                                             if (ArtikelText1 != resttext)
                                             {
                                                 MyFunctions.AddPurMessage($"Anpassung des Werbetextes für {ArtikelNr}");
                                                 // Update the database with the new Werbetext
-                                                Update_AFS_Werbetext(ArtikelPrimKeyCode, resttext + "\r\n" + UpdateTag);
+                                                Update_AFS_Werbetext(ArtikelPrimKeyCode, resttext + Separator + "\r\n" + UpdateTag);
                                                 Console.WriteLine(ArtikelNr);
                                             }
                                         }

@@ -127,11 +127,11 @@ namespace Tests
                 AFS.Update_DMS("");
                 if (lauf % 2 == 0) continue;
                 string text = Zeile("artikel", "Artikel", id)["Werbetext1"].ToString();
-                string link = $">Datenblatt (DE) {kennung}</a>";
+                string titel = $">Datenblatt (DE) {kennung}</a>";
                 Assert.Contains($"href=\"http://127.0.0.1/dokumente/Artikel/{kennung}/Datenblatt-Groesse.pdf\"", text);
-                Assert.Contains(link, text);
+                Assert.Contains(titel, text);
                 Assert.DoesNotContain("[AFSDOKUMENTS]", text);
-                Assert.Equal(text.IndexOf(link), text.LastIndexOf(link)); // nur ein Dokumentblock, auch nach dem zweiten Lauf
+                Assert.Equal(text.IndexOf(titel), text.LastIndexOf(titel)); // nur ein Dokumentblock, auch nach dem zweiten Lauf
             }
 
             var bemerkungen = TestBasis.Sql("afs", "SELECT Bemerkung FROM dokument WHERE Artikel = ? ORDER BY Zaehler", id).Rows.Cast<DataRow>().Select(r => r[0].ToString());
